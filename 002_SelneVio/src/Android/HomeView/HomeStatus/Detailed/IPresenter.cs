@@ -1,0 +1,7 @@
+namespace SelneVio.Android.HomeView.HomeStatus.Detailed
+{
+	public interface IPresenter : IBasePresenter
+	{
+		void ComposeEmail();
+	}
+}
