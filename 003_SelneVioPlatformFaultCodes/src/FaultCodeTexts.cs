@@ -24,7 +24,7 @@ namespace SelneVio.Platform.FaultCodes
         }
         public static FaultCodeInfo GetJ1939FaultCodeInfoAsync(int J1939_SPN, int J1939_FMI)
         {
-            return FaultCodeTextsDb.Where(i => i.DTC_Format == FaultCode.DTC_Format.J1939_SPNFMI && i.J1939_SPN == J1939_SPN && i.J1939_FMI == J1939_FMI).FirstOrDefault();
+            return FaultCodeTextsDb.Where(i => i.DTC_Format == FaultCode.DTC_Format.J1939 && i.J1939_SPN == J1939_SPN && i.J1939_FMI == J1939_FMI).FirstOrDefault();
         }
 
         public static FaultCodeInfo GetDM1FaultCodeInfoAsync(int J1939_SPN, int J1939_FMI)

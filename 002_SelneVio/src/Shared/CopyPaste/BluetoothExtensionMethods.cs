@@ -6,6 +6,7 @@ using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Abstractions.Exceptions;
 using Serilog;
 using SelneVio.Shared.Diagnostics;
+using SelneVio.Platform.Helpers;
 
 namespace SelneVio.Shared.CopyPaste
 {
@@ -136,15 +137,5 @@ namespace SelneVio.Shared.CopyPaste
             return;
         }
 
-    }
-    public abstract class Singleton<T> where T : Singleton<T>, new()
-    {
-        private static readonly T _instance = new T();
-
-        public static T Instance => _instance;
-
-        protected Singleton()
-        {
-        }
     }
 }

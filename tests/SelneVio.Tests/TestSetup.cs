@@ -1,0 +1,23 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Xunit;
+
+// The app keeps its state in singletons and in the settings files under HOME, so the tests run
+// one at a time against a private HOME.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SelneVio.Tests
+{
+    static class TestSetup
+    {
+        public static readonly string Home = Path.Combine(Path.GetTempPath(), "selnevio-tests-" + Guid.NewGuid().ToString("N"));
+
+        [ModuleInitializer]
+        internal static void PointHomeAtTempFolder()
+        {
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
+        }
+    }
+}
