@@ -123,3 +123,35 @@ namespace Android.Views
         public Android.Content.Context Context { get; private set; }
     }
 }
+
+namespace Android.Webkit
+{
+    public partial class WebView : Android.Views.View
+    {
+        public WebView(Android.Content.Context context) : base(context)
+        {
+        }
+
+        public WebView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected WebView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+    }
+}
+
+namespace Android.Graphics
+{
+    public sealed partial class Rect : Java.Lang.Object
+    {
+        public Rect()
+        {
+        }
+
+        public Rect(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+    }
+}
