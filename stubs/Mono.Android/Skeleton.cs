@@ -48,10 +48,12 @@ namespace Android.App
     {
         public Application()
         {
+            SetAsContext();
         }
 
         protected Application(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
+            SetAsContext();
         }
     }
 
