@@ -23,11 +23,12 @@ namespace Java.Lang
     {
         public Object()
         {
+            Handle = JNIEnv.NewPeerHandle(this);
         }
 
         public Object(IntPtr handle, JniHandleOwnership transfer)
         {
-            Handle = handle;
+            SetHandle(handle, transfer);
         }
 
         public IntPtr Handle { get; private set; }
@@ -35,11 +36,14 @@ namespace Java.Lang
         protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
         {
             Handle = value;
+            JNIEnv.RegisterPeer(value, this);
         }
 
         public void Dispose()
         {
             Dispose(true);
+            JNIEnv.ReleasePeer(Handle);
+            Handle = IntPtr.Zero;
             GC.SuppressFinalize(this);
         }
 
