@@ -1,0 +1,190 @@
+// Replacement for Plugin.BLE's CrossBluetoothLE and adapter: the phone's Bluetooth LE radio, always
+// on. The dongles in range are those named in the environment variable BLE_DONGLES
+// ("GUID=NAME;GUID=NAME"); a scan reports them and ConnectToKnownDeviceAsync connects to them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Bluetooth;
+using Plugin.BLE.Abstractions;
+using Plugin.BLE.Abstractions.Contracts;
+using Plugin.BLE.Abstractions.EventArgs;
+using Plugin.BLE.Abstractions.Exceptions;
+
+namespace Plugin.BLE
+{
+    public static class CrossBluetoothLE
+    {
+        public static IBluetoothLE Current { get; } = new BluetoothLE();
+    }
+
+    class BluetoothLE : IBluetoothLE
+    {
+        public event EventHandler<BluetoothStateChangedArgs> StateChanged;
+
+        public BluetoothState State => BluetoothState.On;
+        public bool IsAvailable => true;
+        public bool IsOn => State == BluetoothState.On;
+        public IAdapter Adapter { get; } = new Adapter();
+    }
+
+    class Adapter : IAdapter
+    {
+        /// <summary>Time the radio takes to set up a link, in milliseconds.</summary>
+        internal const int LinkDelay = 20;
+
+        readonly Dictionary<Guid, Device> known = new Dictionary<Guid, Device>();
+        readonly List<IDevice> discovered = new List<IDevice>();
+        readonly List<IDevice> connected = new List<IDevice>();
+
+        public event EventHandler<DeviceEventArgs> DeviceDiscovered;
+        public event EventHandler<DeviceEventArgs> DeviceDisconnected;
+        public event EventHandler<DeviceErrorEventArgs> DeviceConnectionLost;
+
+        public int ScanTimeout { get; set; } = 10000;
+        public ScanMode ScanMode { get; set; } = ScanMode.Balanced;
+        public IReadOnlyList<IDevice> DiscoveredDevices => discovered;
+        public IReadOnlyList<IDevice> ConnectedDevices => connected;
+
+        /// <summary>The dongles in range, by id, from BLE_DONGLES.</summary>
+        static Dictionary<Guid, string> DonglesInRange()
+        {
+            var dongles = new Dictionary<Guid, string>();
+            foreach (var entry in (Environment.GetEnvironmentVariable("BLE_DONGLES") ?? "").Split(';'))
+            {
+                var parts = entry.Split('=', 2);
+                if (parts.Length == 2 && Guid.TryParse(parts[0].Trim(), out var id))
+                {
+                    dongles[id] = parts[1].Trim();
+                }
+            }
+            return dongles;
+        }
+
+        /// <summary>The radio's one record of a device, made when first seen.</summary>
+        internal Device DeviceFor(Guid id, string name)
+        {
+            lock (known)
+            {
+                if (!known.TryGetValue(id, out var device))
+                {
+                    known[id] = device = new Device(id, name);
+                }
+                return device;
+            }
+        }
+
+        /// <summary>The device whose Android record this is (its id is made from the address).</summary>
+        internal Device DeviceFor(BluetoothDevice nativeDevice)
+        {
+            var id = new byte[16];
+            Convert.FromHexString(nativeDevice.Address.Replace(":", "")).CopyTo(id, 10);
+            return DeviceFor(new Guid(id), null);
+        }
+
+        /// <summary>Reports each dongle in range at once, then listens until ScanTimeout ends.</summary>
+        public async Task StartScanningForDevicesAsync()
+        {
+            discovered.Clear();
+            foreach (var dongle in DonglesInRange())
+            {
+                var device = DeviceFor(dongle.Key, dongle.Value);
+                discovered.Add(device);
+                DeviceDiscovered?.Invoke(this, new DeviceEventArgs { Device = device });
+            }
+            await Task.Delay(ScanTimeout).ConfigureAwait(false);
+        }
+
+        public async Task<IDevice> ConnectToKnownDeviceAsync(Guid deviceGuid, ConnectParameters connectParameters = default, CancellationToken cancellationToken = default)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            if (!DonglesInRange().TryGetValue(deviceGuid, out var name))
+            {
+                throw new DeviceConnectionException(deviceGuid, null, $"Device {deviceGuid} is not in range.");
+            }
+            var device = DeviceFor(deviceGuid, name);
+            if (device.State != DeviceState.Connected)
+            {
+                device.State = DeviceState.Connecting;
+                try
+                {
+                    await Task.Delay(LinkDelay, cancellationToken).ConfigureAwait(false);
+                }
+                catch (OperationCanceledException)
+                {
+                    device.State = DeviceState.Disconnected;
+                    throw;
+                }
+                device.Connected();
+                lock (connected)
+                {
+                    connected.Add(device);
+                }
+                Trace.Message("Connected to {0}", device.Id);
+            }
+            return device;
+        }
+
+        public Task DisconnectDeviceAsync(IDevice device)
+        {
+            if (device is Device ours && ours.State == DeviceState.Connected)
+            {
+                ours.Disconnected();
+                lock (connected)
+                {
+                    connected.Remove(ours);
+                }
+                Trace.Message("Disconnected from {0}", ours.Id);
+                DeviceDisconnected?.Invoke(this, new DeviceEventArgs { Device = ours });
+            }
+            return Task.CompletedTask;
+        }
+    }
+
+    /// <summary>A dongle as the radio sees it; its Android record has the id's last six bytes as address.</summary>
+    class Device : IDevice
+    {
+        IList<IService> services = new List<IService>();
+
+        public Device(Guid id, string name)
+        {
+            Id = id;
+            Name = name;
+            var address = string.Join(":", id.ToByteArray().Skip(10).Select(b => b.ToString("X2")));
+            NativeDevice = BluetoothAdapter.DefaultAdapter.GetRemoteDevice(address);
+        }
+
+        public Guid Id { get; }
+        public string Name { get; }
+        public int Rssi => -60;
+        public object NativeDevice { get; }
+        public DeviceState State { get; internal set; }
+        public IList<AdvertisementRecord> AdvertisementRecords { get; } = new List<AdvertisementRecord>();
+
+        internal void Connected()
+        {
+            State = DeviceState.Connected;
+        }
+
+        internal void Disconnected()
+        {
+            State = DeviceState.Disconnected;
+        }
+
+        public Task<bool> UpdateRssiAsync() => Task.FromResult(State == DeviceState.Connected);
+
+        public Task<IList<IService>> GetServicesAsync(CancellationToken cancellationToken = default) => Task.FromResult(services);
+
+        public Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default) => Task.FromResult(services.FirstOrDefault(s => s.Id == id));
+
+        public Task<int> RequestMtuAsync(int requestValue) => Task.FromResult(23);
+
+        public bool UpdateConnectionInterval(ConnectionInterval interval) => State == DeviceState.Connected;
+
+        /// <summary>The record stays the radio's for the next connection.</summary>
+        public void Dispose()
+        {
+        }
+    }
+}
