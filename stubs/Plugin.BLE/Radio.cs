@@ -44,8 +44,15 @@ namespace Plugin.BLE
 
         public int ScanTimeout { get; set; } = 10000;
         public ScanMode ScanMode { get; set; } = ScanMode.Balanced;
-        public IReadOnlyList<IDevice> DiscoveredDevices => discovered;
-        public IReadOnlyList<IDevice> ConnectedDevices => connected;
+        public IReadOnlyList<IDevice> DiscoveredDevices
+        {
+            get { lock (discovered) return discovered.ToList(); }
+        }
+
+        public IReadOnlyList<IDevice> ConnectedDevices
+        {
+            get { lock (connected) return connected.ToList(); }
+        }
 
         /// <summary>The dongles in range, by id, from BLE_DONGLES.</summary>
         static Dictionary<Guid, string> DonglesInRange()
@@ -75,9 +82,17 @@ namespace Plugin.BLE
             }
         }
 
-        /// <summary>The device whose Android record this is (its id is made from the address).</summary>
+        /// <summary>The device whose Android record this is; one not seen yet gets an id made from the address.</summary>
         internal Device DeviceFor(BluetoothDevice nativeDevice)
         {
+            lock (known)
+            {
+                var device = known.Values.FirstOrDefault(d => d.NativeDevice == nativeDevice);
+                if (device != null)
+                {
+                    return device;
+                }
+            }
             var id = new byte[16];
             Convert.FromHexString(nativeDevice.Address.Replace(":", "")).CopyTo(id, 10);
             return DeviceFor(new Guid(id), null);
@@ -86,11 +101,17 @@ namespace Plugin.BLE
         /// <summary>Reports each dongle in range at once, then listens until ScanTimeout ends.</summary>
         public async Task StartScanningForDevicesAsync()
         {
-            discovered.Clear();
+            lock (discovered)
+            {
+                discovered.Clear();
+            }
             foreach (var dongle in DonglesInRange())
             {
                 var device = DeviceFor(dongle.Key, dongle.Value);
-                discovered.Add(device);
+                lock (discovered)
+                {
+                    discovered.Add(device);
+                }
                 DeviceDiscovered?.Invoke(this, new DeviceEventArgs { Device = device });
             }
             await Task.Delay(ScanTimeout).ConfigureAwait(false);
@@ -113,15 +134,24 @@ namespace Plugin.BLE
                 }
                 catch (OperationCanceledException)
                 {
-                    device.State = DeviceState.Disconnected;
+                    lock (connected)
+                    {
+                        if (!connected.Contains(device))
+                        {
+                            device.State = DeviceState.Disconnected;
+                        }
+                    }
                     throw;
                 }
-                device.Connected();
                 lock (connected)
                 {
-                    connected.Add(device);
+                    if (!connected.Contains(device))
+                    {
+                        device.Connected();
+                        connected.Add(device);
+                        Trace.Message("Connected to {0}", device.Id);
+                    }
                 }
-                Trace.Message("Connected to {0}", device.Id);
             }
             return device;
         }
@@ -130,9 +160,9 @@ namespace Plugin.BLE
         {
             if (device is Device ours && ours.State == DeviceState.Connected)
             {
-                ours.Disconnected();
                 lock (connected)
                 {
+                    ours.Disconnected();
                     connected.Remove(ours);
                 }
                 Trace.Message("Disconnected from {0}", ours.Id);
@@ -145,7 +175,7 @@ namespace Plugin.BLE
     /// <summary>A dongle as the radio sees it; its Android record has the id's last six bytes as address.</summary>
     class Device : IDevice
     {
-        IList<IService> services = new List<IService>();
+        const int DefaultMtu = 23, MaxMtu = 247;
 
         public Device(Guid id, string name)
         {
@@ -153,6 +183,7 @@ namespace Plugin.BLE
             Name = name;
             var address = string.Join(":", id.ToByteArray().Skip(10).Select(b => b.ToString("X2")));
             NativeDevice = BluetoothAdapter.DefaultAdapter.GetRemoteDevice(address);
+            Hardware = new DongleHardware(this);
         }
 
         public Guid Id { get; }
@@ -161,10 +192,17 @@ namespace Plugin.BLE
         public object NativeDevice { get; }
         public DeviceState State { get; internal set; }
         public IList<AdvertisementRecord> AdvertisementRecords { get; } = new List<AdvertisementRecord>();
+        internal DongleHardware Hardware { get; }
+        internal int Mtu { get; private set; } = DefaultMtu;
 
         internal void Connected()
         {
-            State = DeviceState.Connected;
+            lock (Hardware)
+            {
+                Mtu = DefaultMtu;
+                Hardware.Reset();
+                State = DeviceState.Connected;
+            }
         }
 
         internal void Disconnected()
@@ -174,11 +212,20 @@ namespace Plugin.BLE
 
         public Task<bool> UpdateRssiAsync() => Task.FromResult(State == DeviceState.Connected);
 
-        public Task<IList<IService>> GetServicesAsync(CancellationToken cancellationToken = default) => Task.FromResult(services);
+        public Task<IList<IService>> GetServicesAsync(CancellationToken cancellationToken = default) => Task.FromResult(Hardware.Services);
 
-        public Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default) => Task.FromResult(services.FirstOrDefault(s => s.Id == id));
+        public Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default) => Task.FromResult(Hardware.Services.FirstOrDefault(s => s.Id == id));
 
-        public Task<int> RequestMtuAsync(int requestValue) => Task.FromResult(23);
+        /// <summary>Both sides settle on the smaller of the asked MTU and the dongle's largest.</summary>
+        public async Task<int> RequestMtuAsync(int requestValue)
+        {
+            await Task.Delay(Adapter.LinkDelay).ConfigureAwait(false);
+            if (State != DeviceState.Connected)
+            {
+                throw new InvalidOperationException("The device is not connected.");
+            }
+            return Mtu = Math.Clamp(requestValue, DefaultMtu, MaxMtu);
+        }
 
         public bool UpdateConnectionInterval(ConnectionInterval interval) => State == DeviceState.Connected;
 
