@@ -44,6 +44,8 @@ namespace Android.Bluetooth
         public const string ExtraPairingVariant = "android.bluetooth.device.extra.PAIRING_VARIANT";
         public const int PairingVariantPin = 0;
 
+        readonly object bonding = new object();
+
         internal BluetoothDevice(string address)
         {
             Address = address;
@@ -57,7 +59,7 @@ namespace Android.Bluetooth
         /// <summary>Starts pairing with a device that is not bonded; false when it already is.</summary>
         public bool CreateBond()
         {
-            lock (this)
+            lock (bonding)
             {
                 if (BondState != Bond.None)
                 {
@@ -75,7 +77,7 @@ namespace Android.Bluetooth
         /// <summary>Hidden Android API (removeBond), reached by Java reflection: forgets the pairing.</summary>
         public bool RemoveBond()
         {
-            lock (this)
+            lock (bonding)
             {
                 if (BondState == Bond.None)
                 {
