@@ -5,7 +5,7 @@ namespace SelneVio.Android
 	public partial class Resource
 	{
 		
-		public class Id
+		public partial class Id
 		{
 			
 			public const int ALT = 2131623997;
@@ -1316,6 +1316,672 @@ namespace SelneVio.Android
 			
 			public const int yellow = 2131624200;
 			
+			public const int AllParamLink = 2131624590;
+			
+			public const int BoatNotification = 2131624591;
+			
+			public const int EasyConnectDevicelistRefresher = 2131624592;
+			
+			public const int EasyConnectDevicetoolbar = 2131624593;
+			
+			public const int NewUpdate = 2131624594;
+			
+			public const int _bleContainer = 2131624595;
+			
+			public const int _bleContainerAlternative = 2131624596;
+			
+			public const int _boatNameSettings = 2131624597;
+			
+			public const int _dongleID = 2131624598;
+			
+			public const int _listViewVesselDetails = 2131624599;
+			
+			public const int _popupDescription = 2131624600;
+			
+			public const int _popupTitle = 2131624601;
+			
+			public const int _progressBar = 2131624602;
+			
+			public const int _textViewTopRightCorner = 2131624603;
+			
+			public const int accessMyVesselsButton = 2131624604;
+			
+			public const int actionButton = 2131624605;
+			
+			public const int action_composeEmail = 2131624606;
+			
+			public const int action_delete = 2131624607;
+			
+			public const int action_external_webview = 2131624608;
+			
+			public const int action_gauge_type_batery = 2131624609;
+			
+			public const int action_gauge_type_depth = 2131624610;
+			
+			public const int action_gauge_type_engine_angle = 2131624611;
+			
+			public const int action_gauge_type_trim_angle = 2131624612;
+			
+			public const int action_merge = 2131624613;
+			
+			public const int action_refresh = 2131624614;
+			
+			public const int action_select_all = 2131624615;
+			
+			public const int addPhotoText = 2131624616;
+			
+			public const int add_boat_toolbar = 2131624617;
+			
+			public const int add_edit_vessel = 2131624618;
+			
+			public const int addvesselScreen = 2131624619;
+			
+			public const int allJourneys = 2131624620;
+			
+			public const int availableVersion = 2131624621;
+			
+			public const int bg = 2131624622;
+			
+			public const int bleDevText = 2131624623;
+			
+			public const int bleWrapper = 2131624624;
+			
+			public const int bluetoothStatus = 2131624625;
+			
+			public const int boardAndVersionFragmentPort = 2131624626;
+			
+			public const int boatDetailsListlinearLayout = 2131624627;
+			
+			public const int boatImage = 2131624628;
+			
+			public const int boatName = 2131624629;
+			
+			public const int boat_details_save = 2131624630;
+			
+			public const int boat_placeholder = 2131624631;
+			
+			public const int btn_apply = 2131624632;
+			
+			public const int btn_cancel = 2131624633;
+			
+			public const int btn_showHomeMap = 2131624634;
+			
+			public const int captain_frag_gauge_center = 2131624635;
+			
+			public const int captain_frag_gauge_list = 2131624636;
+			
+			public const int captain_frag_gauge_textsect_bottomleft = 2131624637;
+			
+			public const int captain_frag_gauge_textsect_bottomright = 2131624638;
+			
+			public const int captain_frag_gauge_textsect_left = 2131624639;
+			
+			public const int captain_frag_gauge_textsect_right = 2131624640;
+			
+			public const int captain_fuel_bar = 2131624641;
+			
+			public const int captain_map = 2131624642;
+			
+			public const int captain_map_touchview = 2131624643;
+			
+			public const int captain_navigation = 2131624644;
+			
+			public const int captain_rpm = 2131624645;
+			
+			public const int captain_settings = 2131624646;
+			
+			public const int captain_status = 2131624647;
+			
+			public const int captain_status_count = 2131624648;
+			
+			public const int captain_trip = 2131624649;
+			
+			public const int captain_trip_list = 2131624650;
+			
+			public const int circle_fuel_tank_indicator_bottom = 2131624651;
+			
+			public const int clear_faults = 2131624652;
+			
+			public const int compassneedleview = 2131624653;
+			
+			public const int compassview = 2131624654;
+			
+			public const int compose_mail = 2131624655;
+			
+			public const int crop = 2131624656;
+			
+			public const int crop_toolbar = 2131624657;
+			
+			public const int dealerWrapper = 2131624658;
+			
+			public const int debug_activity_toolbar = 2131624659;
+			
+			public const int deviceGuid = 2131624660;
+			
+			public const int deviceName = 2131624661;
+			
+			public const int display_x100 = 2131624662;
+			
+			public const int distanceRemaining = 2131624663;
+			
+			public const int dongleList = 2131624664;
+			
+			public const int donglePinPort = 2131624665;
+			
+			public const int donglePortContainer = 2131624666;
+			
+			public const int easyConnectInterfaceValuePort = 2131624667;
+			
+			public const int easyconnectdevicelist = 2131624668;
+			
+			public const int ed_journey_detail_name = 2131624669;
+			
+			public const int edit_boat_name = 2131624670;
+			
+			public const int edit_dealer_email = 2131624671;
+			
+			public const int edit_dongle_pin = 2131624672;
+			
+			public const int engineHoursTimestamp = 2131624673;
+			
+			public const int engine_hours_timestamp_tv = 2131624674;
+			
+			public const int errorText = 2131624675;
+			
+			public const int evcStatus = 2131624676;
+			
+			public const int evc_about_viewpager = 2131624677;
+			
+			public const int fab_add_vessel = 2131624678;
+			
+			public const int faultCodesList = 2131624679;
+			
+			public const int faultTitle = 2131624680;
+			
+			public const int fault_codes_rv = 2131624681;
+			
+			public const int faultcode_status_icon = 2131624682;
+			
+			public const int faultcode_title_tv = 2131624683;
+			
+			public const int findDealerWebView = 2131624684;
+			
+			public const int fragment = 2131624685;
+			
+			public const int fragment_boat_details = 2131624686;
+			
+			public const int fragment_dealers = 2131624687;
+			
+			public const int fragment_faq = 2131624688;
+			
+			public const int fragment_faq_webview = 2131624689;
+			
+			public const int fragment_legal_info = 2131624690;
+			
+			public const int fragment_vessel_list = 2131624691;
+			
+			public const int fuelValue_bottom_tv = 2131624692;
+			
+			public const int fuelValue_top_tv = 2131624693;
+			
+			public const int gaugeListView = 2131624694;
+			
+			public const int gauge_center_icon = 2131624695;
+			
+			public const int gauge_center_icon_content = 2131624696;
+			
+			public const int gauge_center_unit_text = 2131624697;
+			
+			public const int gauge_left_icon = 2131624698;
+			
+			public const int gauge_left_icon_content = 2131624699;
+			
+			public const int gauge_left_unit_text = 2131624700;
+			
+			public const int gauge_left_value_text = 2131624701;
+			
+			public const int gauge_onlyport_text = 2131624702;
+			
+			public const int gauge_onlystarboard_text = 2131624703;
+			
+			public const int gauge_popup_coolant_temperature = 2131624704;
+			
+			public const int gauge_popup_engine_speed = 2131624705;
+			
+			public const int gauge_popup_fuel = 2131624706;
+			
+			public const int gauge_popup_oil_pressure = 2131624707;
+			
+			public const int gauge_popup_rudder = 2131624708;
+			
+			public const int gauge_popup_speed = 2131624709;
+			
+			public const int gauge_popup_voltage = 2131624710;
+			
+			public const int gauge_right_value_text = 2131624711;
+			
+			public const int gauge_textview_container = 2131624712;
+			
+			public const int gauge_textview_content = 2131624713;
+			
+			public const int gauge_textview_footertext = 2131624714;
+			
+			public const int gauge_textview_header = 2131624715;
+			
+			public const int gauge_textview_text = 2131624716;
+			
+			public const int gauge_twindivider = 2131624717;
+			
+			public const int gauge_type_cooltemp = 2131624718;
+			
+			public const int gauge_type_depth = 2131624719;
+			
+			public const int gauge_type_fuel = 2131624720;
+			
+			public const int gauge_type_menu_distance = 2131624721;
+			
+			public const int gauge_type_menu_fuel_average = 2131624722;
+			
+			public const int gauge_type_menu_fuel_average_rate = 2131624723;
+			
+			public const int gauge_type_menu_fuel_now = 2131624724;
+			
+			public const int gauge_type_menu_fuel_rate = 2131624725;
+			
+			public const int gauge_type_menu_fuel_used = 2131624726;
+			
+			public const int gauge_type_menu_time = 2131624727;
+			
+			public const int gauge_type_menu_trip = 2131624728;
+			
+			public const int gauge_type_oilpress = 2131624729;
+			
+			public const int gauge_type_powertrim = 2131624730;
+			
+			public const int gauge_type_powertrimrel = 2131624731;
+			
+			public const int gauge_type_rpm = 2131624732;
+			
+			public const int gauge_type_rudder = 2131624733;
+			
+			public const int gauge_type_speed = 2131624734;
+			
+			public const int gauge_type_volt = 2131624735;
+			
+			public const int gauge_unit_text = 2131624736;
+			
+			public const int gauge_value_0 = 2131624737;
+			
+			public const int gauge_value_1 = 2131624738;
+			
+			public const int gauge_value_2 = 2131624739;
+			
+			public const int gauge_value_3 = 2131624740;
+			
+			public const int gauge_value_4 = 2131624741;
+			
+			public const int gauge_value_5 = 2131624742;
+			
+			public const int gauge_value_6 = 2131624743;
+			
+			public const int gauge_value_text = 2131624744;
+			
+			public const int gauge_value_text_port = 2131624745;
+			
+			public const int gauge_value_text_starboard = 2131624746;
+			
+			public const int horizontalLineSeperatorProgress = 2131624747;
+			
+			public const int horizontal_fuel_view_bottom = 2131624748;
+			
+			public const int horizontal_fuel_view_top = 2131624749;
+			
+			public const int iconView = 2131624750;
+			
+			public const int imageViewPlaceholder = 2131624751;
+			
+			public const int image_crop = 2131624752;
+			
+			public const int imgIcon = 2131624753;
+			
+			public const int infoDetails = 2131624754;
+			
+			public const int info_details_map_fragment_container = 2131624755;
+			
+			public const int input_dealer_email = 2131624756;
+			
+			public const int installationTypeContainer = 2131624757;
+			
+			public const int installationTypeFragment = 2131624758;
+			
+			public const int installationTypeText = 2131624759;
+			
+			public const int installationTypeWrapper = 2131624760;
+			
+			public const int interfaceUpdateHeader = 2131624761;
+			
+			public const int interfaceUpdateSection = 2131624762;
+			
+			public const int itemAddAnotherVessel = 2131624763;
+			
+			public const int itemAddNewVessel = 2131624764;
+			
+			public const int itemAddVessel = 2131624765;
+			
+			public const int itemBleDongleConnection = 2131624766;
+			
+			public const int itemBoatDetails = 2131624767;
+			
+			public const int itemBoatEngine = 2131624768;
+			
+			public const int itemCaptain = 2131624769;
+			
+			public const int itemCompassVsGpsHeading = 2131624770;
+			
+			public const int itemDealer = 2131624771;
+			
+			public const int itemDebugger = 2131624772;
+			
+			public const int itemDetailView = 2131624773;
+			
+			public const int itemDistanceMeasurementSystem = 2131624774;
+			
+			public const int itemEVCGatewayEnabled = 2131624775;
+			
+			public const int itemGauges = 2131624776;
+			
+			public const int itemHome = 2131624777;
+			
+			public const int itemLegalInfo = 2131624778;
+			
+			public const int itemMyVessels = 2131624779;
+			
+			public const int itemNMEAGatewayEnabled = 2131624780;
+			
+			public const int itemOverallMeasurementSystem = 2131624781;
+			
+			public const int itemOverallView = 2131624782;
+			
+			public const int itemSpeedMeasurementSystem = 2131624783;
+			
+			public const int itemSpeedView = 2131624784;
+			
+			public const int journeyDate = 2131624785;
+			
+			public const int journeyName = 2131624786;
+			
+			public const int journey_details_title = 2131624787;
+			
+			public const int journey_info_detail_date = 2131624788;
+			
+			public const int journey_info_detail_distance = 2131624789;
+			
+			public const int journey_info_detail_end_time = 2131624790;
+			
+			public const int journey_info_detail_start_time = 2131624791;
+			
+			public const int journey_info_detail_total_time = 2131624792;
+			
+			public const int largeGauge0 = 2131624793;
+			
+			public const int largeGauge1 = 2131624794;
+			
+			public const int link_findyourdealer = 2131624795;
+			
+			public const int listTrip = 2131624796;
+			
+			public const int listview = 2131624797;
+			
+			public const int listview_parameter_list = 2131624798;
+			
+			public const int loadingprogressbar = 2131624799;
+			
+			public const int longDetailedText = 2131624800;
+			
+			public const int longFaultCodeDefinition = 2131624801;
+			
+			public const int map = 2131624802;
+			
+			public const int mapCaptainNavLoc = 2131624803;
+			
+			public const int mapFragment = 2131624804;
+			
+			public const int map_captain_fragment = 2131624805;
+			
+			public const int menuOpenExternal = 2131624806;
+			
+			public const int menuReload = 2131624807;
+			
+			public const int menu_add_vessel_done = 2131624808;
+			
+			public const int menu_averagefuel = 2131624809;
+			
+			public const int menu_averagefuelrate = 2131624810;
+			
+			public const int menu_boat_settings_save = 2131624811;
+			
+			public const int menu_fuel = 2131624812;
+			
+			public const int menu_fuelrate = 2131624813;
+			
+			public const int menu_fuelused = 2131624814;
+			
+			public const int menu_timeremaining = 2131624815;
+			
+			public const int menu_trip = 2131624816;
+			
+			public const int multipleEngineFuel = 2131624817;
+			
+			public const int multipleEngineHours = 2131624818;
+			
+			public const int myView_gaugeTextView0 = 2131624819;
+			
+			public const int myView_gaugeTextView1 = 2131624820;
+			
+			public const int nav_header_imageButton = 2131624821;
+			
+			public const int nav_map = 2131624822;
+			
+			public const int nav_vessel_details = 2131624823;
+			
+			public const int navbar_item_captain_dashboard = 2131624824;
+			
+			public const int navbar_item_captain_parameter_list = 2131624825;
+			
+			public const int navbar_item_captain_tablet_dashboard = 2131624826;
+			
+			public const int navbar_item_captian_diagnostics = 2131624827;
+			
+			public const int navbar_item_captian_software_info = 2131624828;
+			
+			public const int navbar_item_home = 2131624829;
+			
+			public const int navbar_item_more = 2131624830;
+			
+			public const int navbar_item_my_dealers = 2131624831;
+			
+			public const int navbar_item_my_vessels = 2131624832;
+			
+			public const int navigation = 2131624833;
+			
+			public const int navigation_actionbar_captain_dashboard = 2131624834;
+			
+			public const int navigation_actionbar_captain_map = 2131624835;
+			
+			public const int navigation_actionbar_captain_my_view = 2131624836;
+			
+			public const int navigation_actionbar_captain_status = 2131624837;
+			
+			public const int navigation_actionbar_captain_trip = 2131624838;
+			
+			public const int navigation_actionbar_dashboard = 2131624839;
+			
+			public const int navigation_actionbar_journey = 2131624840;
+			
+			public const int navigation_actionbar_map = 2131624841;
+			
+			public const int navigation_actionbar_status = 2131624842;
+			
+			public const int navigation_captain_dashboard = 2131624843;
+			
+			public const int navigation_captain_diagnostics = 2131624844;
+			
+			public const int navigation_captain_parameter_list = 2131624845;
+			
+			public const int navigation_captain_software_info = 2131624846;
+			
+			public const int navigation_home = 2131624847;
+			
+			public const int navigation_journey_list = 2131624848;
+			
+			public const int navigation_more = 2131624849;
+			
+			public const int navigation_my_dealers = 2131624850;
+			
+			public const int navigation_my_vessels = 2131624851;
+			
+			public const int never_show_again_btn = 2131624852;
+			
+			public const int nmeaStatus = 2131624853;
+			
+			public const int ok_disclaimer_btn = 2131624854;
+			
+			public const int paramDescriptionBoatDetails = 2131624855;
+			
+			public const int paramValueBoatDetails = 2131624856;
+			
+			public const int parameter_group_text_view = 2131624857;
+			
+			public const int parameter_name_text_view = 2131624858;
+			
+			public const int parameter_value_text_view = 2131624859;
+			
+			public const int pictureAddText = 2131624860;
+			
+			public const int portEngineFuelLevel = 2131624861;
+			
+			public const int portEngineHours = 2131624862;
+			
+			public const int progressBarContainer = 2131624863;
+			
+			public const int recyclerView = 2131624864;
+			
+			public const int recyclerview = 2131624865;
+			
+			public const int rudder_icon_port = 2131624866;
+			
+			public const int rudder_icon_starboard = 2131624867;
+			
+			public const int save_journey_detail = 2131624868;
+			
+			public const int sendFaultCodeEmail = 2131624869;
+			
+			public const int settingsCaptainNavLoc = 2131624870;
+			
+			public const int share_journey_detail = 2131624871;
+			
+			public const int signal_test_tab_linearlayout = 2131624872;
+			
+			public const int singleEngineFuelLevel = 2131624873;
+			
+			public const int singleEngineHours = 2131624874;
+			
+			public const int singleSetupEngineFuel = 2131624875;
+			
+			public const int singleSetupEngineHours = 2131624876;
+			
+			public const int smallGauge0 = 2131624877;
+			
+			public const int smallGauge1 = 2131624878;
+			
+			public const int smallGauge2 = 2131624879;
+			
+			public const int softwareUpadteVersion = 2131624880;
+			
+			public const int softwareVersionContainer = 2131624881;
+			
+			public const int starboardEngineFuelLevel = 2131624882;
+			
+			public const int starboardEngineHours = 2131624883;
+			
+			public const int status = 2131624884;
+			
+			public const int statusCaptainNavLoc = 2131624885;
+			
+			public const int statusUnavailableView = 2131624886;
+			
+			public const int statusView = 2131624887;
+			
+			public const int status_icon = 2131624888;
+			
+			public const int t3Toolbar = 2131624889;
+			
+			public const int t3_txt_title = 2131624890;
+			
+			public const int textUnit = 2131624891;
+			
+			public const int textValue = 2131624892;
+			
+			public const int textViewReleaseNotes = 2131624893;
+			
+			public const int toolBarTitle = 2131624894;
+			
+			public const int toolbar = 2131624895;
+			
+			public const int toolbarTitle = 2131624896;
+			
+			public const int toolbarTitleText = 2131624897;
+			
+			public const int toolbar_text_view_title = 2131624898;
+			
+			public const int toolbar_title_only_text_view = 2131624899;
+			
+			public const int trailHidden = 2131624900;
+			
+			public const int tripCaptainNavLoc = 2131624901;
+			
+			public const int tvToolbarTitle = 2131624902;
+			
+			public const int twinSetupEngineFuel = 2131624903;
+			
+			public const int twinSetupEngineHours = 2131624904;
+			
+			public const int twin_div = 2131624905;
+			
+			public const int txt_interfaceUpdateAvailableVersionValue = 2131624906;
+			
+			public const int txtviewtitle = 2131624907;
+			
+			public const int unit_text = 2131624908;
+			
+			public const int updateDownloadProgressBar = 2131624909;
+			
+			public const int updateStatusLabel = 2131624910;
+			
+			public const int uploadNewVersionArrow = 2131624911;
+			
+			public const int userImage = 2131624912;
+			
+			public const int user_dialog_connect_to_device_view = 2131624913;
+			
+			public const int user_dialog_connection_ok_view = 2131624914;
+			
+			public const int user_dialog_disconnect_view = 2131624915;
+			
+			public const int user_dialog_faulty_view = 2131624916;
+			
+			public const int user_dialog_list_found_devices_view = 2131624917;
+			
+			public const int user_dialog_searching_for_devices_view = 2131624918;
+			
+			public const int versionNumberText = 2131624919;
+			
+			public const int view_pager_frame_layout_compass_captain = 2131624920;
+			
+			public const int view_pager_frame_layout_dashboard_home = 2131624921;
+			
+			public const int webView_legal = 2131624922;
+			
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1329,7 +1995,7 @@ namespace SelneVio.Android
 		/// <summary>
 		///  Integer definitions
 		/// </summary>
-		public class Integer
+		public partial class Integer
 		{
 			
 			public const int abc_config_activityDefaultDur = 2131361793;

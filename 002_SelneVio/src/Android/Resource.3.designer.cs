@@ -274,6 +274,96 @@ namespace SelneVio.Android {
 			
 			public const int view_empty = 2131034242;
 
+			public const int AddBoat = 2131034243;
+			
+			public const int BoatDetailsListItem = 2131034244;
+			
+			public const int BoatDetailsView = 2131034245;
+			
+			public const int CaptainTripFragment = 2131034246;
+			
+			public const int DebugActivity = 2131034247;
+			
+			public const int DetailedStatus = 2131034248;
+			
+			public const int GaugeListItem = 2131034249;
+			
+			public const int GoogleMapFragment = 2131034250;
+			
+			public const int ListitemTripComputer = 2131034251;
+			
+			public const int TestView = 2131034252;
+			
+			public const int activityWebView = 2131034253;
+			
+			public const int activity_easyconnect_device_list = 2131034254;
+			
+			public const int activity_evcabout = 2131034255;
+			
+			public const int activity_listview = 2131034256;
+			
+			public const int activity_my_vessels = 2131034257;
+			
+			public const int activity_splash = 2131034258;
+			
+			public const int captain_dashboard = 2131034259;
+			
+			public const int captain_map = 2131034260;
+			
+			public const int captain_my_view_layout = 2131034261;
+			
+			public const int faultcode_info_page_captain = 2131034262;
+			
+			public const int faultcode_recyclerview_layout = 2131034263;
+			
+			public const int frag_faq = 2131034264;
+			
+			public const int frag_gauge_text = 2131034265;
+			
+			public const int fragment_compass = 2131034266;
+			
+			public const int fragment_dashboard_home = 2131034267;
+			
+			public const int fragment_gaugelisttrip = 2131034268;
+			
+			public const int fragment_homejourney = 2131034269;
+			
+			public const int fragment_legal_webview = 2131034270;
+			
+			public const int fragment_map_home = 2131034271;
+			
+			public const int frame_layout_compass_captain = 2131034272;
+			
+			public const int frame_layout_dashboard_home = 2131034273;
+			
+			public const int fuel_bar_fragment = 2131034274;
+			
+			public const int gauge_five_segments = 2131034275;
+			
+			public const int gauge_list_dashboard = 2131034276;
+			
+			public const int gauge_rudder = 2131034277;
+			
+			public const int gauge_six_segments = 2131034278;
+			
+			public const int graph = 2131034279;
+			
+			public const int layout_parameter_header_row = 2131034280;
+			
+			public const int layout_parameter_row = 2131034281;
+			
+			public const int line_with_text_and_radio_button = 2131034282;
+			
+			public const int list_item_device = 2131034283;
+			
+			public const int listrow_homejourney_item = 2131034284;
+			
+			public const int shared_popup_message = 2131034285;
+			
+			public const int status_captain_layout = 2131034286;
+			
+			public const int statushome_layout = 2131034287;
+			
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -320,6 +410,38 @@ namespace SelneVio.Android {
 			public const int toolbar_journey_detail_menu = 2131886095;
 
 			public const int toolbar_web_view = 2131886096;
+			
+			public const int SaveInMainToolBarMenu = 2131886097;
+			
+			public const int TripComputerTypeMenu = 2131886098;
+			
+			public const int add_vessel_menu = 2131886099;
+			
+			public const int available_gauge_types = 2131886100;
+			
+			public const int boat_overview_save = 2131886101;
+			
+			public const int drawer_menu = 2131886102;
+			
+			public const int faqtoolbarmenu = 2131886103;
+			
+			public const int faults_menu = 2131886104;
+			
+			public const int journey_details_menu = 2131886105;
+			
+			public const int main_trip_menu = 2131886106;
+			
+			public const int menu_gauge_type_popup = 2131886107;
+			
+			public const int menu_tripcomputer = 2131886108;
+			
+			public const int popup_menu_five = 2131886109;
+			
+			public const int popup_menu_six = 2131886110;
+			
+			public const int select_menu = 2131886111;
+			
+			public const int web_view_menu = 2131886112;
 			
 			static Menu() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -995,6 +1117,196 @@ namespace SelneVio.Android {
 			public const int want_to_reconnect = 2131427623;
 			
 			public const int yesterday = 2131427541;
+			
+			public const int DetailsListChassiNrKey = 2131427645;
+			
+			public const int DrivelinePort = 2131427646;
+			
+			public const int DrivelineStarboard = 2131427647;
+			
+			public const int FaultCodesActive = 2131427648;
+			
+			public const int FaultCodesHistoric = 2131427649;
+			
+			public const int ShareFaultCode1 = 2131427650;
+			
+			public const int ShareFaultCode2 = 2131427651;
+			
+			public const int ShareFaultCode3 = 2131427652;
+			
+			public const int add_boat_title = 2131427653;
+			
+			public const int alert_exit_negative = 2131427654;
+			
+			public const int alert_exit_positive = 2131427655;
+			
+			public const int alert_exit_text = 2131427656;
+			
+			public const int alert_exit_title = 2131427657;
+			
+			public const int ble_device_select_title = 2131427658;
+			
+			public const int captain_hide_trail = 2131427659;
+			
+			public const int captain_show_trail = 2131427660;
+			
+			public const int catch_mail_setup_error_button = 2131427661;
+			
+			public const int catch_mail_setup_error_message = 2131427662;
+			
+			public const int catch_mail_setup_error_title = 2131427663;
+			
+			public const int comm_device_name = 2131427664;
+			
+			public const int compass_heading = 2131427665;
+			
+			public const int connection_failed_to_open_message = 2131427666;
+			
+			public const int connection_failed_to_open_title = 2131427667;
+			
+			public const int countselected = 2131427668;
+			
+			public const int crop_title = 2131427669;
+			
+			public const int dashboardDownloadToday = 2131427670;
+			
+			public const int dashboardDownloadYesterday = 2131427671;
+			
+			public const int dialog_cancel = 2131427672;
+			
+			public const int dialog_message_clear_stored_faults = 2131427673;
+			
+			public const int dialog_ok = 2131427674;
+			
+			public const int dialog_text_clear_stored_faults = 2131427675;
+			
+			public const int dismiss = 2131427676;
+			
+			public const int email_no_app_button = 2131427677;
+			
+			public const int email_no_app_message = 2131427678;
+			
+			public const int email_no_app_title = 2131427679;
+			
+			public const int error_add_name = 2131427680;
+			
+			public const int error_no_bluetooth = 2131427681;
+			
+			public const int error_no_boat_name = 2131427682;
+			
+			public const int error_no_contacts_applications = 2131427683;
+			
+			public const int error_title = 2131427684;
+			
+			public const int feet = 2131427685;
+			
+			public const int find_dealer_title = 2131427686;
+			
+			public const int gauge_distance_empty = 2131427687;
+			
+			public const int gauge_distance_trip = 2131427688;
+			
+			public const int gauge_fuel_used = 2131427689;
+			
+			public const int gauge_fueleconomy_average = 2131427690;
+			
+			public const int gauge_fueleconomy_now = 2131427691;
+			
+			public const int gauge_fuelrate_average = 2131427692;
+			
+			public const int gauge_fuelrate_rate = 2131427693;
+			
+			public const int gauge_time_empty = 2131427694;
+			
+			public const int gaugetype_depth = 2131427695;
+			
+			public const int gaugetype_engine = 2131427696;
+			
+			public const int gaugetype_engineangle = 2131427697;
+			
+			public const int gaugetype_trimangle = 2131427698;
+			
+			public const int gaugetype_voltage = 2131427699;
+			
+			public const int gps_heading = 2131427700;
+			
+			public const int installation_type_activity_title = 2131427701;
+			
+			public const int interfaceUpdateFoundDescription = 2131427702;
+			
+			public const int joruneyhome_deleteallrequest_warning = 2131427703;
+			
+			public const int journeyhome_deleteallrequest = 2131427704;
+			
+			public const int journeyhome_mergemessage = 2131427705;
+			
+			public const int journeyhome_minmerge = 2131427706;
+			
+			public const int journyhome_canceldeletlogging = 2131427707;
+			
+			public const int kpa = 2131427708;
+			
+			public const int legal_information = 2131427709;
+			
+			public const int menu_active = 2131427710;
+			
+			public const int menu_deselect_all = 2131427711;
+			
+			public const int menu_select_all = 2131427712;
+			
+			public const int meters = 2131427713;
+			
+			public const int nav_drawer_your_settings = 2131427714;
+			
+			public const int navigation_add_another_vessel = 2131427715;
+			
+			public const int navigation_add_vessel = 2131427716;
+			
+			public const int navigation_boat_engine = 2131427717;
+			
+			public const int navigation_captain = 2131427718;
+			
+			public const int navigation_detail_view = 2131427719;
+			
+			public const int navigation_details = 2131427720;
+			
+			public const int navigation_edit_engine = 2131427721;
+			
+			public const int navigation_legal = 2131427722;
+			
+			public const int navigation_my_vessels = 2131427723;
+			
+			public const int navigation_overall_view = 2131427724;
+			
+			public const int navigation_speed_view = 2131427725;
+			
+			public const int navigation_status_view = 2131427726;
+			
+			public const int navigation_twin_engines = 2131427727;
+			
+			public const int no = 2131427728;
+			
+			public const int ok = 2131427729;
+			
+			public const int ongoing = 2131427730;
+			
+			public const int placeholder_no_value = 2131427731;
+			
+			public const int psi = 2131427732;
+			
+			public const int speed_kmh = 2131427733;
+			
+			public const int speed_knots = 2131427734;
+			
+			public const int speed_mph = 2131427735;
+			
+			public const int title_myvessels = 2131427736;
+			
+			public const int unknown = 2131427737;
+			
+			public const int until = 2131427738;
+			
+			public const int yes = 2131427739;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -870,6 +870,168 @@ namespace SelneVio.Android
 			// aapt resource value: 0x7f020117
 			public const int tooltip_frame_light = 2130837783;
 			
+			// aapt resource value: 0x7f020120
+			public const int Battery_48 = 2130837792;
+			
+			// aapt resource value: 0x7f020121
+			public const int Coolant_Temperature_48 = 2130837793;
+			
+			// aapt resource value: 0x7f020122
+			public const int Depth_48 = 2130837794;
+			
+			// aapt resource value: 0x7f020123
+			public const int Engine_Speed_48 = 2130837795;
+			
+			// aapt resource value: 0x7f020124
+			public const int Fuel_Level_48 = 2130837796;
+			
+			// aapt resource value: 0x7f020125
+			public const int Oil_Pressure_48 = 2130837797;
+			
+			// aapt resource value: 0x7f020126
+			public const int Rudder_48 = 2130837798;
+			
+			// aapt resource value: 0x7f020127
+			public const int Speed_48 = 2130837799;
+			
+			// aapt resource value: 0x7f020128
+			public const int Trim_Angle_48 = 2130837800;
+			
+			// aapt resource value: 0x7f020129
+			public const int battery2 = 2130837801;
+			
+			// aapt resource value: 0x7f02012a
+			public const int canoe = 2130837802;
+			
+			// aapt resource value: 0x7f02012b
+			public const int check_green_fill = 2130837803;
+			
+			// aapt resource value: 0x7f02012c
+			public const int dashboard_active = 2130837804;
+			
+			// aapt resource value: 0x7f02012d
+			public const int dashboard_idle = 2130837805;
+			
+			// aapt resource value: 0x7f02012e
+			public const int defaultBoatImage = 2130837806;
+			
+			// aapt resource value: 0x7f02012f
+			public const int depth = 2130837807;
+			
+			// aapt resource value: 0x7f020130
+			public const int edittext_background = 2130837808;
+			
+			// aapt resource value: 0x7f020131
+			public const int engine = 2130837809;
+			
+			// aapt resource value: 0x7f020132
+			public const int error_critical = 2130837810;
+			
+			// aapt resource value: 0x7f020133
+			public const int error_info = 2130837811;
+			
+			// aapt resource value: 0x7f020134
+			public const int error_warning = 2130837812;
+			
+			// aapt resource value: 0x7f020135
+			public const int exclamtion_mark_yellow_fill = 2130837813;
+			
+			// aapt resource value: 0x7f020136
+			public const int faulcodes_divider = 2130837814;
+			
+			// aapt resource value: 0x7f020137
+			public const int gauge = 2130837815;
+			
+			// aapt resource value: 0x7f020138
+			public const int ic_helm_fuel = 2130837816;
+			
+			// aapt resource value: 0x7f020139
+			public const int ic_helm_oil = 2130837817;
+			
+			// aapt resource value: 0x7f02013a
+			public const int ic_helm_rpm = 2130837818;
+			
+			// aapt resource value: 0x7f02013b
+			public const int ic_helm_speed = 2130837819;
+			
+			// aapt resource value: 0x7f02013c
+			public const int ic_helm_temperature = 2130837820;
+			
+			// aapt resource value: 0x7f02013d
+			public const int ic_helm_voltage = 2130837821;
+			
+			// aapt resource value: 0x7f02013e
+			public const int icon_status_green = 2130837822;
+			
+			// aapt resource value: 0x7f02013f
+			public const int icon_status_red = 2130837823;
+			
+			// aapt resource value: 0x7f020140
+			public const int icon_status_yellow = 2130837824;
+			
+			// aapt resource value: 0x7f020141
+			public const int list_selector = 2130837825;
+			
+			// aapt resource value: 0x7f020142
+			public const int map_active = 2130837826;
+			
+			// aapt resource value: 0x7f020143
+			public const int map_idle = 2130837827;
+			
+			// aapt resource value: 0x7f020144
+			public const int noImage = 2130837828;
+			
+			// aapt resource value: 0x7f020145
+			public const int recyclerview_divider = 2130837829;
+			
+			// aapt resource value: 0x7f020146
+			public const int status_active = 2130837830;
+			
+			// aapt resource value: 0x7f020147
+			public const int status_inactive = 2130837831;
+			
+			// aapt resource value: 0x7f020148
+			public const int status_info = 2130837832;
+			
+			// aapt resource value: 0x7f020149
+			public const int status_stop = 2130837833;
+			
+			// aapt resource value: 0x7f02014a
+			public const int status_warning = 2130837834;
+			
+			// aapt resource value: 0x7f02014b
+			public const int trip_active = 2130837835;
+			
+			// aapt resource value: 0x7f02014c
+			public const int trip_inactive = 2130837836;
+			
+			// aapt resource value: 0x7f02014d
+			public const int tripcomputer_averagefuel = 2130837837;
+			
+			// aapt resource value: 0x7f02014e
+			public const int tripcomputer_averagefuelrate = 2130837838;
+			
+			// aapt resource value: 0x7f02014f
+			public const int tripcomputer_distanceempty = 2130837839;
+			
+			// aapt resource value: 0x7f020150
+			public const int tripcomputer_fuel = 2130837840;
+			
+			// aapt resource value: 0x7f020151
+			public const int tripcomputer_fuelrate = 2130837841;
+			
+			// aapt resource value: 0x7f020152
+			public const int tripcomputer_fuelused = 2130837842;
+			
+			// aapt resource value: 0x7f020153
+			public const int tripcomputer_throtle = 2130837843;
+			
+			// aapt resource value: 0x7f020154
+			public const int tripcomputer_timetoempty = 2130837844;
+			
+			// aapt resource value: 0x7f020155
+			public const int tripcomputer_trip = 2130837845;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
