@@ -15,6 +15,8 @@ namespace SelneVio.Tests
 
         public ObvirenTests()
         {
+            // Tasks left faulted by earlier tests are finalised before this test listens.
+            Collect();
             JNIEnv.JavaMethodCalled += Record;
         }
 
@@ -39,8 +41,16 @@ namespace SelneVio.Tests
         static void LeaveFaultedTask()
         {
             StartFaultedTask();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            Collect();
+        }
+
+        static void Collect()
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
