@@ -10,6 +10,7 @@ using SelneVio.Platform.Helpers;
 using SelneVio.Shared;
 using SelneVio.Shared.Diagnostics;
 using SelneVio.Shared.Parameters;
+using SignalLogsDatabase = SelneVio.Shared.SignalLogsDatabase;
 
 namespace SelneVio.Android
 {

@@ -8,7 +8,7 @@ using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using SelneVio.Shared.Boat;
+using static SelneVio.Shared.Boat;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace SelneVio.Android

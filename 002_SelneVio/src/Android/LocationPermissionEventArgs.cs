@@ -15,7 +15,7 @@ namespace SelneVio.Android
         public Request PreviousRequest { get; set; }
         public bool PermissionGranted { get; set; }
 
-        public LocationPermissionEventArgs(Request previousRequest, bool permissionGranted)
+        public LocationPermissionEventArgs(Request previousRequest, bool permissionGranted = false)
         {
             PreviousRequest = previousRequest;
             PermissionGranted = permissionGranted;

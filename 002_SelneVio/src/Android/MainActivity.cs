@@ -21,7 +21,7 @@ using SelneVio.Android.BoatInfo;
 using SelneVio.Android.LocationProvider;
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared;
-using SelneVio.Shared.Boat;
+using static SelneVio.Shared.Boat;
 using SelneVio.Shared.Diagnostics;
 using SelneVio.Shared.Settings;
 using AlertDialog = Android.App.AlertDialog;
@@ -332,6 +332,9 @@ namespace SelneVio.Android
             NavigateToView(Resource.Id.itemMyVessels);
         }
         
+        // The app has no slide animations among its resources, so the view opens as without one.
+        public void NavigateToView(int viewId, ViewAnimation animation) => NavigateToView(viewId);
+
         // "requestCode" was set to zero because it's necessary to avoid automatic navigation and breaks the "Add Vessel Flow",
         // all the requests that should come back are handled in the "OnActivityResult" method.
         public void NavigateToView(int viewId, int requestCode = 0)

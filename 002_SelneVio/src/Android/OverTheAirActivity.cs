@@ -68,6 +68,7 @@ namespace SelneVio.Android
         /// blocks the back button.
         /// </summary>
         private OADState _currentOtaState;
+        private static string Localized(string s) => s.Localized();
         #endregion
 
         #region android lifecycle methods

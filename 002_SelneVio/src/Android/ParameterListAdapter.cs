@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Views;
 using Android.Widget;
-using SelneVio.Shared.Dongle;
+using static SelneVio.Shared.Dongle;
 using SelneVio.Shared.Parameters;
 
 namespace SelneVio.Android

@@ -11,7 +11,6 @@ using Android.Net;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using CodeTiger.Core.Nmea2000;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Plugin.BLE;
@@ -22,9 +21,6 @@ using Serilog;
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared.Diagnostics;
 using SelneVio.Shared.Settings;
-using SelneVio.Shared.ViewControllers;
-using SelneVio.Shared.VPCommunication;
-using SelneVio.Shared.VPCommunication.OAD;
 using Encoding = System.Text.Encoding;
 using EventArgs = System.EventArgs;
 using Trace = Plugin.BLE.Abstractions.Trace;
@@ -393,7 +389,7 @@ namespace SelneVio.Shared
         {
             //Give the values some time to update
             await Task.Delay(1000);
-            SignalsWereUpdated?.Invoke(this, new SignalUpdatedEventArgs());
+            SignalsWereUpdated?.Invoke(this, new SignalUpdatedEventArgs(null));
         }
 
         /// <summary>

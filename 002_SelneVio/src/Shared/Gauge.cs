@@ -1,4 +1,4 @@
-using Coordinate = SelneVio.Platform.BLE.Navigation.Signal.VesselMeasurement.Coordinate;
+using Coordinate = SelneVio.Shared.Coordinate;
 
 namespace SelneVio.Shared
 {

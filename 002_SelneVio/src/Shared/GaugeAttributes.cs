@@ -39,7 +39,7 @@ namespace SelneVio.Shared
 
         public Driveline.DrivelineState? CurrentDrivelineState => _drivelineState;
 
-        public bool IsCircularGauge => Type == GaugeType.BigRound || Type == GaugeType.Small;
+        public bool IsCircularGauge => Type == GaugeType.Large || Type == GaugeType.Small;
 
         /// <summary>
         /// Throws if NeedleStyles is null, for example on a default(GaugeAttributes).

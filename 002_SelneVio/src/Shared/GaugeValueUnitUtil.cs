@@ -9,7 +9,7 @@ namespace SelneVio.Shared
     /// </summary>
     public static class GaugeValueUnitUtil
     {
-        public static GaugeValueUnit GetGaugeValueUnit(GaugeContentType contentType)
+        public static GaugeValueUnit GetGaugeValueUnit(this GaugeContentType contentType)
         {
             // Both preferences are read on every call, so a settings change takes effect on the
             // next lookup without a restart.

@@ -1,4 +1,3 @@
-using CodeTiger.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

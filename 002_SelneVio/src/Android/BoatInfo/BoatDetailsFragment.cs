@@ -1,6 +1,6 @@
 using SelneVio.Platform.Android;
 using static SelneVio.Shared.Boat;
-using SelneVio.Shared.Dongle;
+using static SelneVio.Shared.Dongle;
 using Android.Content;
 using Android.Graphics;
 using Android.Net;

@@ -3,7 +3,7 @@ namespace SelneVio.Android.BoatInfo
     using Platform.Helpers;
     using Shared;
     using static Shared.Boat;
-    using Shared.Dongle;
+    using static Shared.Dongle;
     using Shared.Parameters;
     using System;
     using System.Collections.Generic;
@@ -75,7 +75,7 @@ namespace SelneVio.Android.BoatInfo
 
         public void RefreshBoatImage()
         {
-            string boatImageUri = Platform.Android.ImageHandler.GetBoatImageUri(Shared.Settings.UserSettings.ActiveBoat);
+            string boatImageUri = ImageHandler.GetBoatImageUri(Shared.Settings.UserSettings.ActiveBoat);
             _view.SetActiveBoatImage(boatImageUri);
         }
 

@@ -13,8 +13,6 @@ using SelneVio.Shared.Diagnostics;
 using SelneVio.Shared;
 using Serilog;
 using SelneVio.Shared.Settings;
-using ActionAlert.Android.RoundedAlert;
-using ActionAlert.Android.RoundedAlert.StandardAlerts;
 using SelneVio.Platform.Helpers;
 
 namespace SelneVio.Android.GaugeTextView

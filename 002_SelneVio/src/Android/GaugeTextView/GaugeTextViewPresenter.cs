@@ -1,4 +1,3 @@
-using ActionAlert.Android.RoundedAlert.StandardAlerts;
 using System;
 using System.Linq;
 using SelneVio.Platform.Helpers;

@@ -199,7 +199,7 @@ namespace SelneVio.Android.GaugeView
             // the unit-change handlers do.
             if (_contentType == GaugeContentType.Speed)
                 number = UnitsRepresentation.GetConvertedSpeed(number, UserSettings.PreferenceSpeedMeasurementSystem);
-            else if (_contentType == GaugeContentType.Rpm)
+            else if (_contentType == GaugeContentType.EngineSpeed)
                 number = ((int)val.Value).RoundOff();
             else if (_contentType == GaugeContentType.CoolantTemperature)
                 number = UnitsRepresentation.GetConvertedTemperature(number, UserSettings.PreferenceOverallMeasurementSystem);

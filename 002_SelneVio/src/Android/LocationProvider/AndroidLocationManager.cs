@@ -1,19 +1,16 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using CodeTiger.Collections.Generic;
 
 using Android.Locations;
 using Android.Content;
 using Android.Content.PM;
-using SelneVio.Platform.OAD.EmbeddedResources;
 using Serilog;
 
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared;
 using SelneVio.Shared.Diagnostics;
 using SelneVio.Shared.Settings;
-using SelneVio.Shared.EmbeddedResources;
 using SelneVio.Shared.SignalLogsDatabase;
 
 namespace SelneVio.Android.LocationProvider

@@ -6,7 +6,6 @@ using Android.Runtime;
 using Android.OS;
 using Java.Lang;
 using CodeTiger;
-using CodeTiger.Expressions;
 
 namespace SelneVio.Android.LocationProvider
 {

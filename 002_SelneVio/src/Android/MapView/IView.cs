@@ -11,12 +11,12 @@ namespace SelneVio.Android.MapView
 		/// trip line.
 		/// </summary>
 		void DrawPolyLinesAndZoomToBounds(PolylineOptions polyline, List<LatLng> latLngCoordinates, bool initial = true, bool live = false);
-		void DrawPolyLines(PolylineOptions polyline, List<LatLng> latLngCoordinates, bool inital = false, bool live = false);
+		void DrawPolyLines(PolylineOptions polyline, List<LatLng> latLngCoordinates, bool inital = false, bool liveJourney = false);
 		/// <summary>
 		/// includeLive false keeps the live trip line while recorded tracks are cleared.
 		/// </summary>
 		void RemovePolylines(bool includeLive = true);
-		void HideMap(bool hide);
+		void HideMap(bool hide = true);
 		void ZoomToBounds(List<LatLng> coordinates);
 		void CenterOnCoordinate(LatLng coordinate);
 		void CenterOnCoordinateAnimated(LatLng lastCoordinate);

@@ -28,7 +28,7 @@ namespace SelneVio.Android.Utilities
         /// Historic and Active subjects list both chassis numbers. A Single subject adds that
         /// fault's header text and today's date.
         /// </summary>
-        public static string GetSubject(FaultCodeMail faultCodeMail, FaultCode faultCode)
+        public static string GetSubject(FaultCodeMail faultCodeMail, FaultCode faultCode = null)
         {
             switch (faultCodeMail)
             {
@@ -49,7 +49,7 @@ namespace SelneVio.Android.Utilities
         /// <summary>
         /// plainText selects both the line separator and the template style for the whole body.
         /// </summary>
-        public static string GetBody(FaultCodeMail faultCodeMail, FaultCode faultCode, bool plainText)
+        public static string GetBody(FaultCodeMail faultCodeMail, FaultCode faultCode = null, bool plainText = true)
         {
             // Every helper reads _newLine, so it must be set here before any part of the body is
             // built. It is static, so calls that overlap share the same value.
@@ -91,12 +91,12 @@ namespace SelneVio.Android.Utilities
 
             switch (faultCode.DTC_format)
             {
-                case FaultCode.DTC_Format.DTC_Format_1:
+                case FaultCode.DTC_Format.J1939:
                     body += $"{App.GetLocalizedString(Resource.String.ShareFaultCode1)}: {faultCode.EngineHoursWhenActivatedAsString}{_newLine}";
                     body += $"{App.GetLocalizedString(Resource.String.ShareFaultCode2)}: {faultCode.FaultCodeDrivelineInstance}{_newLine}";
                     body += $"{App.GetLocalizedString(Resource.String.ShareFaultCode3)}: {faultCode.J1939_OccuranceCounter}{_newLine}";
                     break;
-                case FaultCode.DTC_Format.DM1_Format:
+                case FaultCode.DTC_Format.DM1:
                     body += $"{App.GetLocalizedString(Resource.String.ShareFaultCode1)}: {GetEngineHours(true)}{_newLine}";
                     // DM1 faults carry no driveline instance, so a dash is shown. The hours come
                     // from the current port engine-hours reading, not from the fault itself.
@@ -172,7 +172,7 @@ namespace SelneVio.Android.Utilities
                 : Singleton<ParametersDatabase>.Instance.EVCAbout_ChassiNrSB.Parameters.First().Value(Dongle.DrivelineSide.Port);
             // A missing chassis number is shown as "-" so that the subject and body never contain
             // an empty slot.
-            return chassisId ?? "-";
+            return chassisId?.ToString() ?? "-";
         }
 
         private static string GetEngineHours(bool port)
@@ -225,11 +225,11 @@ namespace SelneVio.Android.Utilities
                         // Every other value is turned into a string first, and null is shown as
                         // "-".
                         if (value is bool)
-                            stringBuilder.Append(DealerHtmlTemplate.TableRow(name, value));
+                            stringBuilder.Append(DealerHtmlTemplate.TableRow(name, (bool)value));
                         else
                         {
                             value = value != null ? value.ToString() : "-";
-                            stringBuilder.Append(DealerHtmlTemplate.TableRow(name, value));
+                            stringBuilder.Append(DealerHtmlTemplate.TableRow(name, (string)value));
                         }
                     }
                     stringBuilder.Append(DealerHtmlTemplate.EmptyRow());

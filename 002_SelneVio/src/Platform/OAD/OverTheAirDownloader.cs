@@ -277,7 +277,7 @@ namespace SelneVio.Platform.OAD
 
             var imgIdentityResponse = await SendImageIdentity(image.imageIdentityPayload);
             log.Debug($"imgIdentityResponse: {imgIdentityResponse}");
-            if (imgIdentityResponse != OADReturnValue.Success)
+            if (imgIdentityResponse != OADReturnValue.OAD_SUCCESS)
                 throw new Exception($"imgIdentityResponse: {imgIdentityResponse}");
 
             var oadControlResponse = await SendSetImageCountToOADControl();

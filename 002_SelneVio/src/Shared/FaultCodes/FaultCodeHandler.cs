@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.Threading.Tasks;
 using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Abstractions.EventArgs;
@@ -42,7 +41,7 @@ namespace SelneVio.Shared.FaultCodes
             get
             {
                 if (UserSettings.ActiveBoat.Installation != Boat.InstallationType.TwinNonEVC)
-                    return FaultCodeBLEMessage.DrivelineSource.Single;
+                    return FaultCodeBLEMessage.DrivelineSource.UseSourceFromFrame;
 
                 if (dongle.drivelineSide == Dongle.DrivelineSide.Port)
                     return FaultCodeBLEMessage.DrivelineSource.Port;
@@ -345,7 +344,7 @@ namespace SelneVio.Shared.FaultCodes
             {
                 // A notification always decodes as single source, whatever the installation; a
                 // message too short to decode leaves the previous one in place.
-                firstFaultCodeBLEMessage = new FaultCodeBLEMessage(e.Characteristic.Value, FaultCodeBLEMessage.DrivelineSource.Single);
+                firstFaultCodeBLEMessage = new FaultCodeBLEMessage(e.Characteristic.Value, FaultCodeBLEMessage.DrivelineSource.UseSourceFromFrame);
             }
             catch (ArgumentOutOfRangeException) { }
 
@@ -389,7 +388,7 @@ namespace SelneVio.Shared.FaultCodes
 
             var characteristicToWrite = dongle.availableSignalCharacteristicsUuidMap[removeFaultCodesUuid];
             // Fixed command bytes written to the clear characteristic.
-            var data = SoapHexBinary.Parse("0F00FFFF").Value;
+            var data = Convert.FromHexString("0F00FFFF");
 
             var writeResult = await Singleton<BluetoothExtensionMethods>.Instance.WriteCharacteristicWithTimeout(characteristicToWrite, data, 2000);
             log.Debug("Attempt to remove all historical faultcodes successfully is: " + writeResult);

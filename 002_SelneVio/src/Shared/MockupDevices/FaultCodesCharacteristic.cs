@@ -82,7 +82,7 @@ namespace SelneVio.Shared.MockupDevices
 
             // Simple mode starts with faults present; the other mode starts empty and has faults
             // appear later in the loop.
-            if (MockupBLEDevice.Simulation == MockUpDeviceSimulation.Simple)
+            if (MockupBLEDevice.Simulation == MockupBLEDevice.SimulationType.PinballMachine)
             {
                 activeFaultCodeList = faultCodeList2;
             }
@@ -119,7 +119,7 @@ namespace SelneVio.Shared.MockupDevices
         {
             while (true)
             {
-                if (MockupBLEDevice.Simulation == MockUpDeviceSimulation.Simple)
+                if (MockupBLEDevice.Simulation == MockupBLEDevice.SimulationType.PinballMachine)
                 {
                     await Task.Delay(10000);
 

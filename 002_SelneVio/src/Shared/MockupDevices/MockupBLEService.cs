@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Exceptions;
-using static Android.Provider.Telephony;
-using SelneVio.Platform.VPBLEDevice;
 using SelneVio.Platform.FaultCodes;
 
 namespace SelneVio.Shared.MockupDevices

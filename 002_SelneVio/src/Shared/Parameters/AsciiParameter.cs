@@ -1,5 +1,5 @@
 using System;
-using Dongle;
+using static SelneVio.Shared.Dongle;
 using System.Text;
 using System.Linq;
 
@@ -11,9 +11,9 @@ namespace SelneVio.Shared.Parameters
 		/// Number of leading bytes decoded as text.
 		/// </summary>
 		public int StringLength = 1;
-		public AsciiParameter(string name, string friendlyName, string[] tags, int stringLength) : base(name, friendlyName, tags)
+		public AsciiParameter(string key, string friendlyname, string[] tags, int length) : base(key, friendlyname, tags)
 		{
-			StringLength = stringLength;
+			StringLength = length;
 		}
 		public override object Value(DrivelineSide drivelineSide = DrivelineSide.Port)
 		{

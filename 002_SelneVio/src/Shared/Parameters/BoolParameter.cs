@@ -1,11 +1,11 @@
 using System;
-using Dongle;
+using static SelneVio.Shared.Dongle;
 
 namespace SelneVio.Shared.Parameters
 {
 	public class BoolParameter : ByteParameter
 	{
-		public BoolParameter(string name, string friendlyName, string[] tags, byte? byteIndex) : base(name, friendlyName, tags, byteIndex)
+		public BoolParameter(string key, string friendlyname, string[] tags, byte? idx) : base(key, friendlyname, tags, idx)
 		{
 		}
 		public override object Value(DrivelineSide drivelineSide = DrivelineSide.Port)

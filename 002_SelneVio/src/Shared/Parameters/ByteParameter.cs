@@ -1,5 +1,5 @@
 using System;
-using Dongle;
+using static SelneVio.Shared.Dongle;
 
 namespace SelneVio.Shared.Parameters
 {
@@ -7,10 +7,10 @@ namespace SelneVio.Shared.Parameters
 	{
 		protected byte ByteIndex;
 
-		public ByteParameter(string name, string friendlyName, string[] tags, byte? byteIndex) : base(name, friendlyName, tags)
+		public ByteParameter(string key, string friendlyname, string[] tags, byte? idx) : base(key, friendlyname, tags)
 		{
 			// A null index leaves ByteIndex at 0, so the first byte is read.
-			if (byteIndex != null) ByteIndex = (byte)byteIndex;
+			if (idx != null) ByteIndex = (byte)idx;
 		}
 		public override object Value(DrivelineSide drivelineSide = DrivelineSide.Port)
 		{

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Dongle;
+using static SelneVio.Shared.Dongle;
 using SelneVio.Shared.Settings;
 
 namespace SelneVio.Shared.Parameters
@@ -18,10 +18,10 @@ namespace SelneVio.Shared.Parameters
 		public string FriendlyName;
 		public HashSet<string> Tags = new HashSet<string>();
 
-		public Parameter(string name, string friendlyName, params string[] tags)
+		public Parameter(string key, string friendlyname, params string[] tags)
 		{
-			Name = name;
-			FriendlyName = friendlyName;
+			Name = key;
+			FriendlyName = friendlyname;
 			foreach (string tag in tags)
 			{
 				Tags.Add(tag);

@@ -3,7 +3,6 @@ namespace SelneVio.Shared.Parameters
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using SelneVio.Shared.NmeaSentences;
     using SelneVio.Shared.Settings;
 
     /// <summary>

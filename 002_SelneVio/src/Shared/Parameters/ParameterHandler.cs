@@ -404,16 +404,16 @@ namespace SelneVio.Shared.Parameters
 			{
 				// Twin non-EVC installations tag the code with this dongle's side; every other
 				// case uses the single-side source.
-				FaultCodeBLEMessage.DrivelineSource drivelineSource = FaultCodeBLEMessage.DrivelineSource.NonEVCTwinEngineSingleDrivelineSide;
+				FaultCodeBLEMessage.DrivelineSource drivelineSource = FaultCodeBLEMessage.DrivelineSource.UseSourceFromFrame;
 				if (UserSettings.ActiveBoat != null && UserSettings.ActiveBoat.Installation == Boat.InstallationType.TwinNonEVC)
 				{
 					if (dongle.drivelineSide == Dongle.DrivelineSide.Port)
 					{
-						drivelineSource = FaultCodeBLEMessage.DrivelineSource.NonEVCTwinPort;
+						drivelineSource = FaultCodeBLEMessage.DrivelineSource.Port;
 					}
 					else
 					{
-						drivelineSource = FaultCodeBLEMessage.DrivelineSource.NonEVCTwinStarboard;
+						drivelineSource = FaultCodeBLEMessage.DrivelineSource.Starboard;
 					}
 				}
 				lastReceivedOfflineFaultCode = new FaultCodeParameterMessage(b, drivelineSource);

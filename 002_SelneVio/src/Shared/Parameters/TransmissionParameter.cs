@@ -4,7 +4,7 @@ namespace SelneVio.Shared.Parameters
 {
     public class TransmissionParameter : ByteParameter
     {
-        public TransmissionParameter(string name, string friendlyName, string[] tags, byte? byteIndex) : base(name, friendlyName, tags, byteIndex)
+        public TransmissionParameter(string key, string friendlyname, string[] tags, byte? idx) : base(key, friendlyname, tags, idx)
         {
         }
 
@@ -18,9 +18,8 @@ namespace SelneVio.Shared.Parameters
             {
                 if (!ParameterGroup.Unavailable(drivelineSide))
                 {
-                    // Always indexes the port buffer, whatever side is passed; the side argument
-                    // only affects the availability check.
-                    var value = ParameterGroup.bytesPort[ByteIndex.Value];
+                    // Indexes the buffer of the side passed, as the availability check does.
+                    var value = ParameterGroup.GetBytes(drivelineSide)[ByteIndex];
                     return (TransmissionTypes)value;
                 }
                 return null;

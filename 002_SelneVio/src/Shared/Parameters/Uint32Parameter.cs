@@ -6,7 +6,7 @@ namespace SelneVio.Shared.Parameters
 {
     public class Uint32Parameter : Parameter
     {
-        public Uint32Parameter(string name, string friendlyName, params string[] tags) : base(name, friendlyName, tags)
+        public Uint32Parameter(string key, string friendlyname, params string[] tags) : base(key, friendlyname, tags)
         {
         }
 

@@ -9,7 +9,7 @@ namespace SelneVio.Shared.Settings
         /// Order-sensitive: the same boats in another order give a different hash. Arithmetic wraps
         /// on overflow in the default unchecked context; an empty list gives 17.
         /// </summary>
-        public static int GetHashCodeForListOfBoats(List<Boat> listOfBoats)
+        public static int GetHashCodeForListOfBoats(this List<Boat> listOfBoats)
         {
             var hash = 17;
             foreach (var boat in listOfBoats)
@@ -50,7 +50,7 @@ namespace SelneVio.Shared.Settings
         /// True when the stored hash no longer matches the value. A null currentHash never equals
         /// an int, so it always asks for an update.
         /// </summary>
-        public static bool ShouldUpdateCache(int? currentHash, Object value)
+        public static bool ShouldUpdateCache(this int? currentHash, Object value)
         {
             // changed hash (a null value hashes to -1) => update
             if (value == null && currentHash != -1 || value != null && currentHash != value.GetHashCode())
@@ -60,7 +60,7 @@ namespace SelneVio.Shared.Settings
             return false;
         }
 
-        public static int GetHashCodeFromNullable(object value)
+        public static int GetHashCodeFromNullable(this object value)
         {
             if (value == null)
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Plugin.Settings.Abstractions;
 using Newtonsoft.Json;
 using SelneVio.Shared.Parameters;
-using Dongle;
 
 
 

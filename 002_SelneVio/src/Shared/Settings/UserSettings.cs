@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using Serilog;
-using SelneVio.Shared.Extensions;
 
 namespace SelneVio.Shared.Settings
 {
@@ -407,8 +406,8 @@ namespace SelneVio.Shared.Settings
                         var activeBoatSerialized = AppSettings.GetValueOrDefault(ActiveBoatKeyLegacy, ActiveBoatIdDefault);
                         if (activeBoatSerialized != null)
                         {
-                            var activeBoat = JsonConvert.DeserializeObject<Boat>(activeBoatSerialized);
-                            AppSettings.AddOrUpdateValue(ActiveBoatIdKey, activeBoat.ID);
+                            var legacyActiveBoat = JsonConvert.DeserializeObject<Boat>(activeBoatSerialized);
+                            AppSettings.AddOrUpdateValue(ActiveBoatIdKey, legacyActiveBoat.ID);
                             AppSettings.Remove(ActiveBoatKeyLegacy);
                         }
                     }

@@ -5,7 +5,6 @@ using SelneVio.Android.LocationProvider;
 using SelneVio.Platform.Android;
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared.Diagnostics;
-using SelneVio.Shared.FileSystem.Android;
 using SelneVio.Shared.Settings;
 using SelneVio.Shared.SignalLogsDatabase;
 using static SelneVio.Shared.SignalLogsDatabase.DatabaseController;
@@ -228,7 +227,7 @@ namespace SelneVio.Shared.SignalLogsDatabase
 
             return result;
         }
-        public async System.Threading.Tasks.Task<int> SavePositionLog(Coordinate coordinate, PositionLog.SignalSource source, bool forceStorePosition)
+        public async System.Threading.Tasks.Task<int> SavePositionLog(Coordinate coordinate, PositionLog.SignalSource source, bool forceStorePosition = false)
         {
             if (!databaseReady)
             {

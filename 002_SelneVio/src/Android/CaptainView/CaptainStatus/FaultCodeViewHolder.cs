@@ -48,11 +48,11 @@ namespace SelneVio.Android.CaptainView.CaptainStatus
         {
             switch (icon)
             {
-                case FaultCode.Icon.Red:
+                case FaultCode.Icon.Stop:
                     return Resource.Drawable.icon_status_red;
-                case FaultCode.Icon.Yellow:
+                case FaultCode.Icon.Warning:
                     return Resource.Drawable.icon_status_yellow;
-                case FaultCode.Icon.Green:
+                case FaultCode.Icon.Info:
                     return Resource.Drawable.icon_status_green;
                 default:
                     throw new NotSupportedException($"Type: {icon} is not supported");

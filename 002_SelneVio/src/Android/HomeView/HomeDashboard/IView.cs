@@ -1,7 +1,4 @@
 using Plugin.Settings.Abstractions;
-using SelneVio.Android.ImageViewWithCrop;
-using SelneVio.Api.Model.Journey;
-using SelneVio.Common.Service;
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared;
 using static Android.Widget.ListView;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using SelneVio.Android.GaugeView;
-using SelneVio.Android.GaugeViewTwinEngine;
 
 namespace SelneVio.Android.HomeView.HomeJourney
 {

@@ -8,7 +8,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using SelneVio.Android.HomeView.HomeJourney.JourneyDetails;
-using SelneVio.Android.SupportClasses;
 using ActionMode = Android.Support.V7.View.ActionMode;
 using AlertDialog = Android.Support.V7.App.AlertDialog;
 using Fragment = Android.Support.V4.App.Fragment;

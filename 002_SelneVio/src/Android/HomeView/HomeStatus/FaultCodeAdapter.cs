@@ -57,7 +57,7 @@ namespace SelneVio.Android.HomeView.HomeStatus
         {
             switch (icon)
             {
-                case FaultCode.Icon.Critical: return Resource.Drawable.error_critical;
+                case FaultCode.Icon.Stop: return Resource.Drawable.error_critical;
                 case FaultCode.Icon.Warning: return Resource.Drawable.error_warning;
                 case FaultCode.Icon.Info: return Resource.Drawable.error_info;
                 // A new icon value must get a drawable here or binding that row throws.

@@ -8,7 +8,6 @@ using Android.Support.V7.Content.Res;
 using Android.Support.V7.Widget;
 using Android.Views;
 using SelneVio.Android.HomeView.HomeStatus.Detailed;
-using SelneVio.Android.Snackbar;
 using SelneVio.Android.Utilities;
 using SelneVio.Platform.FaultCodes;
 using SelneVio.Shared.Settings;

@@ -1,0 +1,6 @@
+namespace SelneVio.Android.CaptainView.CaptainDashboard
+{
+	internal interface IPresenter : IBasePresenter
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SelneVio.Android.CaptainView.CaptainMyView
+{
+	internal interface IPresenter : IBasePresenter
+	{
+	}
+}

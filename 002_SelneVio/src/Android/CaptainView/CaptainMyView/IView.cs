@@ -1,0 +1,6 @@
+namespace SelneVio.Android.CaptainView.CaptainMyView
+{
+	internal interface IView : IBaseView<IPresenter>
+	{
+	}
+}

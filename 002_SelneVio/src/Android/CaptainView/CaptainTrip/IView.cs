@@ -1,0 +1,6 @@
+namespace SelneVio.Android.CaptainView.CaptainTrip
+{
+	internal interface IView : IBaseView<IPresenter>
+	{
+	}
+}

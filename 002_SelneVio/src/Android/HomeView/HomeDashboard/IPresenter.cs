@@ -1,0 +1,6 @@
+namespace SelneVio.Android.HomeView.HomeDashboard
+{
+	public interface IPresenter : IBasePresenter
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SelneVio.Android.HomeView.HomeMap
+{
+	public interface IPresenter : IBasePresenter
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SelneVio.Android.HorizontalFuelView
+{
+	public interface IPresenter : IBasePresenter
+	{
+	}
+}
