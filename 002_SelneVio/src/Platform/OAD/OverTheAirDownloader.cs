@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using SelneVio.Platform.Helpers;
 using SelneVio.Platform.OAD.Profiler;
 using SelneVio.Shared.CopyPaste;
 using SelneVio.Shared.Diagnostics;
