@@ -1,0 +1,747 @@
+// Stand-in for the support library v7: AppCompatActivity with its action bar (a toolbar that
+// shows the options menu and, when asked, the up button), the v7 alert dialog and popup menu,
+// action modes (a contextual menu over the activity), and RecyclerView, whose rows its adapter
+// makes and binds when it is set or notified.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Support.V7.App
+{
+    public partial class AppCompatActivity : Android.Support.V4.App.FragmentActivity
+    {
+        public AppCompatActivity()
+        {
+        }
+
+        protected AppCompatActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public ActionBar SupportActionBar { get; private set; }
+
+        public void SetSupportActionBar(Android.Support.V7.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
+
+        /// <summary>The action mode showing over this activity, or null.</summary>
+        public Android.Support.V7.View.ActionMode SupportActionMode { get; internal set; }
+
+        public Android.Support.V7.View.ActionMode StartSupportActionMode(Android.Support.V7.View.ActionMode.ICallback callback)
+        {
+            SupportActionMode?.Finish();
+            var mode = new Android.Support.V7.View.ActionMode(this, callback);
+            if (!callback.OnCreateActionMode(mode, mode.Menu))
+            {
+                return null;
+            }
+            callback.OnPrepareActionMode(mode, mode.Menu);
+            SupportActionMode = mode;
+            Overlays.Show(mode);
+            return mode;
+        }
+
+        public override void OnBackPressed()
+        {
+            if (SupportActionMode != null)
+            {
+                SupportActionMode.Finish();
+                return;
+            }
+            base.OnBackPressed();
+        }
+    }
+
+    public partial class ActionBar : Java.Lang.Object
+    {
+        internal ActionBar(Android.Support.V7.Widget.Toolbar toolbar)
+        {
+            Toolbar = toolbar;
+        }
+
+        internal Android.Support.V7.Widget.Toolbar Toolbar { get; }
+
+        public bool DisplayShowTitle { get; private set; } = true;
+        public bool DisplayHomeAsUp { get; private set; }
+        public bool IsShowing { get; private set; } = true;
+
+        public string Title
+        {
+            get => Toolbar.Title;
+            set => Toolbar.Title = value;
+        }
+
+        public void SetDisplayShowTitleEnabled(bool showTitle) => DisplayShowTitle = showTitle;
+
+        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUp = showHomeAsUp;
+
+        public void SetHomeButtonEnabled(bool enabled)
+        {
+        }
+
+        public void SetHomeAsUpIndicator(int resId)
+        {
+        }
+
+        public void SetDisplayShowHomeEnabled(bool showHome)
+        {
+        }
+
+        public void Hide() => IsShowing = false;
+
+        public void Show() => IsShowing = true;
+    }
+
+    public partial class AppCompatDialog : Android.App.Dialog
+    {
+        public AppCompatDialog(Context context) : base(context)
+        {
+        }
+    }
+
+    public partial class AlertDialog : AppCompatDialog
+    {
+        internal AlertContent Alert { get; }
+        readonly Dictionary<int, Android.Widget.Button> buttonViews = new Dictionary<int, Android.Widget.Button>();
+
+        internal AlertDialog(Context context, AlertContent content) : base(context)
+        {
+            Alert = content;
+            SetCancelable(content.Cancelable);
+            if (content.DismissListener != null)
+            {
+                SetOnDismissListener(content.DismissListener);
+            }
+            if (content.View != null)
+            {
+                SetContentView(content.View);
+            }
+        }
+
+        public override void SetTitle(string title) => Alert.Title = title;
+
+        public void SetMessage(string message) => Alert.Message = message;
+
+        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => Alert.Buttons[whichButton] = (text, handler);
+
+        public Android.Widget.Button GetButton(int whichButton)
+        {
+            if (!Alert.Buttons.TryGetValue(whichButton, out var button))
+            {
+                return null;
+            }
+            if (!buttonViews.TryGetValue(whichButton, out var view))
+            {
+                buttonViews[whichButton] = view = new Android.Widget.Button(Context) { Text = button.text };
+            }
+            return view;
+        }
+
+        protected override IEnumerable<string> Describe() => Alert.Describe();
+
+        protected override bool Press(string text) => Alert.Press(this, text) || base.Press(text);
+
+        public partial class Builder : Java.Lang.Object
+        {
+            readonly Context context;
+            readonly AlertContent content = new AlertContent();
+
+            public Builder(Context context)
+            {
+                this.context = context;
+            }
+
+            public Builder(Context context, int themeResId) : this(context)
+            {
+            }
+
+            public Context Context => context;
+
+            public Builder SetTitle(string title)
+            {
+                content.Title = title;
+                return this;
+            }
+
+            public Builder SetTitle(int titleId) => SetTitle(context.GetString(titleId));
+
+            public Builder SetMessage(string message)
+            {
+                content.Message = message;
+                return this;
+            }
+
+            public Builder SetMessage(int messageId) => SetMessage(context.GetString(messageId));
+
+            public Builder SetCancelable(bool cancelable)
+            {
+                content.Cancelable = cancelable;
+                return this;
+            }
+
+            public Builder SetView(Android.Views.View view)
+            {
+                content.View = view;
+                return this;
+            }
+
+            Builder Button(int which, string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                content.Buttons[which] = (text, handler);
+                return this;
+            }
+
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, text, handler);
+            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, context.GetString(textId), handler);
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, text, handler);
+            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, context.GetString(textId), handler);
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, text, handler);
+            public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, context.GetString(textId), handler);
+
+            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
+            {
+                content.Items = items;
+                content.ItemsHandler = handler;
+                return this;
+            }
+
+            public AlertDialog Create() => new AlertDialog(context, content);
+
+            public AlertDialog Show()
+            {
+                var dialog = Create();
+                dialog.Show();
+                return dialog;
+            }
+        }
+    }
+
+    /// <summary>Opens and closes the drawer when the toolbar's navigation button is pressed.</summary>
+    public partial class ActionBarDrawerToggle : Java.Lang.Object, Android.Support.V4.Widget.DrawerLayout.IDrawerListener
+    {
+        readonly Android.Support.V4.Widget.DrawerLayout drawerLayout;
+
+        public ActionBarDrawerToggle(Android.App.Activity activity, Android.Support.V4.Widget.DrawerLayout drawerLayout, int openDrawerContentDescRes, int closeDrawerContentDescRes)
+        {
+            this.drawerLayout = drawerLayout;
+        }
+
+        public ActionBarDrawerToggle(Android.App.Activity activity, Android.Support.V4.Widget.DrawerLayout drawerLayout, Android.Support.V7.Widget.Toolbar toolbar, int openDrawerContentDescRes, int closeDrawerContentDescRes)
+            : this(activity, drawerLayout, openDrawerContentDescRes, closeDrawerContentDescRes)
+        {
+            if (toolbar != null)
+            {
+                toolbar.NavigationClick += (sender, e) => Toggle();
+            }
+        }
+
+        public bool DrawerIndicatorEnabled { get; set; } = true;
+
+        void Toggle()
+        {
+            if (drawerLayout.IsOpen)
+            {
+                drawerLayout.CloseDrawers();
+            }
+            else
+            {
+                drawerLayout.OpenDrawer((int)GravityFlags.Start);
+            }
+        }
+
+        public void SyncState()
+        {
+        }
+
+        public bool OnOptionsItemSelected(IMenuItem item)
+        {
+            if (item?.ItemId == Android.Resource.Id.Home && DrawerIndicatorEnabled)
+            {
+                Toggle();
+                return true;
+            }
+            return false;
+        }
+
+        public virtual void OnDrawerClosed(Android.Views.View drawerView)
+        {
+        }
+
+        public virtual void OnDrawerOpened(Android.Views.View drawerView)
+        {
+        }
+
+        public virtual void OnDrawerSlide(Android.Views.View drawerView, float slideOffset)
+        {
+        }
+
+        public virtual void OnDrawerStateChanged(int newState)
+        {
+        }
+    }
+}
+
+namespace Android.Support.V7.View
+{
+    /// <summary>A contextual action bar: its menu shows over the activity until it is finished.</summary>
+    public partial class ActionMode : Java.Lang.Object, IOverlay
+    {
+        readonly Android.Support.V7.App.AppCompatActivity activity;
+        readonly ICallback callback;
+        readonly Android.Views.Menu menu;
+        bool finished;
+
+        internal ActionMode(Android.Support.V7.App.AppCompatActivity activity, ICallback callback)
+        {
+            this.activity = activity;
+            this.callback = callback;
+            menu = new Android.Views.Menu(activity);
+        }
+
+        public string Title { get; set; }
+        public string Subtitle { get; set; }
+
+        public IMenu Menu => menu;
+
+        public MenuInflater MenuInflater => new MenuInflater(activity);
+
+        public void Invalidate() => callback.OnPrepareActionMode(this, menu);
+
+        public void Finish()
+        {
+            if (finished)
+            {
+                return;
+            }
+            finished = true;
+            Overlays.Hide(this);
+            if (activity.SupportActionMode == this)
+            {
+                activity.SupportActionMode = null;
+            }
+            callback.OnDestroyActionMode(this);
+        }
+
+        Android.App.Activity IOverlay.Owner => activity;
+
+        Android.Views.View IOverlay.ContentView => null;
+
+        IEnumerable<string> IOverlay.Describe()
+        {
+            yield return $"action mode \"{Title}\"";
+            yield return "  " + Input.MenuLine("menu", menu);
+        }
+
+        bool IOverlay.Press(string text)
+        {
+            var item = menu.Items.FirstOrDefault(i => i.IsVisible && i.Title == text);
+            if (item == null)
+            {
+                return false;
+            }
+            ((IOverlay)this).Select(item);
+            return true;
+        }
+
+        IMenu IOverlay.Menu => menu;
+
+        void IOverlay.Select(IMenuItem item)
+        {
+            if (item.IsEnabled)
+            {
+                callback.OnActionItemClicked(this, item);
+            }
+        }
+
+        void IOverlay.Cancel() => Finish();
+
+        public partial interface ICallback : IJavaObject
+        {
+            bool OnActionItemClicked(ActionMode mode, IMenuItem item);
+            bool OnCreateActionMode(ActionMode mode, IMenu menu);
+            void OnDestroyActionMode(ActionMode mode);
+            bool OnPrepareActionMode(ActionMode mode, IMenu menu);
+        }
+    }
+}
+
+namespace Android.Support.V7.Content.Res
+{
+    public static partial class AppCompatResources
+    {
+        public static Drawable GetDrawable(Context context, int resId) => new ResourceDrawable(resId);
+    }
+}
+
+namespace Android.Support.V7.Widget
+{
+    public partial class Toolbar : Android.Views.ViewGroup
+    {
+        public Toolbar(Context context) : base(context)
+        {
+        }
+
+        public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected Toolbar(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public string Title { get; set; }
+
+        public event EventHandler<NavigationClickEventArgs> NavigationClick;
+
+        /// <summary>The navigation button (the drawer's or the up arrow) is pressed.</summary>
+        public void PressNavigation() => NavigationClick?.Invoke(this, new NavigationClickEventArgs());
+
+        public void SetNavigationIcon(int resId)
+        {
+        }
+
+        public partial class NavigationClickEventArgs : EventArgs
+        {
+        }
+    }
+
+    public partial class PopupMenu : Android.Widget.PopupMenuBase
+    {
+        public PopupMenu(Context context, Android.Views.View anchor) : base(context, anchor)
+        {
+        }
+
+        public PopupMenu(Context context, Android.Views.View anchor, GravityFlags gravity) : base(context, anchor)
+        {
+        }
+
+        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
+        public event EventHandler<DismissEventArgs> DismissEvent;
+
+        protected override void OnItemClicked(IMenuItem item) => MenuItemClick?.Invoke(this, new MenuItemClickEventArgs(true, item));
+
+        protected override void OnDismissed() => DismissEvent?.Invoke(this, new DismissEventArgs(this));
+
+        public partial class MenuItemClickEventArgs : EventArgs
+        {
+            public MenuItemClickEventArgs(bool handled, IMenuItem item)
+            {
+                Handled = handled;
+                Item = item;
+            }
+
+            public bool Handled { get; set; }
+            public IMenuItem Item { get; }
+        }
+
+        public partial class DismissEventArgs : EventArgs
+        {
+            public DismissEventArgs(PopupMenu menu)
+            {
+                Menu = menu;
+            }
+
+            public PopupMenu Menu { get; }
+        }
+    }
+
+    /// <summary>A list whose rows are the view holders its adapter creates and binds.</summary>
+    public partial class RecyclerView : Android.Views.ViewGroup
+    {
+        Adapter adapter;
+        readonly List<ViewHolder> holders = new List<ViewHolder>();
+        readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
+
+        public RecyclerView(Context context) : base(context)
+        {
+        }
+
+        public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
+        {
+        }
+
+        protected RecyclerView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public LayoutManager GetLayoutManager() => layoutManager;
+
+        LayoutManager layoutManager;
+
+        public void SetLayoutManager(LayoutManager layout) => layoutManager = layout;
+
+        public ItemAnimator GetItemAnimator() => itemAnimator;
+
+        ItemAnimator itemAnimator = new SimpleItemAnimator();
+
+        public void SetItemAnimator(ItemAnimator animator) => itemAnimator = animator;
+
+        public bool HasFixedSize { get; private set; }
+
+        public void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
+
+        public void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
+
+        public void SetAdapter(Adapter value)
+        {
+            adapter?.Detach(this);
+            adapter = value;
+            adapter?.Attach(this);
+            Rebuild();
+        }
+
+        public Adapter GetAdapter() => adapter;
+
+        public void ScrollToPosition(int position)
+        {
+        }
+
+        public void SmoothScrollToPosition(int position)
+        {
+        }
+
+        /// <summary>The view holders of the rows, in order.</summary>
+        public IReadOnlyList<ViewHolder> Holders => holders;
+
+        public override Android.Views.ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(base.GenerateLayoutParams(attrs));
+
+        internal void Rebuild()
+        {
+            foreach (var holder in holders)
+            {
+                holder.Owner = null;
+            }
+            holders.Clear();
+            RemoveAllViews();
+            if (adapter == null)
+            {
+                return;
+            }
+            for (int position = 0; position < adapter.ItemCount; position++)
+            {
+                holders.Add(Create(position));
+            }
+            Reattach();
+        }
+
+        ViewHolder Create(int position)
+        {
+            var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
+            holder.Owner = this;
+            holder.ItemViewType = adapter.GetItemViewType(position);
+            if (!(holder.ItemView.LayoutParameters is LayoutParams))
+            {
+                holder.ItemView.LayoutParameters = new LayoutParams(holder.ItemView.LayoutParameters ?? new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.WrapContent));
+            }
+            adapter.OnBindViewHolder(holder, position);
+            return holder;
+        }
+
+        void Reattach()
+        {
+            RemoveAllViews();
+            foreach (var holder in holders)
+            {
+                if (holder.ItemView.Parent is Android.Views.ViewGroup parent)
+                {
+                    parent.RemoveView(holder.ItemView);
+                }
+                AddView(holder.ItemView);
+            }
+        }
+
+        internal void ItemChanged(int position)
+        {
+            if (position >= 0 && position < holders.Count)
+            {
+                adapter.OnBindViewHolder(holders[position], position);
+            }
+        }
+
+        internal void ItemInserted(int position)
+        {
+            if (position < 0 || position > holders.Count)
+            {
+                Rebuild();
+                return;
+            }
+            holders.Insert(position, Create(position));
+            Reattach();
+        }
+
+        internal void ItemRemoved(int position)
+        {
+            if (position < 0 || position >= holders.Count)
+            {
+                return;
+            }
+            holders[position].Owner = null;
+            holders.RemoveAt(position);
+            Reattach();
+        }
+
+        public abstract partial class Adapter : Java.Lang.Object
+        {
+            readonly List<RecyclerView> views = new List<RecyclerView>();
+
+            protected Adapter()
+            {
+            }
+
+            protected Adapter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+            {
+            }
+
+            public abstract int ItemCount { get; }
+
+            public abstract ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int viewType);
+
+            public abstract void OnBindViewHolder(ViewHolder holder, int position);
+
+            public virtual void OnBindViewHolder(ViewHolder holder, int position, IList<Java.Lang.Object> payloads) => OnBindViewHolder(holder, position);
+
+            public virtual int GetItemViewType(int position) => 0;
+
+            public virtual long GetItemId(int position) => -1;
+
+            public bool HasStableIds { get; set; }
+
+            internal void Attach(RecyclerView view) => views.Add(view);
+
+            internal void Detach(RecyclerView view) => views.Remove(view);
+
+            public void NotifyDataSetChanged() => views.ToList().ForEach(v => v.Rebuild());
+
+            public void NotifyItemChanged(int position) => views.ToList().ForEach(v => v.ItemChanged(position));
+
+            public void NotifyItemRangeChanged(int positionStart, int itemCount)
+            {
+                for (int i = positionStart; i < positionStart + itemCount; i++)
+                {
+                    NotifyItemChanged(i);
+                }
+            }
+
+            public void NotifyItemInserted(int position) => views.ToList().ForEach(v => v.ItemInserted(position));
+
+            public void NotifyItemRemoved(int position) => views.ToList().ForEach(v => v.ItemRemoved(position));
+
+            public void NotifyItemRangeRemoved(int positionStart, int itemCount) => views.ToList().ForEach(v => v.Rebuild());
+
+            public void NotifyItemMoved(int fromPosition, int toPosition) => views.ToList().ForEach(v => v.Rebuild());
+        }
+
+        public abstract partial class ViewHolder : Java.Lang.Object
+        {
+            protected ViewHolder(Android.Views.View itemView)
+            {
+                ItemView = itemView ?? throw new ArgumentException("itemView may not be null");
+            }
+
+            protected ViewHolder(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+            {
+            }
+
+            public Android.Views.View ItemView { get; }
+
+            internal RecyclerView Owner { get; set; }
+
+            public int ItemViewType { get; internal set; }
+
+            /// <summary>The row's position in the list, or -1 when it is no longer in one.</summary>
+            public int AdapterPosition => Owner == null ? -1 : Owner.holders.IndexOf(this);
+
+            public int LayoutPosition => AdapterPosition;
+
+            public long ItemId => -1;
+
+            public bool IsRecyclable { get; set; } = true;
+        }
+
+        public abstract partial class LayoutManager : Java.Lang.Object
+        {
+        }
+
+        public abstract partial class ItemAnimator : Java.Lang.Object
+        {
+        }
+
+        public abstract partial class ItemDecoration : Java.Lang.Object
+        {
+            public virtual void GetItemOffsets(Rect outRect, Android.Views.View view, RecyclerView parent, State state)
+            {
+            }
+
+            public virtual void OnDraw(Canvas c, RecyclerView parent, State state)
+            {
+            }
+
+            public virtual void OnDrawOver(Canvas c, RecyclerView parent, State state)
+            {
+            }
+        }
+
+        public partial class State : Java.Lang.Object
+        {
+            public int ItemCount { get; internal set; }
+        }
+
+        public new partial class LayoutParams : Android.Views.ViewGroup.MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(Android.Views.ViewGroup.LayoutParams source) : base(source)
+            {
+                if (source is MarginLayoutParams margins)
+                {
+                    SetMargins(margins.LeftMargin, margins.TopMargin, margins.RightMargin, margins.BottomMargin);
+                }
+            }
+        }
+    }
+
+    public partial class LinearLayoutManager : RecyclerView.LayoutManager
+    {
+        public const int Horizontal = 0;
+        public const int Vertical = 1;
+
+        public LinearLayoutManager(Context context) : this(context, Vertical, false)
+        {
+        }
+
+        public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
+        {
+            Orientation = orientation;
+            ReverseLayout = reverseLayout;
+        }
+
+        public int Orientation { get; set; }
+        public bool ReverseLayout { get; set; }
+    }
+
+    public partial class SimpleItemAnimator : RecyclerView.ItemAnimator
+    {
+        public bool SupportsChangeAnimations { get; set; } = true;
+    }
+
+    public partial class DividerItemDecoration : RecyclerView.ItemDecoration
+    {
+        public const int Vertical = 1;
+
+        public DividerItemDecoration(Context context, int orientation)
+        {
+        }
+    }
+}

@@ -1,0 +1,315 @@
+// Stand-in for Android's layout and menu inflation: reads the app's layout/NAME.xml and
+// menu/NAME.xml and builds the views (element name = stand-in widget by simple name, or the class
+// of that full name, matched without regard to case) and the menu items.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Android.Content;
+using Android.Content.Res;
+using Android.Util;
+
+namespace Android.Views
+{
+    public partial class LayoutInflater : Java.Lang.Object
+    {
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+        static readonly string[] frameworkNamespaces = { "Android.Widget", "Android.Views", "Android.Webkit" };
+
+        public LayoutInflater(Context context)
+        {
+            Context = context;
+        }
+
+        public Context Context { get; }
+
+        public static LayoutInflater From(Context context) => new LayoutInflater(context);
+
+        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
+
+        /// <summary>Builds the views of layout/NAME.xml; with attachToRoot they go into root and root is returned.</summary>
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot)
+        {
+            var file = ResourceTable.FileOf("layout", resource);
+            var element = XDocument.Load(file).Root;
+            if (element.Name.LocalName == "merge")
+            {
+                if (root == null || !attachToRoot)
+                {
+                    throw new InflateException("<merge /> can be used only with a valid ViewGroup root and attachToRoot=true");
+                }
+                AddChildren(root, element);
+                return root;
+            }
+            var view = Create(element, root);
+            view.LayoutName = ResourceTable.NameOf("layout", resource);
+            if (root != null && attachToRoot)
+            {
+                root.AddView(view);
+                return root;
+            }
+            return view;
+        }
+
+        View Create(XElement element, ViewGroup parent)
+        {
+            var attributes = new XmlAttributeSet(element);
+            string name = element.Name.LocalName;
+            if (name == "include")
+            {
+                var included = ResourceTable.FileOf("layout", ResourceTable.Resolve(attributes.Get("layout")));
+                var view = Create(XDocument.Load(included).Root, parent);
+                int id = ResourceTable.Resolve(attributes.Get("id"));
+                if (id != 0)
+                {
+                    view.Id = id;
+                }
+                if (attributes.Get("visibility") != null)
+                {
+                    view.Visibility = View.ParseVisibility(attributes.Get("visibility"));
+                }
+                return view;
+            }
+            if (name == "fragment")
+            {
+                return FragmentPlaceholder(attributes);
+            }
+            if (name == "view")
+            {
+                name = attributes.Get("class");
+            }
+            var type = FindViewType(name) ?? throw new InflateException($"Error inflating class {name}: no such view class");
+            var created = Construct(type, attributes);
+            created.LayoutParameters = parent != null ? parent.GenerateLayoutParams(attributes) : ViewGroup.LayoutParamsFrom(attributes);
+            created.ApplyAttributes(attributes);
+            if (created is ViewGroup group)
+            {
+                AddChildren(group, element);
+            }
+            created.FinishInflate();
+            return created;
+        }
+
+        void AddChildren(ViewGroup group, XElement element)
+        {
+            foreach (var child in element.Elements())
+            {
+                if (child.Name.LocalName == "requestFocus")
+                {
+                    continue;
+                }
+                group.AddView(Create(child, group));
+            }
+        }
+
+        View Construct(Type type, XmlAttributeSet attributes)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            var withAttributes = type.GetConstructor(flags, null, new[] { typeof(Context), typeof(IAttributeSet) }, null);
+            try
+            {
+                if (withAttributes != null)
+                {
+                    return (View)withAttributes.Invoke(new object[] { Context, attributes });
+                }
+                var plain = type.GetConstructor(flags, null, new[] { typeof(Context) }, null)
+                    ?? throw new InflateException($"Error inflating class {type.FullName}: no constructor (Context, IAttributeSet)");
+                return (View)plain.Invoke(new object[] { Context });
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// A &lt;fragment android:name="..."&gt; becomes a frame with the element's id; the fragment is
+        /// added to it through the activity's fragment manager once the layout is in place.
+        /// </summary>
+        View FragmentPlaceholder(XmlAttributeSet attributes)
+        {
+            var frame = new Android.Widget.FrameLayout(Context) { Id = ResourceTable.Resolve(attributes.Get("id")) };
+            frame.LayoutParameters = ViewGroup.LayoutParamsFrom(attributes);
+            var className = attributes.Get("name") ?? attributes.Get("class");
+            var type = FindType(className) ?? throw new InflateException($"Error inflating fragment {className}: no such class");
+            if (Context is Android.Support.V4.App.FragmentActivity activity)
+            {
+                var fragment = (Android.Support.V4.App.Fragment)Activator.CreateInstance(type);
+                Android.OS.Looper.MainLooper.Enqueue(() =>
+                    activity.SupportFragmentManager.BeginTransaction().Add(frame.Id, fragment, attributes.Get("tag")).CommitNow());
+            }
+            return frame;
+        }
+
+        /// <summary>The view class for an element name: a framework widget by simple name, else the class of that full name.</summary>
+        public static Type FindViewType(string name)
+        {
+            if (!name.Contains('.'))
+            {
+                foreach (var ns in frameworkNamespaces)
+                {
+                    var type = FindType(ns + "." + name);
+                    if (type != null)
+                    {
+                        return type;
+                    }
+                }
+            }
+            return FindType(name) ?? FindType(name.Substring(name.LastIndexOf('.') + 1), bySimpleName: true);
+        }
+
+        static Type FindType(string name, bool bySimpleName = false)
+        {
+            if (name == null)
+            {
+                return null;
+            }
+            string key = (bySimpleName ? "*" : "") + name;
+            lock (types)
+            {
+                if (types.TryGetValue(key, out var found))
+                {
+                    return found;
+                }
+                var assemblies = new[] { typeof(View).Assembly, ResourceTable.AppAssembly }.Where(a => a != null).Distinct();
+                var candidates = assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.IsAbstract &&
+                    string.Equals(bySimpleName ? t.Name : t.FullName, name, StringComparison.OrdinalIgnoreCase));
+                found = candidates.FirstOrDefault(t => typeof(View).IsAssignableFrom(t))
+                    ?? candidates.FirstOrDefault(t => t.FullName.Replace('+', '.').Length > 0 && typeof(Android.Support.V4.App.Fragment).IsAssignableFrom(t));
+                types[key] = found;
+                return found;
+            }
+        }
+    }
+
+    public partial class InflateException : Java.Lang.Throwable
+    {
+        public InflateException(string message) : base(message)
+        {
+        }
+    }
+
+    public partial class View
+    {
+        internal static ViewStates ParseVisibility(string value) => value switch
+        {
+            "gone" => ViewStates.Gone,
+            "invisible" => ViewStates.Invisible,
+            _ => ViewStates.Visible,
+        };
+
+        /// <summary>Takes what the layout element says: id, visibility, enabled, clickable (widgets add theirs).</summary>
+        protected internal virtual void ApplyAttributes(XmlAttributeSet attributes)
+        {
+            int id = ResourceTable.Resolve(attributes.Get("id"));
+            if (id != 0)
+            {
+                Id = id;
+            }
+            if (attributes.Get("visibility") != null)
+            {
+                Visibility = ParseVisibility(attributes.Get("visibility"));
+            }
+            if (attributes.Get("enabled") == "false")
+            {
+                Enabled = false;
+            }
+            if (attributes.Get("clickable") != null)
+            {
+                Clickable = attributes.Get("clickable") == "true";
+            }
+            if (attributes.Get("tag") != null)
+            {
+                Tag = new Java.Lang.String(attributes.Get("tag"));
+            }
+        }
+
+        protected virtual void OnFinishInflate()
+        {
+        }
+
+        internal void FinishInflate() => OnFinishInflate();
+    }
+
+    public partial class ViewGroup
+    {
+        internal static int ParseSize(string value) => value switch
+        {
+            null => LayoutParams.WrapContent,
+            "match_parent" or "fill_parent" => LayoutParams.MatchParent,
+            "wrap_content" => LayoutParams.WrapContent,
+            _ => (int)ResourceTable.Dimension(value),
+        };
+
+        internal static MarginLayoutParams LayoutParamsFrom(XmlAttributeSet attributes)
+        {
+            var layoutParams = new MarginLayoutParams(ParseSize(attributes.Get("layout_width")), ParseSize(attributes.Get("layout_height")));
+            return layoutParams;
+        }
+
+        /// <summary>The layout params a child of this group gets from its layout element.</summary>
+        public virtual LayoutParams GenerateLayoutParams(IAttributeSet attrs) => LayoutParamsFrom((XmlAttributeSet)attrs);
+    }
+
+    public partial class MenuInflater : Java.Lang.Object
+    {
+        readonly Context context;
+
+        public MenuInflater(Context context)
+        {
+            this.context = context;
+        }
+
+        /// <summary>Adds the items of menu/NAME.xml (groups and sub-menus flattened) to the menu.</summary>
+        public void Inflate(int menuRes, IMenu menu)
+        {
+            var root = XDocument.Load(ResourceTable.FileOf("menu", menuRes)).Root;
+            AddItems(root, menu, 0);
+        }
+
+        static void AddItems(XElement parent, IMenu menu, int groupId)
+        {
+            foreach (var element in parent.Elements())
+            {
+                var attributes = new XmlAttributeSet(element);
+                if (element.Name.LocalName == "group")
+                {
+                    AddItems(element, menu, ResourceTable.Resolve(attributes.Get("id")));
+                    continue;
+                }
+                if (element.Name.LocalName != "item")
+                {
+                    continue;
+                }
+                int order = int.TryParse(attributes.Get("orderInCategory"), out var o) ? o : 0;
+                var item = menu.Add(groupId, ResourceTable.Resolve(attributes.Get("id")), order, ResourceTable.Text(attributes.Get("title")) ?? "");
+                if (attributes.Get("visible") == "false")
+                {
+                    item.SetVisible(false);
+                }
+                if (attributes.Get("enabled") == "false")
+                {
+                    item.SetEnabled(false);
+                }
+                if (attributes.Get("checkable") == "true" || parent.Name.LocalName == "group" && parent.Attributes().Any(a => a.Name.LocalName == "checkableBehavior" && a.Value != "none"))
+                {
+                    item.SetCheckable(true);
+                }
+                if (attributes.Get("checked") == "true")
+                {
+                    item.SetChecked(true);
+                }
+                if (attributes.Get("icon") != null)
+                {
+                    item.SetIcon(ResourceTable.Resolve(attributes.Get("icon")));
+                }
+                foreach (var submenu in element.Elements().Where(e => e.Name.LocalName == "menu"))
+                {
+                    AddItems(submenu, menu, groupId);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,1400 @@
+// Stand-in for Android.Widget: texts (with the text-changed events), images (keeping the file or
+// resource they were given), buttons, progress bars, layouts, lists that make their rows from their
+// adapter, toasts, popup windows and popup menus.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Content.Res;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.OS;
+using Android.Runtime;
+using Android.Text;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public enum ToastLength
+    {
+        Short = 0,
+        Long = 1,
+    }
+
+    public enum ChoiceMode
+    {
+        None = 0,
+        Single = 1,
+        Multiple = 2,
+        MultipleModal = 3,
+    }
+
+    public partial class TextView : View
+    {
+        string text = "";
+
+        public TextView(Context context) : base(context)
+        {
+        }
+
+        public TextView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected TextView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        /// <summary>The text; setting it raises BeforeTextChanged, TextChanged and AfterTextChanged when it changes.</summary>
+        public virtual string Text
+        {
+            get => text;
+            set => ChangeText(value ?? "");
+        }
+
+        public Java.Lang.ICharSequence TextFormatted
+        {
+            get => new Java.Lang.String(text);
+            set => Text = value?.ToString();
+        }
+
+        public string Hint { get; set; }
+        public float TextSize { get; set; } = 14;
+        public Color CurrentTextColor { get; private set; } = Color.Black;
+        public ColorStateList TextColors => ColorStateList.ValueOf(CurrentTextColor);
+        public GravityFlags Gravity { get; set; }
+        public Typeface Typeface { get; private set; }
+        public int MaxLines { get; set; } = int.MaxValue;
+        public InputTypes InputType { get; set; }
+        public Android.Views.InputMethods.ImeAction ImeOptions { get; set; }
+        public IEditable EditableText => new Editable(text);
+
+        /// <summary>The error shown at the field (EditText.Error), or null.</summary>
+        public string Error { get; set; }
+
+        public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
+        public event EventHandler<TextChangedEventArgs> TextChanged;
+        public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
+        public event EventHandler<EditorActionEventArgs> EditorAction;
+
+        void ChangeText(string value)
+        {
+            var old = text;
+            if (old == value)
+            {
+                return;
+            }
+            BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, value.Length));
+            text = value;
+            TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0, old.Length, value.Length));
+            AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(new Editable(value)));
+        }
+
+        public void SetText(string value, BufferType type) => Text = value;
+
+        public void SetText(Java.Lang.ICharSequence value, BufferType type) => Text = value?.ToString();
+
+        public void SetText(int resid) => Text = Context.GetString(resid);
+
+        public void SetText(char[] value, int start, int len) => Text = new string(value, start, len);
+
+        public void SetError(string error, Drawable icon) => Error = error;
+
+        public void SetHint(int resid) => Hint = Context.GetString(resid);
+
+        public void SetTextColor(Color color) => CurrentTextColor = color;
+
+        public void SetTextColor(ColorStateList colors) => CurrentTextColor = colors.DefaultColor;
+
+        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
+
+        public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
+
+        public void SetTypeface(Typeface tf) => Typeface = tf;
+
+        public void SetMaxLines(int maxLines) => MaxLines = maxLines;
+
+        public void SetSingleLine(bool singleLine) => MaxLines = singleLine ? 1 : int.MaxValue;
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom)
+        {
+        }
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(Drawable left, Drawable top, Drawable right, Drawable bottom)
+        {
+        }
+
+        /// <summary>The user pressed the keyboard's action key (Done, Next...).</summary>
+        public bool OnEditorAction(Android.Views.InputMethods.ImeAction action)
+        {
+            var args = new EditorActionEventArgs(false, action, null);
+            EditorAction?.Invoke(this, args);
+            return args.Handled;
+        }
+
+        protected internal override void ApplyAttributes(XmlAttributeSet attributes)
+        {
+            base.ApplyAttributes(attributes);
+            if (attributes.Get("text") != null)
+            {
+                text = ResourceTable.Text(attributes.Get("text"));
+            }
+            if (attributes.Get("hint") != null)
+            {
+                Hint = ResourceTable.Text(attributes.Get("hint"));
+            }
+        }
+
+        public enum BufferType
+        {
+            Normal = 0,
+            Spannable = 1,
+            Editable = 2,
+        }
+
+        public partial class EditorActionEventArgs : EventArgs
+        {
+            public EditorActionEventArgs(bool handled, Android.Views.InputMethods.ImeAction actionId, KeyEvent e)
+            {
+                Handled = handled;
+                ActionId = actionId;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+            public Android.Views.InputMethods.ImeAction ActionId { get; }
+            public KeyEvent Event { get; }
+        }
+    }
+
+    public partial class EditText : TextView
+    {
+        public EditText(Context context) : base(context)
+        {
+            Focusable = true;
+        }
+
+        public EditText(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            Focusable = true;
+        }
+
+        public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+            Focusable = true;
+        }
+
+        protected EditText(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public int SelectionStart { get; private set; }
+
+        public void SetSelection(int index) => SelectionStart = index;
+
+        public void SelectAll() => SelectionStart = 0;
+    }
+
+    public partial class Button : TextView
+    {
+        public Button(Context context) : base(context)
+        {
+            Clickable = true;
+        }
+
+        public Button(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            Clickable = true;
+        }
+
+        public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+            Clickable = true;
+        }
+
+        protected Button(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+    }
+
+    public abstract partial class CompoundButton : Button
+    {
+        bool isChecked;
+
+        protected CompoundButton(Context context) : base(context)
+        {
+        }
+
+        protected CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected CompoundButton(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public bool Checked
+        {
+            get => isChecked;
+            set
+            {
+                if (isChecked == value)
+                {
+                    return;
+                }
+                isChecked = value;
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+            }
+        }
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public void Toggle() => Checked = !Checked;
+
+        protected override bool OnClickedWithoutHandler()
+        {
+            Toggle();
+            return true;
+        }
+
+        public override bool PerformClick()
+        {
+            if (Enabled && HasClickHandlers)
+            {
+                Toggle();
+            }
+            return base.PerformClick();
+        }
+
+        protected internal override void ApplyAttributes(XmlAttributeSet attributes)
+        {
+            base.ApplyAttributes(attributes);
+            isChecked = attributes.Get("checked") == "true";
+        }
+
+        public partial class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(bool isChecked)
+            {
+                IsChecked = isChecked;
+            }
+
+            public bool IsChecked { get; }
+        }
+    }
+
+    public partial class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : base(context)
+        {
+        }
+
+        public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public partial class RadioButton : CompoundButton
+    {
+        public RadioButton(Context context) : base(context)
+        {
+        }
+
+        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public partial class Switch : CompoundButton
+    {
+        public Switch(Context context) : base(context)
+        {
+        }
+
+        public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public partial class CheckedTextView : TextView
+    {
+        public CheckedTextView(Context context) : base(context)
+        {
+        }
+
+        public CheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public bool Checked { get; set; }
+    }
+
+    public partial class ImageView : View
+    {
+        public ImageView(Context context) : base(context)
+        {
+        }
+
+        public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public ImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected ImageView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        /// <summary>What the image shows (a resource, a file, a bitmap), or null.</summary>
+        public Drawable Drawable { get; private set; }
+
+        /// <summary>How the host names what it shows: "@drawable/name", a file path, "bitmap WxH", or null.</summary>
+        public string Source => Drawable?.Describe();
+
+        public ScaleType GetScaleType() => scaleType;
+
+        ScaleType scaleType = ScaleType.FitCenter;
+
+        public void SetScaleType(ScaleType type) => scaleType = type;
+
+        public virtual void SetImageResource(int resId) => Drawable = resId == 0 ? null : new ResourceDrawable(resId);
+
+        public virtual void SetImageDrawable(Drawable drawable) => Drawable = drawable;
+
+        public virtual void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(bm);
+
+        public virtual void SetImageURI(Android.Net.Uri uri) => Drawable = uri == null ? null : new FileDrawable(uri.LocalPath);
+
+        public void SetColorFilter(Color color)
+        {
+        }
+
+        public void SetColorFilter(Color color, PorterDuff.Mode mode)
+        {
+        }
+
+        public void ClearColorFilter()
+        {
+        }
+
+        protected internal override void ApplyAttributes(XmlAttributeSet attributes)
+        {
+            base.ApplyAttributes(attributes);
+            int source = ResourceTable.Resolve(attributes.Get("src") ?? attributes.Get("srcCompat"));
+            if (source != 0)
+            {
+                Drawable = new ResourceDrawable(source);
+            }
+        }
+
+        public sealed partial class ScaleType : Java.Lang.Object
+        {
+            readonly string name;
+
+            ScaleType(string name)
+            {
+                this.name = name;
+            }
+
+            public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
+            public static ScaleType CenterInside { get; } = new ScaleType("CENTER_INSIDE");
+            public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
+            public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
+            public static ScaleType Center { get; } = new ScaleType("CENTER");
+
+            public override string ToString() => name;
+        }
+    }
+
+    public partial class ImageButton : ImageView
+    {
+        public ImageButton(Context context) : base(context)
+        {
+            Clickable = true;
+        }
+
+        public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            Clickable = true;
+        }
+
+        protected ImageButton(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+    }
+
+    public partial class ProgressBar : View
+    {
+        public ProgressBar(Context context) : base(context)
+        {
+        }
+
+        public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected ProgressBar(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public virtual int Progress { get; set; }
+        public virtual int Max { get; set; } = 100;
+        public bool Indeterminate { get; set; }
+
+        public void SetProgress(int progress, bool animate) => Progress = progress;
+
+        protected internal override void ApplyAttributes(XmlAttributeSet attributes)
+        {
+            base.ApplyAttributes(attributes);
+            Progress = attributes.GetAttributeIntValue(null, "progress", 0);
+            Max = attributes.GetAttributeIntValue(null, "max", 100);
+            Indeterminate = attributes.Get("indeterminate") == "true";
+        }
+    }
+
+    public partial class SeekBar : ProgressBar
+    {
+        public SeekBar(Context context) : base(context)
+        {
+        }
+
+        public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public partial class Space : View
+    {
+        public Space(Context context) : base(context)
+        {
+        }
+
+        public Space(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public partial class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : base(context)
+        {
+        }
+
+        public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected FrameLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public new partial class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height)
+            {
+                Gravity = gravity;
+            }
+
+            public GravityFlags Gravity { get; set; }
+        }
+    }
+
+    public partial class LinearLayout : ViewGroup
+    {
+        public LinearLayout(Context context) : base(context)
+        {
+        }
+
+        public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected LinearLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public Orientation Orientation { get; set; }
+
+        public new partial class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(int width, int height, float weight) : base(width, height)
+            {
+                Weight = weight;
+            }
+
+            public float Weight { get; set; }
+            public GravityFlags Gravity { get; set; }
+        }
+    }
+
+    public enum Orientation
+    {
+        Horizontal = 0,
+        Vertical = 1,
+    }
+
+    public partial class RelativeLayout : ViewGroup
+    {
+        public RelativeLayout(Context context) : base(context)
+        {
+        }
+
+        public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected RelativeLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public new partial class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public void AddRule(LayoutRules verb)
+            {
+            }
+
+            public void AddRule(LayoutRules verb, int subject)
+            {
+            }
+        }
+    }
+
+    public enum LayoutRules
+    {
+        LeftOf = 0,
+        RightOf = 1,
+        Above = 2,
+        Below = 3,
+        AlignParentTop = 10,
+        AlignParentBottom = 12,
+        CenterInParent = 13,
+        CenterHorizontal = 14,
+        CenterVertical = 15,
+    }
+
+    public partial class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context)
+        {
+        }
+
+        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public void ScrollTo(int x, int y)
+        {
+        }
+
+        public bool FullScroll(FocusSearchDirection direction) => true;
+    }
+
+    public partial class HorizontalScrollView : FrameLayout
+    {
+        public HorizontalScrollView(Context context) : base(context)
+        {
+        }
+
+        public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public enum FocusSearchDirection
+    {
+        Up = 33,
+        Down = 130,
+    }
+
+    public partial class Toolbar : ViewGroup
+    {
+        public Toolbar(Context context) : base(context)
+        {
+        }
+
+        public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected Toolbar(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public string Title { get; set; }
+    }
+
+    /// <summary>A Toast shows as a `toast:` line on the next screen.</summary>
+    public partial class Toast : Java.Lang.Object
+    {
+        readonly string text;
+
+        Toast(string text)
+        {
+            this.text = text;
+        }
+
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
+
+        public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => new Toast(text?.ToString());
+
+        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
+
+        public void Show() => Overlays.Message($"toast: {text}");
+
+        public void SetGravity(GravityFlags gravity, int xOffset, int yOffset)
+        {
+        }
+    }
+
+    // ---- lists and adapters ----
+
+    public partial interface IAdapter : IJavaObject
+    {
+        int Count { get; }
+        Java.Lang.Object GetItem(int position);
+        long GetItemId(int position);
+        View GetView(int position, View convertView, ViewGroup parent);
+        int GetItemViewType(int position);
+        int ViewTypeCount { get; }
+        void RegisterDataSetObserver(Android.Database.DataSetObserver observer);
+        void UnregisterDataSetObserver(Android.Database.DataSetObserver observer);
+    }
+
+    public partial interface IListAdapter : IAdapter
+    {
+    }
+
+    public partial interface ISpinnerAdapter : IAdapter
+    {
+    }
+
+    public abstract partial class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+    {
+        readonly List<Android.Database.DataSetObserver> observers = new List<Android.Database.DataSetObserver>();
+
+        protected BaseAdapter()
+        {
+        }
+
+        protected BaseAdapter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public abstract int Count { get; }
+        public abstract Java.Lang.Object GetItem(int position);
+        public abstract long GetItemId(int position);
+        public abstract View GetView(int position, View convertView, ViewGroup parent);
+        public virtual int GetItemViewType(int position) => 0;
+        public virtual int ViewTypeCount => 1;
+        public virtual bool HasStableIds => false;
+        public virtual bool IsEmpty => Count == 0;
+        public virtual bool IsEnabled(int position) => true;
+
+        public void RegisterDataSetObserver(Android.Database.DataSetObserver observer) => observers.Add(observer);
+
+        public void UnregisterDataSetObserver(Android.Database.DataSetObserver observer) => observers.Remove(observer);
+
+        public virtual void NotifyDataSetChanged() => observers.ToList().ForEach(o => o.OnChanged());
+
+        public virtual void NotifyDataSetInvalidated() => observers.ToList().ForEach(o => o.OnInvalidated());
+    }
+
+    public abstract partial class BaseAdapter<T> : BaseAdapter
+    {
+        protected BaseAdapter()
+        {
+        }
+
+        public abstract T this[int position] { get; }
+
+        public override Java.Lang.Object GetItem(int position) => null;
+    }
+
+    /// <summary>Rows of a one-TextView layout, each showing an item's ToString().</summary>
+    public partial class ArrayAdapter : BaseAdapter
+    {
+        readonly Context context;
+        readonly int resource;
+        protected readonly List<object> items;
+
+        public ArrayAdapter(Context context, int resource) : this(context, resource, new List<object>())
+        {
+        }
+
+        protected ArrayAdapter(Context context, int resource, List<object> items)
+        {
+            this.context = context;
+            this.resource = resource;
+            this.items = items;
+        }
+
+        public Context Context => context;
+
+        public override int Count => items.Count;
+
+        public override Java.Lang.Object GetItem(int position) => items[position] as Java.Lang.Object ?? new Java.Lang.String(items[position]?.ToString());
+
+        public override long GetItemId(int position) => position;
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            var view = convertView ?? new LayoutInflater(context).Inflate(resource, parent, false);
+            var text = view as TextView ?? throw new InvalidOperationException("ArrayAdapter requires the resource ID to be a TextView");
+            text.Text = items[position]?.ToString();
+            return view;
+        }
+
+        public void Clear()
+        {
+            items.Clear();
+            NotifyDataSetChanged();
+        }
+    }
+
+    public partial class ArrayAdapter<T> : ArrayAdapter
+    {
+        public ArrayAdapter(Context context, int resource) : base(context, resource, new List<object>())
+        {
+        }
+
+        public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, objects.Cast<object>().ToList())
+        {
+        }
+
+        public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource, objects.Cast<object>().ToList())
+        {
+        }
+
+        public new T GetItem(int position) => (T)items[position];
+
+        public void Add(T item)
+        {
+            items.Add(item);
+            NotifyDataSetChanged();
+        }
+
+        public void AddAll(ICollection<T> collection)
+        {
+            items.AddRange(collection.Cast<object>());
+            NotifyDataSetChanged();
+        }
+
+        public void Remove(T item)
+        {
+            items.Remove(item);
+            NotifyDataSetChanged();
+        }
+    }
+
+    public abstract partial class AdapterView : ViewGroup
+    {
+        protected AdapterView(Context context) : base(context)
+        {
+        }
+
+        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AdapterView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public event EventHandler<ItemClickEventArgs> ItemClick;
+        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
+        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+
+        public int SelectedItemPosition { get; private set; } = -1;
+
+        IOnItemClickListener itemClickListener;
+
+        public IOnItemClickListener OnItemClickListener
+        {
+            get => itemClickListener;
+            set => itemClickListener = value;
+        }
+
+        public virtual bool PerformItemClick(View view, int position, long id)
+        {
+            bool handled = false;
+            if (ItemClick != null)
+            {
+                ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+                handled = true;
+            }
+            if (itemClickListener != null)
+            {
+                itemClickListener.OnItemClick(this, view, position, id);
+                handled = true;
+            }
+            return handled;
+        }
+
+        public virtual bool PerformItemLongClick(View view, int position, long id)
+        {
+            if (ItemLongClick != null)
+            {
+                var args = new ItemLongClickEventArgs(true, this, view, position, id);
+                ItemLongClick(this, args);
+                return args.Handled;
+            }
+            return false;
+        }
+
+        public void SetSelection(int position)
+        {
+            SelectedItemPosition = position;
+            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, GetChildAt(position), position, position));
+        }
+
+        public interface IOnItemClickListener : IJavaObject
+        {
+            void OnItemClick(AdapterView parent, View view, int position, long id);
+        }
+
+        public partial class ItemClickEventArgs : EventArgs
+        {
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            {
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+
+        public partial class ItemLongClickEventArgs : EventArgs
+        {
+            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id)
+            {
+                Handled = handled;
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public bool Handled { get; set; }
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+
+        public partial class ItemSelectedEventArgs : EventArgs
+        {
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+            {
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+    }
+
+    /// <summary>A list: its children are the rows its adapter makes, remade when the adapter is set or notified.</summary>
+    public abstract partial class AbsListView : AdapterView
+    {
+        IListAdapter adapter;
+        readonly RowObserver observer;
+
+        protected AbsListView(Context context) : base(context)
+        {
+            observer = new RowObserver(this);
+        }
+
+        protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            observer = new RowObserver(this);
+        }
+
+        protected AbsListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+            observer = new RowObserver(this);
+        }
+
+        protected AbsListView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+            observer = new RowObserver(this);
+        }
+
+        public virtual IListAdapter Adapter
+        {
+            get => adapter;
+            set
+            {
+                adapter?.UnregisterDataSetObserver(observer);
+                adapter = value;
+                adapter?.RegisterDataSetObserver(observer);
+                MakeRows();
+            }
+        }
+
+        public ChoiceMode ChoiceMode { get; set; }
+
+        readonly HashSet<int> checkedPositions = new HashSet<int>();
+
+        public int CheckedItemPosition => checkedPositions.Count == 1 ? checkedPositions.First() : -1;
+
+        public int CheckedItemCount => checkedPositions.Count;
+
+        public void SetItemChecked(int position, bool value)
+        {
+            if (ChoiceMode == ChoiceMode.Single && value)
+            {
+                checkedPositions.Clear();
+            }
+            if (value)
+            {
+                checkedPositions.Add(position);
+            }
+            else
+            {
+                checkedPositions.Remove(position);
+            }
+        }
+
+        public bool IsItemChecked(int position) => checkedPositions.Contains(position);
+
+        public event EventHandler<ScrollEventArgs> Scroll;
+
+        /// <summary>The rows, made again from the adapter.</summary>
+        internal void MakeRows()
+        {
+            var old = Children.ToList();
+            RemoveAllViews();
+            if (adapter == null)
+            {
+                return;
+            }
+            for (int i = 0; i < adapter.Count; i++)
+            {
+                var convert = i < old.Count && adapter.ViewTypeCount == 1 ? old[i] : null;
+                var row = adapter.GetView(i, convert, this);
+                if (row != null)
+                {
+                    if (row.Parent is ViewGroup parent)
+                    {
+                        parent.RemoveView(row);
+                    }
+                    AddView(row);
+                }
+            }
+        }
+
+        public override bool PerformItemClick(View view, int position, long id)
+        {
+            if (ChoiceMode == ChoiceMode.Single)
+            {
+                SetItemChecked(position, true);
+            }
+            else if (ChoiceMode == ChoiceMode.Multiple || ChoiceMode == ChoiceMode.MultipleModal)
+            {
+                SetItemChecked(position, !IsItemChecked(position));
+            }
+            return base.PerformItemClick(view, position, id);
+        }
+
+        /// <summary>A press on a row clicks that row's item.</summary>
+        public override bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (base.DispatchTouchEvent(e))
+            {
+                return true;
+            }
+            var row = Children.FirstOrDefault(r => r == e.Target || r.AllViews().Contains(e.Target));
+            if (row != null && e.Action == MotionEventActions.Up && adapter != null)
+            {
+                int position = IndexOfChild(row);
+                return PerformItemClick(row, position, adapter.GetItemId(position));
+            }
+            return row != null;
+        }
+
+        class RowObserver : Android.Database.DataSetObserver
+        {
+            readonly AbsListView list;
+
+            public RowObserver(AbsListView list)
+            {
+                this.list = list;
+            }
+
+            public override void OnChanged() => list.MakeRows();
+
+            public override void OnInvalidated() => list.MakeRows();
+        }
+
+        public partial class ScrollEventArgs : EventArgs
+        {
+            public int FirstVisibleItem { get; set; }
+            public int VisibleItemCount { get; set; }
+            public int TotalItemCount { get; set; }
+        }
+    }
+
+    public partial class ListView : AbsListView
+    {
+        public ListView(Context context) : base(context)
+        {
+        }
+
+        public ListView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public ListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        public ListView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected ListView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        {
+        }
+
+        public Drawable Divider { get; set; }
+        public int DividerHeight { get; set; }
+        public bool TextFilterEnabled { get; set; }
+
+        public void AddHeaderView(View v)
+        {
+        }
+
+        public void AddFooterView(View v)
+        {
+        }
+    }
+
+    public partial class GridView : AbsListView
+    {
+        public GridView(Context context) : base(context)
+        {
+        }
+
+        public GridView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public partial class Spinner : AbsListView
+    {
+        public Spinner(Context context) : base(context)
+        {
+        }
+
+        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    // ---- popups ----
+
+    /// <summary>A popup window: its content view shows over its activity until dismissed.</summary>
+    public partial class PopupWindow : Java.Lang.Object, IOverlay
+    {
+        View contentView;
+
+        public PopupWindow()
+        {
+        }
+
+        public PopupWindow(Context context)
+        {
+        }
+
+        public PopupWindow(View contentView) : this(contentView, ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
+        {
+        }
+
+        public PopupWindow(View contentView, int width, int height) : this(contentView, width, height, false)
+        {
+        }
+
+        public PopupWindow(View contentView, int width, int height, bool focusable)
+        {
+            ContentView = contentView;
+            Width = width;
+            Height = height;
+            Focusable = focusable;
+        }
+
+        public View ContentView
+        {
+            get => contentView;
+            set
+            {
+                contentView = value;
+                if (value != null)
+                {
+                    value.WindowOwner = this;
+                }
+            }
+        }
+
+        public int Width { get; set; }
+        public int Height { get; set; }
+        public bool Focusable { get; set; }
+        public bool Touchable { get; set; } = true;
+        public bool OutsideTouchable { get; set; }
+        public int AnimationStyle { get; set; }
+        public bool IsShowing { get; private set; }
+        public Drawable Background { get; private set; }
+
+        public Android.App.Activity Owner { get; private set; }
+
+        public event EventHandler<View.TouchEventArgs> TouchIntercepted;
+        public event EventHandler DismissEvent;
+
+        public void SetBackgroundDrawable(Drawable background) => Background = background;
+
+        public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y) => Show(parent);
+
+        public void ShowAsDropDown(View anchor) => Show(anchor);
+
+        public void ShowAsDropDown(View anchor, int xoff, int yoff) => Show(anchor);
+
+        public void Update()
+        {
+        }
+
+        void Show(View anchor)
+        {
+            Owner = anchor?.Context as Android.App.Activity ?? Android.App.Activity.Top;
+            IsShowing = true;
+            ContentView.IsAttachedToWindow = true;
+            Overlays.Show(this);
+            ContentView.DispatchAttached(true);
+        }
+
+        public void Dismiss()
+        {
+            if (!IsShowing)
+            {
+                return;
+            }
+            IsShowing = false;
+            Overlays.Hide(this);
+            ContentView.IsAttachedToWindow = false;
+            ContentView.DispatchAttached(false);
+            DismissEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>A touch on the popup goes to the touch interceptor first, then to its views.</summary>
+        internal bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (TouchIntercepted != null)
+            {
+                var args = new View.TouchEventArgs(true, e);
+                TouchIntercepted(this, args);
+                if (args.Handled)
+                {
+                    return true;
+                }
+            }
+            return ContentView.DispatchTouchEvent(e);
+        }
+
+        IEnumerable<string> IOverlay.Describe()
+        {
+            yield return "popup";
+        }
+
+        bool IOverlay.Press(string text)
+        {
+            var target = ContentView.AllViews().OfType<TextView>().FirstOrDefault(t => t.IsShown && t.Text == text);
+            if (target == null)
+            {
+                return false;
+            }
+            Input.Tap(target);
+            return true;
+        }
+
+        IMenu IOverlay.Menu => null;
+
+        void IOverlay.Select(IMenuItem item)
+        {
+        }
+
+        void IOverlay.Cancel() => Dismiss();
+    }
+
+    /// <summary>A popup menu: its items show over its activity until one is chosen or it is dismissed.</summary>
+    public abstract partial class PopupMenuBase : Java.Lang.Object, IOverlay
+    {
+        readonly Context context;
+        readonly Android.Views.Menu menu;
+
+        protected PopupMenuBase(Context context, View anchor)
+        {
+            this.context = context;
+            Anchor = anchor;
+            menu = new Android.Views.Menu(context);
+        }
+
+        public View Anchor { get; }
+
+        public IMenu Menu => menu;
+
+        public MenuInflater MenuInflater => new MenuInflater(context);
+
+        public Android.App.Activity Owner { get; private set; }
+
+        public void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, menu);
+
+        public void Show()
+        {
+            Owner = Anchor?.Context as Android.App.Activity ?? Android.App.Activity.Top;
+            Overlays.Show(this);
+        }
+
+        public void Dismiss()
+        {
+            if (!Overlays.Shown.Contains(this))
+            {
+                return;
+            }
+            Overlays.Hide(this);
+            OnDismissed();
+        }
+
+        protected abstract void OnItemClicked(IMenuItem item);
+
+        protected abstract void OnDismissed();
+
+        View IOverlay.ContentView => null;
+
+        IEnumerable<string> IOverlay.Describe() =>
+            new[] { "popup menu:" }.Concat(menu.Items.Where(i => i.IsVisible).Select(i => $"  {Input.MenuItemLine(i)}"));
+
+        bool IOverlay.Press(string text)
+        {
+            var item = menu.Items.FirstOrDefault(i => i.IsVisible && i.Title == text);
+            if (item == null)
+            {
+                return false;
+            }
+            ((IOverlay)this).Select(item);
+            return true;
+        }
+
+        void IOverlay.Select(IMenuItem item)
+        {
+            if (!item.IsEnabled)
+            {
+                return;
+            }
+            OnItemClicked(item);
+            Dismiss();
+        }
+
+        void IOverlay.Cancel() => Dismiss();
+    }
+
+    public partial class PopupMenu : PopupMenuBase
+    {
+        public PopupMenu(Context context, View anchor) : base(context, anchor)
+        {
+        }
+
+        public PopupMenu(Context context, View anchor, GravityFlags gravity) : base(context, anchor)
+        {
+        }
+
+        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
+        public event EventHandler<DismissEventArgs> DismissEvent;
+
+        protected override void OnItemClicked(IMenuItem item) => MenuItemClick?.Invoke(this, new MenuItemClickEventArgs(true, item));
+
+        protected override void OnDismissed() => DismissEvent?.Invoke(this, new DismissEventArgs(this));
+
+        public partial class MenuItemClickEventArgs : EventArgs
+        {
+            public MenuItemClickEventArgs(bool handled, IMenuItem item)
+            {
+                Handled = handled;
+                Item = item;
+            }
+
+            public bool Handled { get; set; }
+            public IMenuItem Item { get; }
+        }
+
+        public partial class DismissEventArgs : EventArgs
+        {
+            public DismissEventArgs(PopupMenu menu)
+            {
+                Menu = menu;
+            }
+
+            public PopupMenu Menu { get; }
+        }
+    }
+}
+
+namespace Android.Database
+{
+    public abstract partial class DataSetObserver : Java.Lang.Object
+    {
+        public virtual void OnChanged()
+        {
+        }
+
+        public virtual void OnInvalidated()
+        {
+        }
+    }
+}
