@@ -9,6 +9,7 @@ using Java.IO;
 using SelneVio.Shared;
 using Math = System.Math;
 using Uri = Android.Net.Uri;
+using Path = System.IO.Path;
 using File = Java.IO.File;
 
 namespace SelneVio.Android

@@ -8,7 +8,6 @@ using Android.Support.V7.View;
 using Android.Support.V7.Widget;
 using System.Collections.Generic;
 using System.IO;
-using Android.Gms.Common.Apis;
 using Android.Net;
 using Android.Runtime;
 using Android.Support.Design.Widget;

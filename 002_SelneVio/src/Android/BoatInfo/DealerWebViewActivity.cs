@@ -7,6 +7,7 @@ using Android.Webkit;
 using Android.Widget;
 using Plugin.Settings.Abstractions;
 using Uri = Android.Net.Uri;
+using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 
 namespace SelneVio.Android.BoatInfo
