@@ -11,7 +11,8 @@ namespace SelneVio.Tests
 {
     static class TestSetup
     {
-        public static readonly string Home = Path.Combine(Path.GetTempPath(), "selnevio-tests-" + Guid.NewGuid().ToString("N"));
+        // HOME is a folder below the private one, as the app keeps files one level up from it (FileHelper).
+        public static readonly string Home = Path.Combine(Path.GetTempPath(), "selnevio-tests-" + Guid.NewGuid().ToString("N"), "home");
 
         [ModuleInitializer]
         internal static void PointHomeAtTempFolder()
