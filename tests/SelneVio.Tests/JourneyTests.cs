@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared;
@@ -25,17 +26,15 @@ namespace SelneVio.Tests
         [Fact]
         public async Task JourneysFollowTheEngineAndKeepOnlyRealTrips()
         {
-            // The app opens its journey database (a new file in the test's folder) as it starts.
+            UserSettings.ActiveBoat = null;
             AppStart.Run();
             var boat = new Boat { Name = "Journeys", Installation = Boat.InstallationType.EVC };
             UserSettings.AddBoat(boat);
             UserSettings.ActiveBoat = boat;
+            await Db.Init(Path.Combine(TestSetup.Home, "journeys.db3"));
             Singleton<BLECommunication>.Instance.StateMachine = BLECommunication.BLEHandlerStates.Connected;
 
-            while (await Engine(0) < 0)
-            {
-                await Task.Delay(50);
-            }
+            await Engine(0);
             Assert.Null(Db.GetOngoingJourney);
             await Engine(1000);
             Assert.NotNull(Db.GetOngoingJourney);
