@@ -244,7 +244,21 @@ namespace Android.App
 
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
-        public virtual void InvalidateOptionsMenu() => optionsMenuValid = false;
+        /// <summary>The menu is made again on the UI queue (as on the next frame), while the activity shows.</summary>
+        public virtual void InvalidateOptionsMenu()
+        {
+            optionsMenuValid = false;
+            if (Stage == Stage.Resumed)
+            {
+                Looper.MainLooper.Enqueue(() =>
+                {
+                    if (Stage == Stage.Resumed)
+                    {
+                        _ = OptionsMenu;
+                    }
+                });
+            }
+        }
 
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
         {
@@ -473,7 +487,7 @@ namespace Android.App
             OnResume();
             OnPostResume();
             FragmentsTo(Stage.Resumed);
-            optionsMenuValid = false;
+            InvalidateOptionsMenu();
             if (!attachedToWindow)
             {
                 attachedToWindow = true;

@@ -71,8 +71,15 @@ namespace Android.Bluetooth
             }
         }
 
+        /// <summary>The PIN the pairing prompt was last answered with (the host prints it).</summary>
+        public string GivenPin { get; private set; }
+
         /// <summary>Answers the pairing's PIN prompt; a PIN is 1 to 16 bytes.</summary>
-        public bool SetPin(byte[] pin) => pin != null && pin.Length >= 1 && pin.Length <= 16;
+        public bool SetPin(byte[] pin)
+        {
+            GivenPin = pin == null ? null : System.Text.Encoding.UTF8.GetString(pin);
+            return pin != null && pin.Length >= 1 && pin.Length <= 16;
+        }
 
         /// <summary>Hidden Android API (removeBond), reached by Java reflection: forgets the pairing.</summary>
         public bool RemoveBond()

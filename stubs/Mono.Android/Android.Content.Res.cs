@@ -245,6 +245,9 @@ namespace Android.Content.Res
             return StringValue(attribute);
         }
 
+        /// <summary>A boolean attribute: "true", "false" or "@bool/name"; null when absent.</summary>
+        public static bool? Bool(string attribute) => attribute == null ? null : Follow(attribute.Trim()) == "true";
+
         /// <summary>A dimension ("16dp", "12sp", "3px", "@dimen/x") in pixels.</summary>
         public static float Dimension(string text)
         {

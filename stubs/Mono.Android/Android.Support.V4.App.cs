@@ -192,7 +192,7 @@ namespace Android.Support.V4.App
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
         /// <summary>Moves the fragment up or down to the state (its children follow).</summary>
-        internal void MoveTo(FragmentState target, ViewGroup container)
+        internal void MoveTo(FragmentState target, Func<ViewGroup> container)
         {
             while (State < target)
             {
@@ -208,16 +208,17 @@ namespace Android.Support.V4.App
                         if (!IsDetached)
                         {
                             State = FragmentState.ViewCreated;
-                            View = OnCreateView(new LayoutInflater(Activity), container, null);
+                            var group = container?.Invoke();
+                            View = OnCreateView(new LayoutInflater(Activity), group, null);
                             if (View != null)
                             {
-                                if (container != null)
+                                if (group != null)
                                 {
                                     if (View.Parent is ViewGroup parent)
                                     {
                                         parent.RemoveView(View);
                                     }
-                                    container.AddView(View);
+                                    group.AddView(View);
                                 }
                                 if (IsHidden)
                                 {
@@ -245,7 +246,7 @@ namespace Android.Support.V4.App
             }
             while (State > target)
             {
-                childFragmentManager?.MoveTo((FragmentState)Math.Min((int)target, (int)State - 1));
+                childFragmentManager?.MoveTo(State - 1);
                 switch (State)
                 {
                     case FragmentState.Resumed:
@@ -368,7 +369,7 @@ namespace Android.Support.V4.App
             State = state;
             foreach (var fragment in fragments.ToList())
             {
-                fragment.MoveTo(Target(fragment), fragment.ContainerId == 0 ? null : FindContainer(fragment.ContainerId));
+                fragment.MoveTo(Target(fragment), () => FindContainer(fragment.ContainerId));
             }
         }
 
@@ -386,7 +387,7 @@ namespace Android.Support.V4.App
             fragment.Id = containerId;
             fragment.Tag = tag ?? fragment.Tag;
             fragments.Add(fragment);
-            fragment.MoveTo(Target(fragment), FindContainer(containerId));
+            fragment.MoveTo(Target(fragment), () => FindContainer(containerId));
             Activity?.InvalidateOptionsMenu();
         }
 
@@ -421,7 +422,7 @@ namespace Android.Support.V4.App
         internal void SetDetached(Fragment fragment, bool detached)
         {
             fragment.IsDetached = detached;
-            fragment.MoveTo(Target(fragment), fragment.ContainerId == 0 ? null : FindContainer(fragment.ContainerId));
+            fragment.MoveTo(Target(fragment), () => FindContainer(fragment.ContainerId));
         }
 
         internal void CreateOptionsMenu(IMenu menu, MenuInflater inflater) => fragments.ToList().ForEach(f => f.CreateOptionsMenu(menu, inflater));

@@ -237,6 +237,16 @@ namespace Android.Support.V4.Widget
         /// <summary>The drawer: the children after the first (the content).</summary>
         public IEnumerable<Android.Views.View> Drawers => Children.Skip(1);
 
+        /// <summary>A drawer (any child after the content) is hidden while the drawer is closed.</summary>
+        public override void AddView(Android.Views.View child, int index)
+        {
+            base.AddView(child, index);
+            if (IndexOfChild(child) > 0)
+            {
+                child.Visibility = IsOpen ? ViewStates.Visible : ViewStates.Invisible;
+            }
+        }
+
         public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
 
         public void RemoveDrawerListener(IDrawerListener listener) => listeners.Remove(listener);
@@ -264,6 +274,7 @@ namespace Android.Support.V4.Widget
             IsOpen = open;
             foreach (var drawer in Drawers)
             {
+                drawer.Visibility = open ? ViewStates.Visible : ViewStates.Invisible;
                 foreach (var listener in listeners.ToList())
                 {
                     if (open)

@@ -212,13 +212,13 @@ namespace Android.Views
             {
                 Visibility = ParseVisibility(attributes.Get("visibility"));
             }
-            if (attributes.Get("enabled") == "false")
+            if (ResourceTable.Bool(attributes.Get("enabled")) == false)
             {
                 Enabled = false;
             }
             if (attributes.Get("clickable") != null)
             {
-                Clickable = attributes.Get("clickable") == "true";
+                Clickable = ResourceTable.Bool(attributes.Get("clickable")) == true;
             }
             if (attributes.Get("tag") != null)
             {
@@ -285,19 +285,19 @@ namespace Android.Views
                 }
                 int order = int.TryParse(attributes.Get("orderInCategory"), out var o) ? o : 0;
                 var item = menu.Add(groupId, ResourceTable.Resolve(attributes.Get("id")), order, ResourceTable.Text(attributes.Get("title")) ?? "");
-                if (attributes.Get("visible") == "false")
+                if (ResourceTable.Bool(attributes.Get("visible")) == false)
                 {
                     item.SetVisible(false);
                 }
-                if (attributes.Get("enabled") == "false")
+                if (ResourceTable.Bool(attributes.Get("enabled")) == false)
                 {
                     item.SetEnabled(false);
                 }
-                if (attributes.Get("checkable") == "true" || parent.Name.LocalName == "group" && parent.Attributes().Any(a => a.Name.LocalName == "checkableBehavior" && a.Value != "none"))
+                if (ResourceTable.Bool(attributes.Get("checkable")) == true || parent.Name.LocalName == "group" && parent.Attributes().Any(a => a.Name.LocalName == "checkableBehavior" && a.Value != "none"))
                 {
                     item.SetCheckable(true);
                 }
-                if (attributes.Get("checked") == "true")
+                if (ResourceTable.Bool(attributes.Get("checked")) == true)
                 {
                     item.SetChecked(true);
                 }
