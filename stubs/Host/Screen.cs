@@ -3,6 +3,7 @@
 // menu, and the messages since the last screen (toasts, snackbars, notifications, system).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Android.App;
@@ -237,8 +238,8 @@ namespace AndroidHost
             string Point(Android.Gms.Maps.Model.LatLng p) => FormattableString.Invariant($"{p.Latitude:0.00000},{p.Longitude:0.00000}");
             var camera = map.CameraPosition;
             var markers = map.Markers.Select(m => Point(m.Position) + (m.Title != null ? $" \"{m.Title}\"" : ""));
-            var polylines = map.Polylines.Select(p => p.Points.Count.ToString());
-            return $"markers [{string.Join("; ", markers)}] polylines [{string.Join(", ", polylines)} points] camera {Point(camera.Target)} zoom {camera.Zoom:0.#}";
+            var polylines = map.Polylines.Select(p => $"{p.Points.Count} points");
+            return $"markers [{string.Join("; ", markers)}] polylines [{string.Join(", ", polylines)}] camera {Point(camera.Target)} zoom {camera.Zoom.ToString("0.#", CultureInfo.InvariantCulture)}";
         }
     }
 }
