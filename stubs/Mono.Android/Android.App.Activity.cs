@@ -453,11 +453,12 @@ namespace Android.App
         /// <summary>The Back key: a shown dialog or popup is closed first, else OnBackPressed.</summary>
         public static void PressBack()
         {
-            var overlay = Overlays.Shown.LastOrDefault(o => o.Owner == null || o.Owner == Top);
-            if (overlay != null)
+            foreach (var overlay in Enumerable.Reverse(Overlays.Over(Top)))
             {
-                overlay.Cancel();
-                return;
+                if (overlay.Cancel())
+                {
+                    return;
+                }
             }
             Top?.OnBackPressed();
         }

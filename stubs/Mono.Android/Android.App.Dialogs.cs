@@ -163,12 +163,13 @@ namespace Android.App
         {
         }
 
-        void IOverlay.Cancel()
+        bool IOverlay.Cancel()
         {
             if (Cancelable)
             {
                 Cancel();
             }
+            return true;
         }
     }
 

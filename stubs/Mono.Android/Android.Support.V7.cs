@@ -359,7 +359,11 @@ namespace Android.Support.V7.View
             }
         }
 
-        void IOverlay.Cancel() => Finish();
+        bool IOverlay.Cancel()
+        {
+            Finish();
+            return true;
+        }
 
         public partial interface ICallback : IJavaObject
         {

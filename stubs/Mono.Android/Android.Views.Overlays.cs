@@ -26,8 +26,8 @@ namespace Android.Views
         /// <summary>Chooses an item of its menu.</summary>
         void Select(IMenuItem item);
 
-        /// <summary>Closes it as the Back key does.</summary>
-        void Cancel();
+        /// <summary>The Back key: closes it when it takes the key; false lets the key go on to the activity.</summary>
+        bool Cancel();
     }
 
     public static class Overlays

@@ -1269,7 +1269,15 @@ namespace Android.Widget
         {
         }
 
-        void IOverlay.Cancel() => Dismiss();
+        /// <summary>Only a focusable popup window takes the Back key.</summary>
+        bool IOverlay.Cancel()
+        {
+            if (Focusable)
+            {
+                Dismiss();
+            }
+            return Focusable;
+        }
     }
 
     /// <summary>A popup menu: its items show over its activity until one is chosen or it is dismissed.</summary>
@@ -1341,7 +1349,11 @@ namespace Android.Widget
             Dismiss();
         }
 
-        void IOverlay.Cancel() => Dismiss();
+        bool IOverlay.Cancel()
+        {
+            Dismiss();
+            return true;
+        }
     }
 
     public partial class PopupMenu : PopupMenuBase
