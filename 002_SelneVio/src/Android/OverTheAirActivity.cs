@@ -7,10 +7,8 @@ using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using Android.Gms.Tasks;
 using Android.Runtime;
 using Android.Support.V4.App;
-using Java.Util;
 using static SelneVio.Platform.Android.Localization;
 using SelneVio.Platform.Helpers;
 using SelneVio.Platform.OAD;
@@ -68,6 +66,7 @@ namespace SelneVio.Android
         /// blocks the back button.
         /// </summary>
         private OADState _currentOtaState;
+        private static string Localized(string s) => s.Localized();
         #endregion
 
         #region android lifecycle methods

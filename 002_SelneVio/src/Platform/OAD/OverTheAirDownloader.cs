@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using SelneVio.Platform.Helpers;
 using SelneVio.Platform.OAD.Profiler;
 using SelneVio.Shared.CopyPaste;
 using SelneVio.Shared.Diagnostics;
@@ -277,7 +278,7 @@ namespace SelneVio.Platform.OAD
 
             var imgIdentityResponse = await SendImageIdentity(image.imageIdentityPayload);
             log.Debug($"imgIdentityResponse: {imgIdentityResponse}");
-            if (imgIdentityResponse != OADReturnValue.Success)
+            if (imgIdentityResponse != OADReturnValue.OAD_SUCCESS)
                 throw new Exception($"imgIdentityResponse: {imgIdentityResponse}");
 
             var oadControlResponse = await SendSetImageCountToOADControl();
