@@ -217,7 +217,6 @@ namespace AndroidHost
             bool isChecked = view switch
             {
                 CompoundButton button => button.Checked,
-                CheckedTextView text => text.Checked,
                 Android.Support.Design.Widget.NavigationMenuItemView item => item.ItemData.IsChecked,
                 Android.Support.Design.Internal.BottomNavigationItemView item => item.ItemData.IsChecked,
                 _ => false,
@@ -237,7 +236,7 @@ namespace AndroidHost
         {
             string Point(Android.Gms.Maps.Model.LatLng p) => FormattableString.Invariant($"{p.Latitude:0.00000},{p.Longitude:0.00000}");
             var camera = map.CameraPosition;
-            var markers = map.Markers.Select(m => Point(m.Position) + (m.Title != null ? $" \"{m.Title}\"" : ""));
+            var markers = map.Markers.Select(m => Point(m.Position));
             var polylines = map.Polylines.Select(p => $"{p.Points.Count} points");
             return $"markers [{string.Join("; ", markers)}] polylines [{string.Join(", ", polylines)}] camera {Point(camera.Target)} zoom {camera.Zoom.ToString("0.#", CultureInfo.InvariantCulture)}";
         }

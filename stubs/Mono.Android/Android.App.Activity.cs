@@ -27,36 +27,20 @@ namespace Android.App
     {
         public string Label { get; set; }
         public string Theme { get; set; }
-        public string Icon { get; set; }
-        public string Name { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
-        public bool Exported { get; set; }
         public LaunchMode LaunchMode { get; set; }
-        public ScreenOrientation ScreenOrientation { get; set; }
-        public ConfigChanges ConfigurationChanges { get; set; }
         public Android.Views.SoftInput WindowSoftInputMode { get; set; }
-        public string ParentActivity { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed partial class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
-        public bool AllowBackup { get; set; }
-        public bool Debuggable { get; set; }
-        public string Name { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed partial class ServiceAttribute : Attribute
     {
-        public string Name { get; set; }
-        public string Label { get; set; }
-        public bool Exported { get; set; }
-        public bool Enabled { get; set; } = true;
     }
 
     public enum Stage
@@ -73,9 +57,6 @@ namespace Android.App
     public partial class Activity
     {
         static readonly List<Activity> stack = new List<Activity>();
-
-        /// <summary>The activities in the order they were started; the last one is on top.</summary>
-        public static IReadOnlyList<Activity> Stack => stack.ToList();
 
         /// <summary>The activity on top (the one the user sees), or null.</summary>
         public static Activity Top => stack.LastOrDefault();
@@ -101,8 +82,6 @@ namespace Android.App
 
         public Window Window => window ??= new Window(this);
 
-        public Application Application => Android.App.Application.Context as Application;
-
         public override Context ApplicationContext => Android.App.Application.Context;
 
         public override Resources Resources => resources ??= Android.App.Application.Context?.Resources ?? new Resources();
@@ -112,10 +91,6 @@ namespace Android.App
         public View CurrentFocus { get; internal set; }
 
         public bool IsFinishing { get; private set; }
-
-        public bool IsDestroyed => Stage == Stage.Destroyed;
-
-        public string Title { get; set; }
 
         /// <summary>Whether this activity was declared with NoHistory.</summary>
         public bool NoHistory => GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true;
@@ -152,12 +127,6 @@ namespace Android.App
         {
             ContentRoot.RemoveAllViews();
             LayoutInflater.Inflate(layoutResID, ContentRoot, true);
-        }
-
-        public virtual void SetContentView(View view)
-        {
-            ContentRoot.RemoveAllViews();
-            ContentRoot.AddView(view);
         }
 
         public virtual T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
@@ -228,10 +197,6 @@ namespace Android.App
         {
         }
 
-        protected virtual void OnRestoreInstanceState(Bundle savedInstanceState)
-        {
-        }
-
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
         }
@@ -279,10 +244,6 @@ namespace Android.App
 
         public void StartActivityForResult(Intent intent, int requestCode) => Start(intent, this, null, requestCode);
 
-        public void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
-
-        public void SetResult(Result resultCode) => SetResult(resultCode, null);
-
         public void SetResult(Result resultCode, Intent data)
         {
             this.resultCode = resultCode;
@@ -299,16 +260,6 @@ namespace Android.App
             IsFinishing = true;
             Looper.MainLooper.Enqueue(() => Remove(this));
         }
-
-        public void FinishAffinity()
-        {
-            foreach (var activity in stack.ToList())
-            {
-                activity.Finish();
-            }
-        }
-
-        public virtual bool MoveTaskToBack(bool nonRoot) => true;
 
         /// <summary>
         /// Starts what the intent names: an activity class of the app, else what another app would

@@ -23,10 +23,6 @@ namespace Android.App
             Context = context;
         }
 
-        public Dialog(Context context, int themeResId) : this(context)
-        {
-        }
-
         protected Dialog(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
@@ -49,13 +45,7 @@ namespace Android.App
 
         public virtual void SetTitle(string title) => Title = title;
 
-        public virtual void SetTitle(int titleId) => Title = Context.GetString(titleId);
-
         public void SetCancelable(bool flag) => Cancelable = flag;
-
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
 
         public void SetContentView(View view)
         {
@@ -63,17 +53,9 @@ namespace Android.App
             view.WindowOwner = this;
         }
 
-        public void SetContentView(int layoutResID) => SetContentView(new LayoutInflater(Context).Inflate(layoutResID, null));
-
-        public T FindViewById<T>(int id) where T : View => contentView?.FindViewById<T>(id);
-
-        public Window Window => (Owner ?? Activity.Top)?.Window;
-
         public void SetOnShowListener(IDialogInterfaceOnShowListener listener) => showListener = listener;
 
         public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => dismissListener = listener;
-
-        public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => cancelListener = listener;
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -130,8 +112,6 @@ namespace Android.App
             CancelEvent?.Invoke(this, EventArgs.Empty);
             Dismiss();
         }
-
-        public void Hide() => Dismiss();
 
         public virtual bool DispatchTouchEvent(MotionEvent ev) => contentView?.DispatchTouchEvent(ev) ?? false;
 
@@ -255,12 +235,6 @@ namespace Android.App
             }
         }
 
-        public override void SetTitle(string title) => Alert.Title = title;
-
-        public void SetMessage(string message) => Alert.Message = message;
-
-        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => Alert.Buttons[whichButton] = (text, handler);
-
         public Button GetButton(int whichButton)
         {
             if (!Alert.Buttons.TryGetValue(whichButton, out var button))
@@ -288,41 +262,17 @@ namespace Android.App
                 this.context = context;
             }
 
-            public Builder(Context context, int themeResId) : this(context)
-            {
-            }
-
-            public Context Context => context;
-
             public Builder SetTitle(string title)
             {
                 content.Title = title;
                 return this;
             }
 
-            public Builder SetTitle(int titleId) => SetTitle(context.GetString(titleId));
-
             public Builder SetMessage(string message)
             {
                 content.Message = message;
                 return this;
             }
-
-            public Builder SetMessage(int messageId) => SetMessage(context.GetString(messageId));
-
-            public Builder SetCancelable(bool cancelable)
-            {
-                content.Cancelable = cancelable;
-                return this;
-            }
-
-            public Builder SetView(View view)
-            {
-                content.View = view;
-                return this;
-            }
-
-            public Builder SetIcon(int iconId) => this;
 
             Builder Button(int which, string text, EventHandler<DialogClickEventArgs> handler)
             {
@@ -331,53 +281,11 @@ namespace Android.App
             }
 
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, text, handler);
-            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, context.GetString(textId), handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, text, handler);
-            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, context.GetString(textId), handler);
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, text, handler);
-            public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, context.GetString(textId), handler);
-
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
-            {
-                content.Items = items;
-                content.ItemsHandler = handler;
-                return this;
-            }
-
-            public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener)
-            {
-                content.DismissListener = listener;
-                return this;
-            }
-
             public AlertDialog Create() => new AlertDialog(context, content);
 
-            public AlertDialog Show()
-            {
-                var dialog = Create();
-                dialog.Show();
-                return dialog;
-            }
         }
     }
 
-    public partial class ProgressDialog : AlertDialog
-    {
-        public ProgressDialog(Context context) : base(context)
-        {
-        }
-
-        public void SetProgressStyle(ProgressDialogStyle style)
-        {
-        }
-
-        public int Progress { get; set; }
-        public bool Indeterminate { get; set; }
-    }
-
-    public enum ProgressDialogStyle
-    {
-        Spinner = 0,
-        Horizontal = 1,
-    }
 }

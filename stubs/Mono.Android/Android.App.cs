@@ -18,13 +18,6 @@ namespace Android.App
         {
         }
 
-        public virtual void OnTerminate()
-        {
-        }
-
-        public virtual void OnLowMemory()
-        {
-        }
     }
 
     /// <summary>The framework's fragment (only its overridable members; nothing here adds one to an activity).</summary>
@@ -38,23 +31,12 @@ namespace Android.App
         {
         }
 
-        public Activity Activity { get; internal set; }
-
-        public View View { get; internal set; }
-
         public virtual void OnCreate(Bundle savedInstanceState)
         {
         }
 
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 
-        public virtual void OnResume()
-        {
-        }
-
-        public virtual void OnPause()
-        {
-        }
     }
 
     public partial class Notification : Java.Lang.Object
@@ -90,10 +72,6 @@ namespace Android.App
 
             public Builder SetOngoing(bool ongoing) => this;
 
-            public Builder SetContentIntent(PendingIntent intent) => this;
-
-            public Builder SetAutoCancel(bool autoCancel) => this;
-
             public Notification Build() => notification;
         }
     }
@@ -108,7 +86,6 @@ namespace Android.App
 
         public string Id { get; }
         public string Name { get; }
-        public string Description { get; set; }
     }
 
     public enum NotificationImportance
@@ -123,49 +100,14 @@ namespace Android.App
     /// <summary>Each notification shown is a `notification: TITLE: TEXT` line on the next screen.</summary>
     public partial class NotificationManager : Java.Lang.Object
     {
-        readonly Dictionary<int, Notification> shown = new Dictionary<int, Notification>();
-
-        public static NotificationManager FromContext(Context context) => (NotificationManager)context.GetSystemService(Context.NotificationService);
-
         public void Notify(int id, Notification notification)
         {
-            shown[id] = notification;
             Overlays.Message($"notification: {notification.Title}: {notification.Text}");
         }
-
-        public void Notify(string tag, int id, Notification notification) => Notify(id, notification);
-
-        public void Cancel(int id) => shown.Remove(id);
-
-        public void CancelAll() => shown.Clear();
 
         public void CreateNotificationChannel(NotificationChannel channel)
         {
         }
-    }
-
-    [Flags]
-    public enum PendingIntentFlags
-    {
-        UpdateCurrent = 134217728,
-        OneShot = 1073741824,
-        Immutable = 67108864,
-    }
-
-    public partial class PendingIntent : Java.Lang.Object
-    {
-        PendingIntent(Intent intent)
-        {
-            Intent = intent;
-        }
-
-        public Intent Intent { get; }
-
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
-
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
-
-        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
     }
 
     /// <summary>
@@ -175,9 +117,6 @@ namespace Android.App
     public static partial class SystemIntents
     {
         static (Activity activity, Android.Support.V4.App.Fragment fragment, int requestCode)? picker;
-
-        /// <summary>Whether the image picker is open, waiting for `pick`.</summary>
-        public static bool PickerOpen => picker != null;
 
         internal static void Handle(Intent intent, Activity from, Android.Support.V4.App.Fragment fragment, int requestCode)
         {

@@ -293,50 +293,23 @@ namespace Android.Content.Res
         /// <summary>The one Resources object of the app.</summary>
         public static Resources Current { get; } = new Resources();
 
-        public static Resources System => Current;
-
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
-
-        public Configuration Configuration { get; } = new Configuration();
 
         public string GetString(int id) => ResourceTable.StringValue(ResourceTable.ValueText("string", id));
 
         public string GetString(int id, params Java.Lang.Object[] formatArgs) =>
             JavaFormat(GetString(id), formatArgs.Select(a => (object)a?.ToString()).ToArray());
 
-        public Java.Lang.ICharSequence GetText(int id) => new Java.Lang.String(GetString(id));
-
         public bool GetBoolean(int id) => bool.Parse(ResourceTable.ValueText("bool", id));
-
-        public int GetInteger(int id) => int.Parse(ResourceTable.ValueText("integer", id), CultureInfo.InvariantCulture);
 
         public float GetDimension(int id) => ResourceTable.Dimension(ResourceTable.ValueText("dimen", id));
 
-        public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
-
-        public int GetDimensionPixelOffset(int id) => (int)GetDimension(id);
-
         public Color GetColor(int id) => ResourceTable.Color(ResourceTable.ValueText("color", id));
-
-        public Color GetColor(int id, Theme theme) => GetColor(id);
 
         public Drawable GetDrawable(int id) => new ResourceDrawable(id);
 
-        public Drawable GetDrawable(int id, Theme theme) => new ResourceDrawable(id);
-
-        public string[] GetStringArray(int id)
-        {
-            var name = ResourceTable.NameOf("array", id);
-            var element = ResourceTable.Value("string-array", name) ?? throw new NotFoundException($"array/{name}");
-            return element.Elements("item").Select(i => ResourceTable.Text(i.Value)).ToArray();
-        }
-
         /// <summary>The id of a resource by name, type and package; 0 when there is none.</summary>
         public int GetIdentifier(string name, string defType, string defPackage) => ResourceTable.IdOf(defType, name);
-
-        public string GetResourceEntryName(int resid) =>
-            new[] { "id", "string", "drawable", "layout", "menu", "color", "dimen", "bool" }.Select(t => ResourceTable.NameOf(t, resid)).FirstOrDefault(n => n != null)
-            ?? throw new NotFoundException($"#0x{resid:x}");
 
         /// <summary>Java's String.format for %s, %d, %f and %n$s as resources use them.</summary>
         public static string JavaFormat(string format, object[] args)
@@ -353,13 +326,6 @@ namespace Android.Content.Res
             });
         }
 
-        public partial class Theme : Java.Lang.Object
-        {
-            public void ApplyStyle(int resId, bool force)
-            {
-            }
-        }
-
         public partial class NotFoundException : Java.Lang.Throwable
         {
             public NotFoundException()
@@ -370,27 +336,6 @@ namespace Android.Content.Res
             {
             }
         }
-    }
-
-    public enum Orientation
-    {
-        Undefined = 0,
-        Portrait = 1,
-        Landscape = 2,
-    }
-
-    public partial class Configuration : Java.Lang.Object
-    {
-        static int Width => Android.Views.View.ScreenWidth;
-        static int Height => Android.Views.View.ScreenHeight;
-
-        public Orientation Orientation => Height >= Width ? Orientation.Portrait : Orientation.Landscape;
-
-        public int SmallestScreenWidthDp => (int)(Math.Min(Width, Height) / Resources.Current.DisplayMetrics.Density);
-
-        public int ScreenWidthDp => (int)(Width / Resources.Current.DisplayMetrics.Density);
-
-        public int ScreenHeightDp => (int)(Height / Resources.Current.DisplayMetrics.Density);
     }
 
     public partial class ColorStateList : Java.Lang.Object
@@ -405,23 +350,6 @@ namespace Android.Content.Res
         public static ColorStateList ValueOf(Color color) => new ColorStateList(color);
     }
 
-    public partial class TypedArray : Java.Lang.Object
-    {
-        public int GetInt(int index, int defValue) => defValue;
-        public float GetFloat(int index, float defValue) => defValue;
-        public bool GetBoolean(int index, bool defValue) => defValue;
-        public Color GetColor(int index, Color defValue) => defValue;
-        public string GetString(int index) => null;
-        public float GetDimension(int index, float defValue) => defValue;
-        public void Recycle()
-        {
-        }
-    }
-
-    public partial class AssetManager : Java.Lang.Object
-    {
-        public Stream Open(string fileName) => File.OpenRead(System.IO.Path.Combine(ResourceTable.AssetsDirectory ?? "", fileName));
-    }
 }
 
 namespace Android.Util
@@ -429,12 +357,8 @@ namespace Android.Util
     public partial class DisplayMetrics : Java.Lang.Object
     {
         public int WidthPixels => Android.Views.View.ScreenWidth;
-        public int HeightPixels => Android.Views.View.ScreenHeight;
         public float Density { get; set; } = 2f;
         public float ScaledDensity => Density;
-        public int DensityDpi => (int)(Density * 160);
-        public float Xdpi => DensityDpi;
-        public float Ydpi => DensityDpi;
     }
 
     public enum ComplexUnitType
@@ -442,9 +366,6 @@ namespace Android.Util
         Px = 0,
         Dip = 1,
         Sp = 2,
-        Pt = 3,
-        In = 4,
-        Mm = 5,
     }
 
     public partial class TypedValue : Java.Lang.Object
@@ -453,9 +374,6 @@ namespace Android.Util
         {
             ComplexUnitType.Dip => value * metrics.Density,
             ComplexUnitType.Sp => value * metrics.ScaledDensity,
-            ComplexUnitType.Pt => value * metrics.Xdpi / 72f,
-            ComplexUnitType.In => value * metrics.Xdpi,
-            ComplexUnitType.Mm => value * metrics.Xdpi / 25.4f,
             _ => value,
         };
     }
@@ -473,27 +391,14 @@ namespace Android.Util
 
         public XElement Element { get; }
 
-        public int AttributeCount => attributes.Count;
-
         /// <summary>An attribute by its name without prefix (id, text, visibility...), or null.</summary>
         public string Get(string name) => attributes.TryGetValue(name, out var value) ? value : null;
-
-        public string GetAttributeValue(string namespaceUri, string name) => Get(name);
 
         public int GetAttributeIntValue(string namespaceUri, string name, int defaultValue) =>
             int.TryParse(Get(name), out var value) ? value : defaultValue;
 
-        public bool GetAttributeBooleanValue(string namespaceUri, string name, bool defaultValue) =>
-            bool.TryParse(Get(name), out var value) ? value : defaultValue;
     }
 
-    public static partial class Log
-    {
-        public static int Debug(string tag, string msg) => 0;
-        public static int Info(string tag, string msg) => 0;
-        public static int Warn(string tag, string msg) => 0;
-        public static int Error(string tag, string msg) => 0;
-    }
 }
 
 namespace Android.Content.PM
@@ -528,18 +433,9 @@ namespace Android.Content.PM
     }
 
     [Flags]
-    public enum ConfigChanges
-    {
-        Orientation = 128,
-        KeyboardHidden = 32,
-        ScreenSize = 1024,
-    }
-
-    [Flags]
     public enum PackageInfoFlags
     {
         None = 0,
-        Activities = 1,
     }
 
     public partial class PackageInfo : Java.Lang.Object
@@ -547,7 +443,6 @@ namespace Android.Content.PM
         public string PackageName { get; set; }
         public string VersionName { get; set; }
         public int VersionCode { get; set; }
-        public long LongVersionCode => VersionCode;
     }
 
     /// <summary>Knows the one installed package: the app, as its AndroidManifest.xml describes it.</summary>
@@ -577,10 +472,6 @@ namespace Android.Content.PM
                 VersionCode = int.TryParse((string)manifest.Attribute(android + "versionCode"), out var code) ? code : 0,
             };
         }
-
-        public PackageInfo GetPackageInfo(string packageName, int flags) => GetPackageInfo(packageName, (PackageInfoFlags)flags);
-
-        public bool HasSystemFeature(string name) => true;
 
         public partial class NameNotFoundException : Android.Util.AndroidException
         {

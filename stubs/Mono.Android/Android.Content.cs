@@ -16,12 +16,6 @@ using Android.Runtime;
 
 namespace Android.Content
 {
-    public enum FileCreationMode
-    {
-        Private = 0,
-        Append = 32768,
-    }
-
     [Flags]
     public enum Bind
     {
@@ -51,9 +45,6 @@ namespace Android.Content
     public sealed partial class BroadcastReceiverAttribute : Attribute
     {
         public bool Enabled { get; set; } = true;
-        public bool Exported { get; set; }
-        public string Name { get; set; }
-        public string Label { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
@@ -65,21 +56,7 @@ namespace Android.Content
         }
 
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataMimeType { get; set; }
         public int Priority { get; set; }
-    }
-
-    public partial class ActivityNotFoundException : Java.Lang.Throwable
-    {
-        public ActivityNotFoundException()
-        {
-        }
-
-        public ActivityNotFoundException(string message) : base(message)
-        {
-        }
     }
 
     public partial class ComponentName : Java.Lang.Object
@@ -88,12 +65,6 @@ namespace Android.Content
         {
             PackageName = context?.PackageName;
             ClassName = type.FullName;
-        }
-
-        public ComponentName(string packageName, string className)
-        {
-            PackageName = packageName;
-            ClassName = className;
         }
 
         public string PackageName { get; }
@@ -110,11 +81,6 @@ namespace Android.Content
     {
         void Cancel();
         void Dismiss();
-    }
-
-    public partial interface IDialogInterfaceOnClickListener : IJavaObject
-    {
-        void OnClick(IDialogInterface dialog, int which);
     }
 
     public partial interface IDialogInterfaceOnShowListener : IJavaObject
@@ -158,26 +124,14 @@ namespace Android.Content
 
     public partial interface ISharedPreferences : IJavaObject
     {
-        bool Contains(string key);
         ISharedPreferencesEditor Edit();
-        IDictionary<string, object> All { get; }
-        bool GetBoolean(string key, bool defValue);
-        float GetFloat(string key, float defValue);
         int GetInt(string key, int defValue);
-        long GetLong(string key, long defValue);
-        string GetString(string key, string defValue);
     }
 
     public partial interface ISharedPreferencesEditor : IJavaObject
     {
-        void Apply();
-        ISharedPreferencesEditor Clear();
         bool Commit();
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutFloat(string key, float value);
         ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutLong(string key, long value);
-        ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor Remove(string key);
     }
 
@@ -186,25 +140,16 @@ namespace Android.Content
     {
         static readonly Dictionary<string, SharedPreferences> opened = new Dictionary<string, SharedPreferences>();
         readonly string file;
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        readonly Dictionary<string, int> values = new Dictionary<string, int>();
 
         SharedPreferences(string file)
         {
             this.file = file;
             if (System.IO.File.Exists(file))
             {
-                foreach (var element in XDocument.Load(file).Root.Elements())
+                foreach (var element in XDocument.Load(file).Root.Elements("int"))
                 {
-                    string key = (string)element.Attribute("name");
-                    string text = (string)element.Attribute("value");
-                    values[key] = element.Name.LocalName switch
-                    {
-                        "boolean" => bool.Parse(text),
-                        "int" => int.Parse(text),
-                        "long" => long.Parse(text),
-                        "float" => float.Parse(text, System.Globalization.CultureInfo.InvariantCulture),
-                        _ => element.Value,
-                    };
+                    values[(string)element.Attribute("name")] = (int)element.Attribute("value");
                 }
             }
         }
@@ -222,49 +167,20 @@ namespace Android.Content
             }
         }
 
-        public bool Contains(string key)
+        public int GetInt(string key, int defValue)
         {
             lock (values)
             {
-                return values.ContainsKey(key);
+                return values.TryGetValue(key, out var value) ? value : defValue;
             }
         }
-
-        public IDictionary<string, object> All
-        {
-            get
-            {
-                lock (values)
-                {
-                    return new Dictionary<string, object>(values);
-                }
-            }
-        }
-
-        T Get<T>(string key, T defValue)
-        {
-            lock (values)
-            {
-                return values.TryGetValue(key, out var value) && value is T typed ? typed : defValue;
-            }
-        }
-
-        public bool GetBoolean(string key, bool defValue) => Get(key, defValue);
-        public float GetFloat(string key, float defValue) => Get(key, defValue);
-        public int GetInt(string key, int defValue) => Get(key, defValue);
-        public long GetLong(string key, long defValue) => Get(key, defValue);
-        public string GetString(string key, string defValue) => Get(key, defValue);
 
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
-        void Write(Dictionary<string, object> changes, HashSet<string> removed, bool clear)
+        void Write(Dictionary<string, int> changes, HashSet<string> removed)
         {
             lock (values)
             {
-                if (clear)
-                {
-                    values.Clear();
-                }
                 foreach (var key in removed)
                 {
                     values.Remove(key);
@@ -273,13 +189,7 @@ namespace Android.Content
                 {
                     values[change.Key] = change.Value;
                 }
-                var root = new XElement("map", values.Select(v => v.Value switch
-                {
-                    string text => new XElement("string", new XAttribute("name", v.Key), text),
-                    bool flag => new XElement("boolean", new XAttribute("name", v.Key), new XAttribute("value", flag ? "true" : "false")),
-                    float number => new XElement("float", new XAttribute("name", v.Key), new XAttribute("value", number.ToString(System.Globalization.CultureInfo.InvariantCulture))),
-                    _ => new XElement(v.Value is long ? "long" : "int", new XAttribute("name", v.Key), new XAttribute("value", v.Value)),
-                }));
+                var root = new XElement("map", values.Select(v => new XElement("int", new XAttribute("name", v.Key), new XAttribute("value", v.Value))));
                 Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
                 new XDocument(root).Save(file);
             }
@@ -288,30 +198,20 @@ namespace Android.Content
         class Editor : Java.Lang.Object, ISharedPreferencesEditor
         {
             readonly SharedPreferences preferences;
-            readonly Dictionary<string, object> changes = new Dictionary<string, object>();
+            readonly Dictionary<string, int> changes = new Dictionary<string, int>();
             readonly HashSet<string> removed = new HashSet<string>();
-            bool clear;
 
             public Editor(SharedPreferences preferences)
             {
                 this.preferences = preferences;
             }
 
-            ISharedPreferencesEditor Put(string key, object value)
+            public ISharedPreferencesEditor PutInt(string key, int value)
             {
-                if (value == null)
-                {
-                    return Remove(key);
-                }
+                removed.Remove(key);
                 changes[key] = value;
                 return this;
             }
-
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
-            public ISharedPreferencesEditor PutFloat(string key, float value) => Put(key, value);
-            public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
-            public ISharedPreferencesEditor PutLong(string key, long value) => Put(key, value);
-            public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
 
             public ISharedPreferencesEditor Remove(string key)
             {
@@ -320,19 +220,11 @@ namespace Android.Content
                 return this;
             }
 
-            public ISharedPreferencesEditor Clear()
-            {
-                clear = true;
-                return this;
-            }
-
             public bool Commit()
             {
-                preferences.Write(changes, removed, clear);
+                preferences.Write(changes, removed);
                 return true;
             }
-
-            public void Apply() => Commit();
         }
     }
 
@@ -343,11 +235,6 @@ namespace Android.Content
         public const string LocationService = "location";
         public const string SensorService = "sensor";
         public const string NotificationService = "notification";
-        public const string WindowService = "window";
-        public const string BluetoothService = "bluetooth";
-        public const string ConnectivityService = "connectivity";
-        public const string VibratorService = "vibrator";
-        public const string ActivityService = "activity";
 
         /// <summary>The app's data folder (files, caches, databases, preferences); the host sets it.</summary>
         public static string DataDirectory { get; set; } =
@@ -365,15 +252,7 @@ namespace Android.Content
 
         public virtual ContentResolver ContentResolver { get; } = new ContentResolver();
 
-        public virtual Resources.Theme Theme => new Resources.Theme();
-
-        public virtual Looper MainLooper => Looper.MainLooper;
-
         public virtual Java.IO.File CacheDir => Dir("cache");
-
-        public virtual Java.IO.File FilesDir => Dir("files");
-
-        public virtual Java.IO.File DataDir => Dir("");
 
         static Java.IO.File Dir(string name)
         {
@@ -382,13 +261,7 @@ namespace Android.Content
             return new Java.IO.File(path);
         }
 
-        public virtual Java.IO.File GetExternalFilesDir(string type) => Dir(System.IO.Path.Combine("external", type ?? ""));
-
         public string GetString(int resId) => Resources.GetString(resId);
-
-        public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
-
-        public Java.Lang.ICharSequence GetText(int resId) => new Java.Lang.String(Resources.GetString(resId));
 
         /// <summary>The system services the stand-in has; one object per name, shared by all contexts.</summary>
         public virtual Java.Lang.Object GetSystemService(string name)
@@ -417,21 +290,14 @@ namespace Android.Content
 
         public virtual Permission CheckSelfPermission(string permission) => Permission.Granted;
 
-        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
-
         public virtual void StartActivity(Intent intent) => Activity.Start(intent, this as Activity, null, -1);
 
-        public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));
-
         public virtual ComponentName StartService(Intent service) => Service.Start(this, service);
-
-        public virtual bool StopService(Intent service) => Service.Stop(service);
 
         public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) => Service.BindTo(this, service, conn, flags);
 
         public virtual void UnbindService(IServiceConnection conn) => Service.Unbind(conn);
 
-        public Android.Content.Res.TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs) => new Android.Content.Res.TypedArray();
     }
 
     public partial class ContextWrapper
@@ -440,8 +306,6 @@ namespace Android.Content
 
     public partial class ContentResolver : Java.Lang.Object
     {
-        /// <summary>Opens what a file or content URI names (both are files here).</summary>
-        public Stream OpenInputStream(Android.Net.Uri uri) => System.IO.File.OpenRead(uri.LocalPath);
     }
 
     public partial class Intent
@@ -452,17 +316,12 @@ namespace Android.Content
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string ActionPick = "android.intent.action.PICK";
         public const string ActionChooser = "android.intent.action.CHOOSER";
-        public const string ActionMain = "android.intent.action.MAIN";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
-        public const string ExtraCc = "android.intent.extra.CC";
         public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
-        public const string CategoryDefault = "android.intent.category.DEFAULT";
-        public const string CategoryOpenable = "android.intent.category.OPENABLE";
-
         public Intent(Context packageContext, Type type)
         {
             ComponentType = type;
@@ -472,20 +331,6 @@ namespace Android.Content
         public Intent(string action, Android.Net.Uri uri) : this(action)
         {
             Data = uri;
-        }
-
-        public Intent(Intent other)
-        {
-            Action = other.Action;
-            ComponentType = other.ComponentType;
-            Component = other.Component;
-            Data = other.Data;
-            Type = other.Type;
-            Flags = other.Flags;
-            foreach (var extra in other.extras)
-            {
-                extras[extra.Key] = extra.Value;
-            }
         }
 
         /// <summary>The activity or service class the intent names (null for an implicit intent).</summary>
@@ -499,30 +344,8 @@ namespace Android.Content
 
         public ActivityFlags Flags { get; set; }
 
-        public List<string> Categories { get; } = new List<string>();
-
-        public Intent SetClass(Context packageContext, Type type)
-        {
-            ComponentType = type;
-            Component = new ComponentName(packageContext, type);
-            return this;
-        }
-
         public Intent SetType(string type)
         {
-            Type = type;
-            return this;
-        }
-
-        public Intent SetData(Android.Net.Uri data)
-        {
-            Data = data;
-            return this;
-        }
-
-        public Intent SetDataAndType(Android.Net.Uri data, string type)
-        {
-            Data = data;
             Type = type;
             return this;
         }
@@ -533,24 +356,7 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
-
-        public Intent AddCategory(string category)
-        {
-            Categories.Add(category);
-            return this;
-        }
-
         public Intent PutExtra(string name, string[] value) => Put(name, value);
-        public Intent PutExtra(string name, float value) => Put(name, value);
-        public Intent PutExtra(string name, byte[] value) => Put(name, value);
-        public Intent PutExtra(string name, Bundle value) => Put(name, value);
-        public Intent PutExtra(string name, Java.Lang.ICharSequence value) => Put(name, value?.ToString());
-
         public Intent PutExtras(Bundle extras)
         {
             foreach (var key in extras.KeySet())
@@ -559,11 +365,6 @@ namespace Android.Content
             }
             return this;
         }
-
-        public string[] GetStringArrayExtra(string name) => Get<string[]>(name, null);
-        public float GetFloatExtra(string name, float defaultValue) => Get(name, defaultValue);
-        public byte[] GetByteArrayExtra(string name) => Get<byte[]>(name, null);
-        public Bundle GetBundleExtra(string name) => Get<Bundle>(name, null);
 
         /// <summary>The extras as a bundle (null when there are none, as on Android).</summary>
         public Bundle Extras
@@ -591,9 +392,6 @@ namespace Android.Content
             return chooser;
         }
 
-        public static Intent CreateChooser(Intent target, Java.Lang.ICharSequence title) => CreateChooser(target, title?.ToString());
-
-        public override string ToString() => $"Intent {{ act={Action} dat={Data} typ={Type} cmp={ComponentType?.FullName} }}";
     }
 }
 
@@ -609,11 +407,6 @@ namespace Android.App
         static readonly List<(IServiceConnection connection, Service service)> bindings = new List<(IServiceConnection, Service)>();
         bool started;
 
-        /// <summary>The services running now.</summary>
-        public static IReadOnlyCollection<Service> Running => running.Values.ToList();
-
-        public override Context ApplicationContext => Application.Context;
-
         public virtual void OnCreate()
         {
         }
@@ -621,8 +414,6 @@ namespace Android.App
         public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
 
         public abstract IBinder OnBind(Intent intent);
-
-        public virtual bool OnUnbind(Intent intent) => false;
 
         public virtual void OnDestroy()
         {
@@ -635,15 +426,6 @@ namespace Android.App
                 started = false;
                 StopIfUnused(this);
             });
-        }
-
-        public void StopSelf(int startId) => StopSelf();
-
-        public void StartForeground(int id, Notification notification) =>
-            ((NotificationManager)GetSystemService(NotificationService)).Notify(id, notification);
-
-        public void StopForeground(bool removeNotification)
-        {
         }
 
         static Service Get(Intent intent)
@@ -670,19 +452,6 @@ namespace Android.App
                 service.OnStartCommand(intent, 0, 1);
             });
             return intent.Component;
-        }
-
-        internal static bool Stop(Intent intent)
-        {
-            Looper.MainLooper.Enqueue(() =>
-            {
-                if (running.TryGetValue(intent.ComponentType, out var service))
-                {
-                    service.started = false;
-                    StopIfUnused(service);
-                }
-            });
-            return running.ContainsKey(intent.ComponentType);
         }
 
         internal static bool BindTo(Context context, Intent intent, IServiceConnection connection, Bind flags)

@@ -39,16 +39,12 @@ namespace Android.Gms.Maps
             return this;
         }
 
-        public GoogleMapOptions InvokeLiteMode(bool enabled) => this;
     }
 
     public partial class UiSettings : Java.Lang.Object
     {
         public bool MapToolbarEnabled { get; set; } = true;
         public bool AllGesturesEnabled { get; private set; } = true;
-        public bool ZoomControlsEnabled { get; set; }
-        public bool CompassEnabled { get; set; } = true;
-
         public void SetAllGesturesEnabled(bool enabled) => AllGesturesEnabled = enabled;
     }
 
@@ -65,12 +61,6 @@ namespace Android.Gms.Maps
     public static partial class CameraUpdateFactory
     {
         public static CameraUpdate NewCameraPosition(CameraPosition cameraPosition) => new CameraUpdate(map => cameraPosition);
-
-        public static CameraUpdate NewLatLng(LatLng latLng) => new CameraUpdate(map => new CameraPosition(latLng, map.CameraPosition.Zoom, 0, 0));
-
-        public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate(map => new CameraPosition(latLng, zoom, 0, 0));
-
-        public static CameraUpdate ZoomTo(float zoom) => new CameraUpdate(map => new CameraPosition(map.CameraPosition.Target, zoom, 0, 0));
 
         /// <summary>The centre of the bounds, at the zoom where their larger span fills the map's width.</summary>
         public static CameraUpdate NewLatLngBounds(LatLngBounds bounds, int padding) => new CameraUpdate(map =>
@@ -96,7 +86,6 @@ namespace Android.Gms.Maps
         readonly List<Polyline> polylines = new List<Polyline>();
         IOnCameraMoveStartedListener moveStarted;
         IOnCameraIdleListener idle;
-        IOnCameraMoveCanceledListener canceled;
         float maxZoom = 21;
 
         internal GoogleMap(MapView view, GoogleMapOptions options)
@@ -124,8 +113,6 @@ namespace Android.Gms.Maps
 
         public float MaxZoomLevel => maxZoom;
 
-        public bool MyLocationEnabled { get; set; }
-
         /// <summary>The markers on the map now.</summary>
         public IReadOnlyList<Marker> Markers => markers.ToList();
 
@@ -135,10 +122,6 @@ namespace Android.Gms.Maps
         public event EventHandler<MapClickEventArgs> MapClick;
 
         public void SetMaxZoomPreference(float maxZoomPreference) => maxZoom = maxZoomPreference;
-
-        public void SetMinZoomPreference(float minZoomPreference)
-        {
-        }
 
         public Marker AddMarker(MarkerOptions options)
         {
@@ -158,21 +141,9 @@ namespace Android.Gms.Maps
 
         internal void Remove(Polyline polyline) => polylines.Remove(polyline);
 
-        public void Clear()
-        {
-            markers.Clear();
-            polylines.Clear();
-        }
-
         public void MoveCamera(CameraUpdate update) => Move(update);
 
         public void AnimateCamera(CameraUpdate update) => Move(update);
-
-        public void AnimateCamera(CameraUpdate update, int durationMs, ICancelableCallback callback)
-        {
-            Move(update);
-            callback?.OnFinish();
-        }
 
         void Move(CameraUpdate update)
         {
@@ -185,11 +156,6 @@ namespace Android.Gms.Maps
         public void SetOnCameraMoveStartedListener(IOnCameraMoveStartedListener listener) => moveStarted = listener;
 
         public void SetOnCameraIdleListener(IOnCameraIdleListener listener) => idle = listener;
-
-        public void SetOnCameraMoveCanceledListener(IOnCameraMoveCanceledListener listener) => canceled = listener;
-
-        /// <summary>A tap on the map at the point.</summary>
-        public void Click(LatLng point) => MapClick?.Invoke(this, new MapClickEventArgs(point));
 
         /// <summary>The map as a picture: a white bitmap of the map's size, on the UI queue.</summary>
         public void Snapshot(ISnapshotReadyCallback callback)
@@ -226,12 +192,6 @@ namespace Android.Gms.Maps
             void OnSnapshotReady(Bitmap snapshot);
         }
 
-        public partial interface ICancelableCallback : IJavaObject
-        {
-            void OnCancel();
-            void OnFinish();
-        }
-
         public partial class MapClickEventArgs : EventArgs
         {
             public MapClickEventArgs(LatLng point)
@@ -263,8 +223,6 @@ namespace Android.Gms.Maps
         public SupportMapFragment()
         {
         }
-
-        public static SupportMapFragment NewInstance() => new SupportMapFragment();
 
         public static SupportMapFragment NewInstance(GoogleMapOptions options) => new SupportMapFragment { options = options };
 
@@ -306,11 +264,6 @@ namespace Android.Gms.Maps.Model
         public double Latitude { get; }
         public double Longitude { get; }
 
-        public override bool Equals(object obj) => obj is LatLng other && other.Latitude == Latitude && other.Longitude == Longitude;
-
-        public override int GetHashCode() => HashCode.Combine(Latitude, Longitude);
-
-        public override string ToString() => $"lat/lng: ({Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture)},{Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture)})";
     }
 
     public partial class LatLngBounds : Java.Lang.Object
@@ -369,7 +322,6 @@ namespace Android.Gms.Maps.Model
             LatLng target = new LatLng(0, 0);
             float zoom;
             float tilt;
-            float bearing;
 
             public Builder Target(LatLng location)
             {
@@ -389,13 +341,7 @@ namespace Android.Gms.Maps.Model
                 return this;
             }
 
-            public Builder Bearing(float value)
-            {
-                bearing = value;
-                return this;
-            }
-
-            public CameraPosition Build() => new CameraPosition(target, zoom, tilt, bearing);
+            public CameraPosition Build() => new CameraPosition(target, zoom, tilt, 0);
         }
     }
 
@@ -413,26 +359,16 @@ namespace Android.Gms.Maps.Model
     {
         public static BitmapDescriptor FromBitmap(Bitmap image) => new BitmapDescriptor(image);
 
-        public static BitmapDescriptor FromResource(int resourceId) => new BitmapDescriptor(null);
-
-        public static BitmapDescriptor DefaultMarker() => new BitmapDescriptor(null);
     }
 
     public partial class MarkerOptions : Java.Lang.Object
     {
         public LatLng Position { get; private set; }
-        public string Title { get; private set; }
         public BitmapDescriptor Icon { get; private set; }
 
         public MarkerOptions SetPosition(LatLng latLng)
         {
             Position = latLng;
-            return this;
-        }
-
-        public MarkerOptions SetTitle(string title)
-        {
-            Title = title;
             return this;
         }
 
@@ -444,9 +380,6 @@ namespace Android.Gms.Maps.Model
 
         public MarkerOptions Anchor(float u, float v) => this;
 
-        public MarkerOptions InvokeRotation(float rotation) => this;
-
-        public MarkerOptions Flat(bool flat) => this;
     }
 
     public partial class Marker : Java.Lang.Object
@@ -457,14 +390,9 @@ namespace Android.Gms.Maps.Model
         {
             this.map = map;
             Position = options.Position;
-            Title = options.Title;
         }
 
         public LatLng Position { get; set; }
-        public string Title { get; set; }
-        public float Rotation { get; set; }
-        public bool Visible { get; set; } = true;
-
         public void Remove() => map.Remove(this);
     }
 
@@ -478,19 +406,7 @@ namespace Android.Gms.Maps.Model
         public float ZIndex { get; private set; }
         public bool IsGeodesic { get; private set; }
 
-        public PolylineOptions Add(LatLng point)
-        {
-            points.Add(point);
-            return this;
-        }
-
         public PolylineOptions Add(params LatLng[] newPoints)
-        {
-            points.AddRange(newPoints);
-            return this;
-        }
-
-        public PolylineOptions AddAll(IEnumerable<LatLng> newPoints)
         {
             points.AddRange(newPoints);
             return this;
@@ -534,8 +450,6 @@ namespace Android.Gms.Maps.Model
 
         public IList<LatLng> Points { get; set; }
         public int Color { get; set; }
-        public bool Visible { get; set; } = true;
-
         public void Remove() => map.Remove(this);
     }
 }

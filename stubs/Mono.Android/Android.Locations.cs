@@ -89,12 +89,6 @@ namespace Android.Locations
             HasBearing = HasAccuracy = HasSpeed = false;
         }
 
-        public void RemoveBearing()
-        {
-            bearing = 0;
-            HasBearing = false;
-        }
-
         /// <summary>The great-circle distance in metres.</summary>
         public float DistanceTo(Location dest)
         {
@@ -105,7 +99,6 @@ namespace Android.Locations
             return (float)(radius * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a)));
         }
 
-        public override string ToString() => $"Location[{Provider} {Latitude:0.000000},{Longitude:0.000000}{(HasBearing ? $" bear={Bearing}" : "")}]";
     }
 
     public partial class LocationChangedEventArgs : EventArgs
@@ -143,22 +136,9 @@ namespace Android.Locations
         Low = 1,
     }
 
-    public enum Power
-    {
-        NoRequirement = 0,
-        Low = 1,
-        Medium = 2,
-        High = 3,
-    }
-
     public partial class Criteria : Java.Lang.Object
     {
         public Accuracy Accuracy { get; set; }
-        public Power PowerRequirement { get; set; }
-        public bool BearingRequired { get; set; }
-        public bool SpeedRequired { get; set; }
-        public bool AltitudeRequired { get; set; }
-        public bool CostAllowed { get; set; }
     }
 
     /// <summary>One GPS provider, fed by the host's `location` command.</summary>
@@ -171,15 +151,7 @@ namespace Android.Locations
         static readonly List<ILocationListener> listeners = new List<ILocationListener>();
         static Location last;
 
-        public IList<string> AllProviders => new[] { GpsProvider, NetworkProvider, PassiveProvider };
-
-        public IList<string> GetProviders(bool enabledOnly) => AllProviders;
-
-        public IList<string> GetProviders(Criteria criteria, bool enabledOnly) => AllProviders;
-
         public string GetBestProvider(Criteria criteria, bool enabledOnly) => GpsProvider;
-
-        public bool IsProviderEnabled(string provider) => true;
 
         public Location GetLastKnownLocation(string provider) => last == null ? null : new Location(last);
 
@@ -193,12 +165,6 @@ namespace Android.Locations
                 }
             }
         }
-
-        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener, Looper looper) =>
-            RequestLocationUpdates(provider, minTime, minDistance, listener);
-
-        public void RequestSingleUpdate(string provider, ILocationListener listener, Looper looper) =>
-            RequestLocationUpdates(provider, 0, 0, listener);
 
         public void RemoveUpdates(ILocationListener listener)
         {
@@ -246,17 +212,6 @@ namespace Android.Locations
             });
         }
 
-        /// <summary>How many listeners want fixes (for the host's messages).</summary>
-        public static int ListenerCount
-        {
-            get
-            {
-                lock (listeners)
-                {
-                    return listeners.Count;
-                }
-            }
-        }
     }
 }
 
@@ -305,7 +260,6 @@ namespace Android.Hardware
         }
 
         public SensorType Type { get; }
-        public string Name => Type.ToString();
     }
 
     public partial class SensorEvent : Java.Lang.Object
@@ -319,7 +273,6 @@ namespace Android.Hardware
 
         public Sensor Sensor { get; }
         public IList<float> Values { get; }
-        public SensorStatus Accuracy => SensorStatus.AccuracyHigh;
         public long Timestamp { get; }
     }
 
@@ -357,8 +310,6 @@ namespace Android.Hardware
             }
         }
 
-        public void UnregisterListener(ISensorEventListener listener, Sensor sensor) => UnregisterListener(listener);
-
         /// <summary>The phone points to the heading (degrees from north, clockwise): a rotation about the z axis.</summary>
         public static void FeedHeading(double degrees)
         {
@@ -376,17 +327,6 @@ namespace Android.Hardware
                     listener.OnSensorChanged(new SensorEvent(rotationVector, values));
                 }
             });
-        }
-
-        public static int ListenerCount
-        {
-            get
-            {
-                lock (listeners)
-                {
-                    return listeners.Count;
-                }
-            }
         }
 
         public static void GetRotationMatrixFromVector(float[] r, float[] rotationVector)

@@ -45,9 +45,6 @@ namespace Android.Support.Design.Widget
         {
         }
 
-        public void Show() => Visibility = ViewStates.Visible;
-
-        public void Hide() => Visibility = ViewStates.Gone;
     }
 
     /// <summary>A snackbar shows as a `snackbar: TEXT` line on the next screen.</summary>
@@ -58,7 +55,6 @@ namespace Android.Support.Design.Widget
         public const int LengthLong = 0;
 
         readonly string text;
-        string action;
 
         Snackbar(string text)
         {
@@ -68,19 +64,8 @@ namespace Android.Support.Design.Widget
         public static Snackbar Make(Android.Views.View view, string text, int duration) =>
             view == null ? throw new ArgumentException("No suitable parent found from the given view. Please provide a valid view.") : new Snackbar(text);
 
-        public static Snackbar Make(Android.Views.View view, int resId, int duration) => Make(view, view?.Context.GetString(resId), duration);
+        public void Show() => Overlays.Message($"snackbar: {text}");
 
-        public Snackbar SetAction(string text, Action<Android.Views.View> clickHandler)
-        {
-            action = text;
-            return this;
-        }
-
-        public void Show() => Overlays.Message(action == null ? $"snackbar: {text}" : $"snackbar: {text} [{action}]");
-
-        public void Dismiss()
-        {
-        }
     }
 
     /// <summary>A view that shows one menu item (its id is the item's).</summary>
@@ -134,8 +119,6 @@ namespace Android.Support.Design.Widget
             headers.Add(view);
             AddView(view, headers.Count - 1);
         }
-
-        public int HeaderCount => headers.Count;
 
         public Android.Views.View GetHeaderView(int index) => headers[index];
 
@@ -219,8 +202,6 @@ namespace Android.Support.Design.Widget
 
         public ColorStateList ItemIconTintList { get; set; }
 
-        public ColorStateList ItemTextColor { get; set; }
-
         public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
 
         public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, menu);
@@ -291,8 +272,6 @@ namespace Android.Support.Design.Internal
         {
             this.bar = bar;
         }
-
-        public bool ShiftingMode => mShiftingMode;
 
         /// <summary>Makes one item view per visible item again (keeping none of the old ones).</summary>
         public void UpdateMenuView()

@@ -45,8 +45,6 @@ namespace Android.Support.V4.App
 
         public FragmentManager ChildFragmentManager => childFragmentManager ??= new FragmentManager(this);
 
-        public Fragment ParentFragment => FragmentManager?.HostFragment;
-
         public FragmentActivity Activity => FragmentManager?.Activity;
 
         public Context Context => Activity;
@@ -69,19 +67,11 @@ namespace Android.Support.V4.App
 
         public bool IsDetached { get; internal set; }
 
-        public bool IsHidden { get; internal set; }
-
-        public bool IsResumed => State == FragmentState.Resumed;
-
-        public bool IsVisible => IsAdded && !IsHidden && View != null && View.IsShown;
-
-        public bool IsRemoving => Removing;
+        public bool IsVisible => IsAdded && View != null && View.IsShown;
 
         public bool HasOptionsMenu { get; set; }
 
         public bool MenuVisibility { get; private set; } = true;
-
-        public bool RetainInstance { get; set; }
 
         public virtual bool UserVisibleHint
         {
@@ -89,19 +79,9 @@ namespace Android.Support.V4.App
             set => userVisibleHint = value;
         }
 
-        public void SetHasOptionsMenu(bool hasMenu)
-        {
-            HasOptionsMenu = hasMenu;
-            Activity?.InvalidateOptionsMenu();
-        }
-
         public virtual void SetMenuVisibility(bool menuVisible) => MenuVisibility = menuVisible;
 
-        public LayoutInflater LayoutInflater => new LayoutInflater(Activity);
-
         public string GetString(int resId) => Resources.GetString(resId);
-
-        public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
 
         public void StartActivity(Intent intent) => Android.App.Activity.Start(intent, Activity, null, -1);
 
@@ -177,10 +157,6 @@ namespace Android.Support.V4.App
         {
         }
 
-        public virtual void OnHiddenChanged(bool hidden)
-        {
-        }
-
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
         }
@@ -219,10 +195,6 @@ namespace Android.Support.V4.App
                                         parent.RemoveView(View);
                                     }
                                     group.AddView(View);
-                                }
-                                if (IsHidden)
-                                {
-                                    View.Visibility = ViewStates.Gone;
                                 }
                                 OnViewCreated(View, null);
                             }
@@ -278,7 +250,7 @@ namespace Android.Support.V4.App
         /// <summary>Adds this fragment's (and its children's) items to the activity's options menu.</summary>
         internal void CreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
-            if (IsHidden || !MenuVisibility || State < FragmentState.Created)
+            if (!MenuVisibility || State < FragmentState.Created)
             {
                 return;
             }
@@ -291,7 +263,7 @@ namespace Android.Support.V4.App
 
         internal void PrepareOptionsMenu(IMenu menu)
         {
-            if (IsHidden || !MenuVisibility || State < FragmentState.Created)
+            if (!MenuVisibility || State < FragmentState.Created)
             {
                 return;
             }
@@ -304,14 +276,13 @@ namespace Android.Support.V4.App
 
         internal bool OptionsItemSelected(IMenuItem item)
         {
-            if (IsHidden || !MenuVisibility)
+            if (!MenuVisibility)
             {
                 return false;
             }
             return HasOptionsMenu && OnOptionsItemSelected(item) || (childFragmentManager?.OptionsItemSelected(item) ?? false);
         }
 
-        public static Fragment Instantiate(Context context, string fname) => (Fragment)Activator.CreateInstance(Type.GetType(fname, true));
     }
 
     /// <summary>The fragments of an activity, or the children of a fragment.</summary>
@@ -339,19 +310,9 @@ namespace Android.Support.V4.App
 
         public IList<Fragment> Fragments => fragments.ToList();
 
-        public bool IsDestroyed => Activity?.IsDestroyed ?? true;
-
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
-        public Fragment FindFragmentById(int id) => fragments.LastOrDefault(f => f.Id == id);
-
         public Fragment FindFragmentByTag(string tag) => fragments.LastOrDefault(f => f.Tag == tag);
-
-        public bool ExecutePendingTransactions()
-        {
-            Looper.MainLooper.RunPending();
-            return true;
-        }
 
         internal ViewGroup FindContainer(int id)
         {
@@ -404,21 +365,6 @@ namespace Android.Support.V4.App
             Activity?.InvalidateOptionsMenu();
         }
 
-        internal void SetHidden(Fragment fragment, bool hidden)
-        {
-            if (fragment.IsHidden == hidden)
-            {
-                return;
-            }
-            fragment.IsHidden = hidden;
-            if (fragment.View != null)
-            {
-                fragment.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
-            }
-            fragment.OnHiddenChanged(hidden);
-            Activity?.InvalidateOptionsMenu();
-        }
-
         internal void SetDetached(Fragment fragment, bool detached)
         {
             fragment.IsDetached = detached;
@@ -449,11 +395,7 @@ namespace Android.Support.V4.App
             return this;
         }
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment) => Add(containerViewId, fragment, null);
-
         public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Operation(() => manager.Add(fragment, containerViewId, tag));
-
-        public FragmentTransaction Add(Fragment fragment, string tag) => Add(0, fragment, tag);
 
         public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Replace(containerViewId, fragment, null);
 
@@ -466,21 +408,9 @@ namespace Android.Support.V4.App
             manager.Add(fragment, containerViewId, tag);
         });
 
-        public FragmentTransaction Remove(Fragment fragment) => Operation(() => manager.Remove(fragment));
-
-        public FragmentTransaction Hide(Fragment fragment) => Operation(() => manager.SetHidden(fragment, true));
-
-        public FragmentTransaction Show(Fragment fragment) => Operation(() => manager.SetHidden(fragment, false));
-
         public FragmentTransaction Detach(Fragment fragment) => Operation(() => manager.SetDetached(fragment, true));
 
         public FragmentTransaction Attach(Fragment fragment) => Operation(() => manager.SetDetached(fragment, false));
-
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
-
-        public FragmentTransaction SetTransition(int transit) => this;
-
-        public FragmentTransaction DisallowAddToBackStack() => this;
 
         void Run()
         {
@@ -501,8 +431,6 @@ namespace Android.Support.V4.App
             Looper.MainLooper.Enqueue(Run);
             return 0;
         }
-
-        public int CommitAllowingStateLoss() => Commit();
 
         public void CommitNow()
         {
@@ -545,7 +473,6 @@ namespace Android.Support.V4.App
 
         internal override bool FragmentsItemSelected(IMenuItem item) => SupportFragmentManager.OptionsItemSelected(item);
 
-        public virtual void SupportInvalidateOptionsMenu() => InvalidateOptionsMenu();
     }
 
     /// <summary>Pages that are fragments, added to the pager through the given manager.</summary>
@@ -628,37 +555,10 @@ namespace Android.Support.V4.App
         public override bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object) => ((Fragment)@object).View == view;
     }
 
-    public abstract partial class FragmentStatePagerAdapter : FragmentPagerAdapter
-    {
-        protected FragmentStatePagerAdapter(FragmentManager fm) : base(fm)
-        {
-        }
-    }
-
     public partial class TaskStackBuilder : Java.Lang.Object
     {
     }
 
-    public static partial class ActivityCompat
-    {
-        public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode) => activity.RequestPermissions(permissions, requestCode);
-
-        public static bool ShouldShowRequestPermissionRationale(Android.App.Activity activity, string permission) => false;
-    }
-
-    public partial class NotificationCompat
-    {
-        public partial class Builder : Android.App.Notification.Builder
-        {
-            public Builder(Context context) : base(context)
-            {
-            }
-
-            public Builder(Context context, string channelId) : base(context, channelId)
-            {
-            }
-        }
-    }
 }
 
 namespace Android.App
@@ -683,9 +583,6 @@ namespace Android.Support.V4.Content
     {
         public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
 
-        public static Android.Graphics.Color GetColor(Context context, int id) => context.Resources.GetColor(id);
-
-        public static Android.Graphics.Drawables.Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id);
     }
 
     /// <summary>Gives a content URI for a file in the app's data folder, for the authority the manifest declares.</summary>

@@ -14,11 +14,6 @@ namespace Android.Support.V4.View
 {
     public abstract partial class PagerAdapter : Java.Lang.Object
     {
-        readonly List<Android.Database.DataSetObserver> observers = new List<Android.Database.DataSetObserver>();
-
-        public const int PositionUnchanged = -1;
-        public const int PositionNone = -2;
-
         protected PagerAdapter()
         {
         }
@@ -49,17 +44,8 @@ namespace Android.Support.V4.View
         {
         }
 
-        public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
-
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
 
-        public string GetPageTitle(int position) => GetPageTitleFormatted(position)?.ToString();
-
-        public void RegisterDataSetObserver(Android.Database.DataSetObserver observer) => observers.Add(observer);
-
-        public void UnregisterDataSetObserver(Android.Database.DataSetObserver observer) => observers.Remove(observer);
-
-        public virtual void NotifyDataSetChanged() => observers.ToList().ForEach(o => o.OnChanged());
     }
 
     /// <summary>
@@ -73,7 +59,6 @@ namespace Android.Support.V4.View
         int offscreenPageLimit = 1;
         bool populateScheduled;
         readonly Dictionary<int, Java.Lang.Object> items = new Dictionary<int, Java.Lang.Object>();
-        readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
 
         public ViewPager(Context context) : base(context)
         {
@@ -138,14 +123,9 @@ namespace Android.Support.V4.View
             if (changed)
             {
                 PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
-                listeners.ToList().ForEach(l => l.OnPageSelected(item));
             }
             SchedulePopulate();
         }
-
-        public void AddOnPageChangeListener(IOnPageChangeListener listener) => listeners.Add(listener);
-
-        public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => listeners.Remove(listener);
 
         /// <summary>The view of the current page, or null.</summary>
         public Android.Views.View CurrentPageView =>
@@ -192,13 +172,6 @@ namespace Android.Support.V4.View
                 adapter.SetPrimaryItem(this, currentItem, current);
             }
             adapter.FinishUpdate(this);
-        }
-
-        public interface IOnPageChangeListener : IJavaObject
-        {
-            void OnPageScrollStateChanged(int state);
-            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
-            void OnPageSelected(int position);
         }
 
         public partial class PageSelectedEventArgs : EventArgs
@@ -249,19 +222,9 @@ namespace Android.Support.V4.Widget
 
         public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
 
-        public void RemoveDrawerListener(IDrawerListener listener) => listeners.Remove(listener);
-
-        public bool IsDrawerOpen(int gravity) => IsOpen;
-
-        public bool IsDrawerOpen(Android.Views.View drawer) => IsOpen;
-
         public void OpenDrawer(int gravity) => SetOpen(true);
 
         public void OpenDrawer(Android.Views.View drawer) => SetOpen(true);
-
-        public void CloseDrawer(int gravity) => SetOpen(false);
-
-        public void CloseDrawer(Android.Views.View drawer) => SetOpen(false);
 
         public void CloseDrawers() => SetOpen(false);
 
@@ -312,20 +275,11 @@ namespace Android.Support.V4.Widget
 
         public event EventHandler Refresh;
 
-        /// <summary>The user pulls the list down.</summary>
-        public void PullToRefresh()
-        {
-            Refreshing = true;
-            Refresh?.Invoke(this, EventArgs.Empty);
-        }
+        /// <summary>The colors of the refresh indicator (read from the app's color resources).</summary>
+        public Android.Graphics.Color[] ColorScheme { get; private set; }
 
-        public void SetColorSchemeColors(params int[] colors)
-        {
-        }
-
-        public void SetColorSchemeResources(params int[] colorResIds)
-        {
-        }
+        public void SetColorSchemeResources(params int[] colorResIds) =>
+            ColorScheme = colorResIds.Select(id => Context.Resources.GetColor(id)).ToArray();
     }
 }
 

@@ -69,14 +69,6 @@ namespace Android.Support.V7.App
 
         public bool DisplayShowTitle { get; private set; } = true;
         public bool DisplayHomeAsUp { get; private set; }
-        public bool IsShowing { get; private set; } = true;
-
-        public string Title
-        {
-            get => Toolbar.Title;
-            set => Toolbar.Title = value;
-        }
-
         public void SetDisplayShowTitleEnabled(bool showTitle) => DisplayShowTitle = showTitle;
 
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUp = showHomeAsUp;
@@ -85,17 +77,6 @@ namespace Android.Support.V7.App
         {
         }
 
-        public void SetHomeAsUpIndicator(int resId)
-        {
-        }
-
-        public void SetDisplayShowHomeEnabled(bool showHome)
-        {
-        }
-
-        public void Hide() => IsShowing = false;
-
-        public void Show() => IsShowing = true;
     }
 
     public partial class AppCompatDialog : Android.App.Dialog
@@ -124,12 +105,6 @@ namespace Android.Support.V7.App
             }
         }
 
-        public override void SetTitle(string title) => Alert.Title = title;
-
-        public void SetMessage(string message) => Alert.Message = message;
-
-        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => Alert.Buttons[whichButton] = (text, handler);
-
         public Android.Widget.Button GetButton(int whichButton)
         {
             if (!Alert.Buttons.TryGetValue(whichButton, out var button))
@@ -157,37 +132,15 @@ namespace Android.Support.V7.App
                 this.context = context;
             }
 
-            public Builder(Context context, int themeResId) : this(context)
-            {
-            }
-
-            public Context Context => context;
-
             public Builder SetTitle(string title)
             {
                 content.Title = title;
                 return this;
             }
 
-            public Builder SetTitle(int titleId) => SetTitle(context.GetString(titleId));
-
             public Builder SetMessage(string message)
             {
                 content.Message = message;
-                return this;
-            }
-
-            public Builder SetMessage(int messageId) => SetMessage(context.GetString(messageId));
-
-            public Builder SetCancelable(bool cancelable)
-            {
-                content.Cancelable = cancelable;
-                return this;
-            }
-
-            public Builder SetView(Android.Views.View view)
-            {
-                content.View = view;
                 return this;
             }
 
@@ -198,19 +151,8 @@ namespace Android.Support.V7.App
             }
 
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, text, handler);
-            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, context.GetString(textId), handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, text, handler);
-            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, context.GetString(textId), handler);
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, text, handler);
-            public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, context.GetString(textId), handler);
-
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
-            {
-                content.Items = items;
-                content.ItemsHandler = handler;
-                return this;
-            }
-
             public AlertDialog Create() => new AlertDialog(context, content);
 
             public AlertDialog Show()
@@ -241,8 +183,6 @@ namespace Android.Support.V7.App
             }
         }
 
-        public bool DrawerIndicatorEnabled { get; set; } = true;
-
         void Toggle()
         {
             if (drawerLayout.IsOpen)
@@ -257,16 +197,6 @@ namespace Android.Support.V7.App
 
         public void SyncState()
         {
-        }
-
-        public bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item?.ItemId == Android.Resource.Id.Home && DrawerIndicatorEnabled)
-            {
-                Toggle();
-                return true;
-            }
-            return false;
         }
 
         public virtual void OnDrawerClosed(Android.Views.View drawerView)
@@ -305,13 +235,10 @@ namespace Android.Support.V7.View
         }
 
         public string Title { get; set; }
-        public string Subtitle { get; set; }
 
         public IMenu Menu => menu;
 
         public MenuInflater MenuInflater => new MenuInflater(activity);
-
-        public void Invalidate() => callback.OnPrepareActionMode(this, menu);
 
         public void Finish()
         {
@@ -399,16 +326,10 @@ namespace Android.Support.V7.Widget
         {
         }
 
-        public string Title { get; set; }
-
         public event EventHandler<NavigationClickEventArgs> NavigationClick;
 
         /// <summary>The navigation button (the drawer's or the up arrow) is pressed.</summary>
         public void PressNavigation() => NavigationClick?.Invoke(this, new NavigationClickEventArgs());
-
-        public void SetNavigationIcon(int resId)
-        {
-        }
 
         public partial class NavigationClickEventArgs : EventArgs
         {
@@ -418,10 +339,6 @@ namespace Android.Support.V7.Widget
     public partial class PopupMenu : Android.Widget.PopupMenuBase
     {
         public PopupMenu(Context context, Android.Views.View anchor) : base(context, anchor)
-        {
-        }
-
-        public PopupMenu(Context context, Android.Views.View anchor, GravityFlags gravity) : base(context, anchor)
         {
         }
 
@@ -470,15 +387,9 @@ namespace Android.Support.V7.Widget
         {
         }
 
-        public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
-        {
-        }
-
         protected RecyclerView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
-
-        public LayoutManager GetLayoutManager() => layoutManager;
 
         LayoutManager layoutManager;
 
@@ -488,12 +399,6 @@ namespace Android.Support.V7.Widget
 
         ItemAnimator itemAnimator = new SimpleItemAnimator();
 
-        public void SetItemAnimator(ItemAnimator animator) => itemAnimator = animator;
-
-        public bool HasFixedSize { get; private set; }
-
-        public void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
-
         public void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
 
         public void SetAdapter(Adapter value)
@@ -502,16 +407,6 @@ namespace Android.Support.V7.Widget
             adapter = value;
             adapter?.Attach(this);
             Rebuild();
-        }
-
-        public Adapter GetAdapter() => adapter;
-
-        public void ScrollToPosition(int position)
-        {
-        }
-
-        public void SmoothScrollToPosition(int position)
-        {
         }
 
         /// <summary>The view holders of the rows, in order.</summary>
@@ -572,17 +467,6 @@ namespace Android.Support.V7.Widget
             }
         }
 
-        internal void ItemInserted(int position)
-        {
-            if (position < 0 || position > holders.Count)
-            {
-                Rebuild();
-                return;
-            }
-            holders.Insert(position, Create(position));
-            Reattach();
-        }
-
         internal void ItemRemoved(int position)
         {
             if (position < 0 || position >= holders.Count)
@@ -612,13 +496,7 @@ namespace Android.Support.V7.Widget
 
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
 
-            public virtual void OnBindViewHolder(ViewHolder holder, int position, IList<Java.Lang.Object> payloads) => OnBindViewHolder(holder, position);
-
             public virtual int GetItemViewType(int position) => 0;
-
-            public virtual long GetItemId(int position) => -1;
-
-            public bool HasStableIds { get; set; }
 
             internal void Attach(RecyclerView view) => views.Add(view);
 
@@ -628,21 +506,8 @@ namespace Android.Support.V7.Widget
 
             public void NotifyItemChanged(int position) => views.ToList().ForEach(v => v.ItemChanged(position));
 
-            public void NotifyItemRangeChanged(int positionStart, int itemCount)
-            {
-                for (int i = positionStart; i < positionStart + itemCount; i++)
-                {
-                    NotifyItemChanged(i);
-                }
-            }
-
-            public void NotifyItemInserted(int position) => views.ToList().ForEach(v => v.ItemInserted(position));
-
             public void NotifyItemRemoved(int position) => views.ToList().ForEach(v => v.ItemRemoved(position));
 
-            public void NotifyItemRangeRemoved(int positionStart, int itemCount) => views.ToList().ForEach(v => v.Rebuild());
-
-            public void NotifyItemMoved(int fromPosition, int toPosition) => views.ToList().ForEach(v => v.Rebuild());
         }
 
         public abstract partial class ViewHolder : Java.Lang.Object
@@ -665,11 +530,6 @@ namespace Android.Support.V7.Widget
             /// <summary>The row's position in the list, or -1 when it is no longer in one.</summary>
             public int AdapterPosition => Owner == null ? -1 : Owner.holders.IndexOf(this);
 
-            public int LayoutPosition => AdapterPosition;
-
-            public long ItemId => -1;
-
-            public bool IsRecyclable { get; set; } = true;
         }
 
         public abstract partial class LayoutManager : Java.Lang.Object
@@ -690,22 +550,14 @@ namespace Android.Support.V7.Widget
             {
             }
 
-            public virtual void OnDrawOver(Canvas c, RecyclerView parent, State state)
-            {
-            }
         }
 
         public partial class State : Java.Lang.Object
         {
-            public int ItemCount { get; internal set; }
         }
 
         public new partial class LayoutParams : Android.Views.ViewGroup.MarginLayoutParams
         {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
             public LayoutParams(Android.Views.ViewGroup.LayoutParams source) : base(source)
             {
                 if (source is MarginLayoutParams margins)
@@ -740,12 +592,4 @@ namespace Android.Support.V7.Widget
         public bool SupportsChangeAnimations { get; set; } = true;
     }
 
-    public partial class DividerItemDecoration : RecyclerView.ItemDecoration
-    {
-        public const int Vertical = 1;
-
-        public DividerItemDecoration(Context context, int orientation)
-        {
-        }
-    }
 }

@@ -71,27 +71,12 @@ namespace Android.Views
         AdjustPan = 32,
     }
 
-    public enum ShowAsAction
-    {
-        Never = 0,
-        IfRoom = 1,
-        Always = 2,
-        WithText = 4,
-    }
-
-    public enum LayoutDirection
-    {
-        Ltr = 0,
-        Rtl = 1,
-    }
-
     public static partial class MeasureSpec
     {
         public static int GetSize(int measureSpec) => measureSpec & 0x3fffffff;
 
         public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & unchecked((int)0xc0000000));
 
-        public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3fffffff) | (int)mode;
     }
 
     public partial interface IViewParent : IJavaObject
@@ -113,9 +98,6 @@ namespace Android.Views
         public float Y { get; }
         public float RawX { get; }
         public float RawY { get; }
-
-        public float GetX() => X;
-        public float GetY() => Y;
 
         /// <summary>The view the touch is meant for (the stand-in has no hit testing).</summary>
         public View Target { get; set; }
@@ -144,19 +126,9 @@ namespace Android.Views
         public virtual bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
         public bool LongClickable { get; set; }
-        public bool Focusable { get; set; }
-        public bool FocusableInTouchMode { get; set; }
-        public virtual bool Selected { get; set; }
-        public bool Activated { get; set; }
-        public float Alpha { get; set; } = 1;
         public float Rotation { get; set; }
         public float PivotX { get; set; }
         public float PivotY { get; set; }
-        public float ScaleX { get; set; } = 1;
-        public float ScaleY { get; set; } = 1;
-        public float TranslationX { get; set; }
-        public float TranslationY { get; set; }
-        public float Elevation { get; set; }
         public Java.Lang.Object Tag { get; set; }
         public Drawable Background { get; set; }
         public int PaddingLeft { get; private set; }
@@ -210,8 +182,6 @@ namespace Android.Views
 
         public int Width => Size(true);
         public int Height => Size(false);
-        public int MeasuredWidth => Width;
-        public int MeasuredHeight => Height;
         public int Left { get; private set; }
         public int Top { get; private set; }
         public int Right => Left + Width;
@@ -232,8 +202,6 @@ namespace Android.Views
         }
 
         public IBinder WindowToken => IsAttachedToWindow || RootView.IsAttachedToWindow ? new Binder() : null;
-
-        public Resources Resources => Context?.Resources;
 
         public ViewTreeObserver ViewTreeObserver => viewTreeObserver ??= new ViewTreeObserver(this);
 
@@ -262,10 +230,6 @@ namespace Android.Views
             longClickListener = listener;
             LongClickable = listener != null;
         }
-
-        IOnTouchListener touchListener;
-
-        public void SetOnTouchListener(IOnTouchListener listener) => touchListener = listener;
 
         /// <summary>Whether a click would reach anything (for the host's tap).</summary>
         public bool HasClickHandlers => Click != null || clickListeners.Count > 0;
@@ -320,10 +284,6 @@ namespace Android.Views
                     return true;
                 }
             }
-            if (touchListener != null && touchListener.OnTouch(this, e))
-            {
-                return true;
-            }
             return OnTouchEvent(e);
         }
 
@@ -344,8 +304,6 @@ namespace Android.Views
 
         protected internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
 
-        public View FindViewWithTag(Java.Lang.Object tag) => AllViews().FirstOrDefault(v => Equals(v.Tag, tag));
-
         /// <summary>This view and every view under it, depth first.</summary>
         public virtual IEnumerable<View> AllViews()
         {
@@ -355,12 +313,6 @@ namespace Android.Views
         public bool Post(Action action)
         {
             Looper.MainLooper.Enqueue(action);
-            return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            Looper.MainLooper.Enqueue(action, delayMillis);
             return true;
         }
 
@@ -388,8 +340,6 @@ namespace Android.Views
 
         public virtual void SetBackgroundResource(int resid) => Background = new ResourceDrawable(resid);
 
-        public void SetBackgroundDrawable(Drawable drawable) => Background = drawable;
-
         /// <summary>Places the view (it keeps its layout size).</summary>
         public void Layout(int l, int t, int r, int b)
         {
@@ -397,20 +347,10 @@ namespace Android.Views
             Top = t;
         }
 
-        public void SetX(float x) => TranslationX = x;
-
-        public void SetY(float y) => TranslationY = y;
-
         public bool GetGlobalVisibleRect(Rect r)
         {
             r.Set(Left, Top, Right, Bottom);
             return IsShown;
-        }
-
-        public void GetLocationOnScreen(int[] location)
-        {
-            location[0] = Left;
-            location[1] = Top;
         }
 
         public void ClearFocus()
@@ -430,18 +370,6 @@ namespace Android.Views
             return true;
         }
 
-        public bool IsFocused => Context is Android.App.Activity activity && activity.CurrentFocus == this;
-
-        public void BringToFront()
-        {
-        }
-
-        public void StartAnimation(Android.Views.Animations.Animation animation) => animation?.RunOn(this);
-
-        public void ClearAnimation()
-        {
-        }
-
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
 
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
@@ -457,10 +385,6 @@ namespace Android.Views
         }
 
         public virtual void Draw(Canvas canvas) => OnDraw(canvas);
-
-        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh)
-        {
-        }
 
         protected virtual void OnAttachedToWindow()
         {
@@ -490,18 +414,6 @@ namespace Android.Views
             }
         }
 
-        public virtual void SetMinimumHeight(int minHeight)
-        {
-        }
-
-        public virtual void SetMinimumWidth(int minWidth)
-        {
-        }
-
-        public void SetLayerType(LayerType layerType, Paint paint)
-        {
-        }
-
         public interface IOnClickListener : IJavaObject
         {
             void OnClick(View v);
@@ -510,11 +422,6 @@ namespace Android.Views
         public interface IOnLongClickListener : IJavaObject
         {
             bool OnLongClick(View v);
-        }
-
-        public interface IOnTouchListener : IJavaObject
-        {
-            bool OnTouch(View v, MotionEvent e);
         }
 
         public partial class LongClickEventArgs : EventArgs
@@ -558,13 +465,6 @@ namespace Android.Views
         }
     }
 
-    public enum LayerType
-    {
-        None = 0,
-        Software = 1,
-        Hardware = 2,
-    }
-
     /// <summary>Animations end at once: the properties take their end values on the UI queue.</summary>
     public partial class ViewPropertyAnimator : Java.Lang.Object
     {
@@ -589,26 +489,9 @@ namespace Android.Views
         }
 
         public ViewPropertyAnimator Rotation(float value) => Add(() => view.Rotation = value);
-        public ViewPropertyAnimator Alpha(float value) => Add(() => view.Alpha = value);
-        public ViewPropertyAnimator TranslationX(float value) => Add(() => view.TranslationX = value);
-        public ViewPropertyAnimator TranslationY(float value) => Add(() => view.TranslationY = value);
-        public ViewPropertyAnimator ScaleX(float value) => Add(() => view.ScaleX = value);
-        public ViewPropertyAnimator ScaleY(float value) => Add(() => view.ScaleY = value);
         public ViewPropertyAnimator SetDuration(long duration) => this;
-        public ViewPropertyAnimator SetStartDelay(long delay) => this;
         public ViewPropertyAnimator SetInterpolator(Android.Animation.ITimeInterpolator interpolator) => this;
 
-        public ViewPropertyAnimator WithEndAction(Action action)
-        {
-            endAction = action;
-            return this;
-        }
-
-        public void Start()
-        {
-        }
-
-        public void Cancel() => changes.Clear();
     }
 
     public partial class ViewTreeObserver : Java.Lang.Object
@@ -620,8 +503,6 @@ namespace Android.Views
         {
             this.view = view;
         }
-
-        public bool IsAlive => true;
 
         public event EventHandler GlobalLayout;
 
@@ -635,8 +516,6 @@ namespace Android.Views
         }
 
         public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) => listeners.Remove(listener);
-
-        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener) => listeners.Remove(listener);
 
         bool scheduled;
 
@@ -681,10 +560,6 @@ namespace Android.Views
         {
         }
 
-        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         protected ViewGroup(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
@@ -718,20 +593,6 @@ namespace Android.Views
             }
         }
 
-        public virtual void AddView(View child, ViewGroup.LayoutParams layoutParams)
-        {
-            child.LayoutParameters = layoutParams;
-            AddView(child);
-        }
-
-        public virtual void AddView(View child, int width, int height) => AddView(child, new LayoutParams(width, height));
-
-        public virtual void AddView(View child, int index, ViewGroup.LayoutParams layoutParams)
-        {
-            child.LayoutParameters = layoutParams;
-            AddView(child, index);
-        }
-
         public virtual void RemoveView(View child)
         {
             if (children.Remove(child))
@@ -740,8 +601,6 @@ namespace Android.Views
                 child.DispatchAttached(false);
             }
         }
-
-        public virtual void RemoveViewAt(int index) => RemoveView(children[index]);
 
         public virtual void RemoveAllViews()
         {
@@ -869,23 +728,9 @@ namespace Android.Views
 
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
 
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
-
-        public void SetSoftInputMode(SoftInput mode)
-        {
-        }
-
-        public void SetStatusBarColor(Color color)
-        {
-        }
-
         public View DecorView => Activity.ContentRoot;
 
         public bool SuperDispatchTouchEvent(MotionEvent e) => Activity.ContentRoot.DispatchTouchEvent(e);
-    }
-
-    public partial interface IWindowManager : IJavaObject
-    {
     }
 
     public partial interface IMenu : IJavaObject
@@ -893,13 +738,7 @@ namespace Android.Views
         int Size();
         IMenuItem GetItem(int index);
         IMenuItem FindItem(int id);
-        IMenuItem Add(string title);
         IMenuItem Add(int groupId, int itemId, int order, string title);
-        IMenuItem Add(int groupId, int itemId, int order, int titleRes);
-        void RemoveItem(int id);
-        void Clear();
-        bool HasVisibleItems { get; }
-        void SetGroupVisible(int group, bool visible);
     }
 
     public partial interface IMenuItem : IJavaObject
@@ -920,10 +759,7 @@ namespace Android.Views
         IMenuItem SetEnabled(bool enabled);
         IMenuItem SetVisible(bool visible);
         IMenuItem SetIcon(int iconRes);
-        IMenuItem SetIcon(Drawable icon);
-        IMenuItem SetShowAsAction(ShowAsAction actionEnum);
         Drawable Icon { get; }
-        View ActionView { get; }
     }
 
     /// <summary>A menu: its items in order (by Order, then by when they were added).</summary>
@@ -951,8 +787,6 @@ namespace Android.Views
 
         public IMenuItem FindItem(int id) => items.FirstOrDefault(i => i.ItemId == id);
 
-        public IMenuItem Add(string title) => Add(0, 0, 0, title);
-
         public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
             var item = new MenuItem(this, groupId, itemId, order, title);
@@ -961,30 +795,6 @@ namespace Android.Views
             return item;
         }
 
-        public IMenuItem Add(int groupId, int itemId, int order, int titleRes) =>
-            Add(groupId, itemId, order, titleRes == 0 ? "" : Context?.GetString(titleRes));
-
-        public void RemoveItem(int id)
-        {
-            items.RemoveAll(i => i.ItemId == id);
-            RaiseChanged();
-        }
-
-        public void Clear()
-        {
-            items.Clear();
-            RaiseChanged();
-        }
-
-        public bool HasVisibleItems => items.Any(i => i.IsVisible);
-
-        public void SetGroupVisible(int group, bool visible)
-        {
-            foreach (var item in items.Where(i => i.GroupId == group))
-            {
-                item.SetVisible(visible);
-            }
-        }
     }
 
     public partial class MenuItem : Java.Lang.Object, IMenuItem
@@ -1010,8 +820,6 @@ namespace Android.Views
         public bool IsVisible { get; private set; } = true;
         public bool IsCheckable { get; private set; }
         public Drawable Icon { get; private set; }
-        public View ActionView { get; set; }
-        public ShowAsAction ShowAsAction { get; private set; }
 
         IMenuItem Changed()
         {
@@ -1057,19 +865,6 @@ namespace Android.Views
             return this;
         }
 
-        public IMenuItem SetIcon(Drawable icon)
-        {
-            Icon = icon;
-            return this;
-        }
-
-        public IMenuItem SetShowAsAction(ShowAsAction actionEnum)
-        {
-            ShowAsAction = actionEnum;
-            return this;
-        }
-
-        public override string ToString() => Title;
     }
 
     public partial class ContextThemeWrapper
@@ -1096,32 +891,10 @@ namespace Android.Views.InputMethods
         NotAlways = 2,
     }
 
-    public enum ShowFlags
-    {
-        Implicit = 1,
-        Forced = 2,
-    }
-
-    public enum ImeAction
-    {
-        Unspecified = 0,
-        None = 1,
-        Go = 2,
-        Search = 3,
-        Send = 4,
-        Next = 5,
-        Done = 6,
-    }
-
     /// <summary>The soft keyboard: there is none; hiding it always succeeds.</summary>
     public partial class InputMethodManager : Java.Lang.Object
     {
         public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) => true;
 
-        public bool ShowSoftInput(View view, ShowFlags flags) => true;
-
-        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
-        {
-        }
     }
 }

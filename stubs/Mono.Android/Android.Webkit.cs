@@ -49,32 +49,13 @@ namespace Android.Webkit
             client?.OnPageFinished(this, url);
         }
 
-        public void LoadData(string data, string mimeType, string encoding)
-        {
-            Url = "data:" + mimeType;
-            Error = null;
-        }
-
         public void Reload() => LoadUrl(Url);
 
-        public bool CanGoBack() => false;
-
-        public void GoBack()
-        {
-        }
-
-        public void StopLoading()
-        {
-        }
     }
 
     public partial class WebSettings : Java.Lang.Object
     {
         public bool JavaScriptEnabled { get; set; }
-        public bool DomStorageEnabled { get; set; }
-        public bool BuiltInZoomControls { get; set; }
-        public bool LoadWithOverviewMode { get; set; }
-        public bool UseWideViewPort { get; set; }
     }
 
     public partial class WebResourceError : Java.Lang.Object
@@ -105,7 +86,6 @@ namespace Android.Webkit
         {
         }
 
-        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
     }
 }
 

@@ -57,31 +57,16 @@ namespace Android.Widget
             set => ChangeText(value ?? "");
         }
 
-        public Java.Lang.ICharSequence TextFormatted
-        {
-            get => new Java.Lang.String(text);
-            set => Text = value?.ToString();
-        }
-
         public string Hint { get; set; }
         public float TextSize { get; set; } = 14;
         public Color CurrentTextColor { get; private set; } = Color.Black;
         public ColorStateList TextColors => ColorStateList.ValueOf(CurrentTextColor);
-        public GravityFlags Gravity { get; set; }
-        public Typeface Typeface { get; private set; }
-        public int MaxLines { get; set; } = int.MaxValue;
-        public InputTypes InputType { get; set; }
-        public Android.Views.InputMethods.ImeAction ImeOptions { get; set; }
-        public IEditable EditableText => new Editable(text);
-
         /// <summary>The error shown at the field (EditText.Error), or null.</summary>
         public string Error { get; set; }
 
         public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
-        public event EventHandler<EditorActionEventArgs> EditorAction;
-
         void ChangeText(string value)
         {
             var old = text;
@@ -97,45 +82,9 @@ namespace Android.Widget
 
         public void SetText(string value, BufferType type) => Text = value;
 
-        public void SetText(Java.Lang.ICharSequence value, BufferType type) => Text = value?.ToString();
-
-        public void SetText(int resid) => Text = Context.GetString(resid);
-
-        public void SetText(char[] value, int start, int len) => Text = new string(value, start, len);
-
-        public void SetError(string error, Drawable icon) => Error = error;
-
-        public void SetHint(int resid) => Hint = Context.GetString(resid);
-
         public void SetTextColor(Color color) => CurrentTextColor = color;
 
         public void SetTextColor(ColorStateList colors) => CurrentTextColor = colors.DefaultColor;
-
-        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
-
-        public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
-
-        public void SetTypeface(Typeface tf) => Typeface = tf;
-
-        public void SetMaxLines(int maxLines) => MaxLines = maxLines;
-
-        public void SetSingleLine(bool singleLine) => MaxLines = singleLine ? 1 : int.MaxValue;
-
-        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom)
-        {
-        }
-
-        public void SetCompoundDrawablesWithIntrinsicBounds(Drawable left, Drawable top, Drawable right, Drawable bottom)
-        {
-        }
-
-        /// <summary>The user pressed the keyboard's action key (Done, Next...).</summary>
-        public bool OnEditorAction(Android.Views.InputMethods.ImeAction action)
-        {
-            var args = new EditorActionEventArgs(false, action, null);
-            EditorAction?.Invoke(this, args);
-            return args.Handled;
-        }
 
         protected internal override void ApplyAttributes(XmlAttributeSet attributes)
         {
@@ -157,47 +106,13 @@ namespace Android.Widget
             Editable = 2,
         }
 
-        public partial class EditorActionEventArgs : EventArgs
-        {
-            public EditorActionEventArgs(bool handled, Android.Views.InputMethods.ImeAction actionId, KeyEvent e)
-            {
-                Handled = handled;
-                ActionId = actionId;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-            public Android.Views.InputMethods.ImeAction ActionId { get; }
-            public KeyEvent Event { get; }
-        }
     }
 
     public partial class EditText : TextView
     {
-        public EditText(Context context) : base(context)
-        {
-            Focusable = true;
-        }
-
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-            Focusable = true;
         }
-
-        public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-            Focusable = true;
-        }
-
-        protected EditText(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
-        public int SelectionStart { get; private set; }
-
-        public void SetSelection(int index) => SelectionStart = index;
-
-        public void SelectAll() => SelectionStart = 0;
     }
 
     public partial class Button : TextView
@@ -208,11 +123,6 @@ namespace Android.Widget
         }
 
         public Button(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-            Clickable = true;
-        }
-
-        public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
             Clickable = true;
         }
@@ -288,52 +198,6 @@ namespace Android.Widget
         }
     }
 
-    public partial class CheckBox : CompoundButton
-    {
-        public CheckBox(Context context) : base(context)
-        {
-        }
-
-        public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public partial class RadioButton : CompoundButton
-    {
-        public RadioButton(Context context) : base(context)
-        {
-        }
-
-        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public partial class Switch : CompoundButton
-    {
-        public Switch(Context context) : base(context)
-        {
-        }
-
-        public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public partial class CheckedTextView : TextView
-    {
-        public CheckedTextView(Context context) : base(context)
-        {
-        }
-
-        public CheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public bool Checked { get; set; }
-    }
-
     public partial class ImageView : View
     {
         public ImageView(Context context) : base(context)
@@ -341,10 +205,6 @@ namespace Android.Widget
         }
 
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 
@@ -358,31 +218,11 @@ namespace Android.Widget
         /// <summary>How the host names what it shows: "@drawable/name", a file path, "bitmap WxH", or null.</summary>
         public string Source => Drawable?.Describe();
 
-        public ScaleType GetScaleType() => scaleType;
-
-        ScaleType scaleType = ScaleType.FitCenter;
-
-        public void SetScaleType(ScaleType type) => scaleType = type;
-
         public virtual void SetImageResource(int resId) => Drawable = resId == 0 ? null : new ResourceDrawable(resId);
 
         public virtual void SetImageDrawable(Drawable drawable) => Drawable = drawable;
 
         public virtual void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(bm);
-
-        public virtual void SetImageURI(Android.Net.Uri uri) => Drawable = uri == null ? null : new FileDrawable(uri.LocalPath);
-
-        public void SetColorFilter(Color color)
-        {
-        }
-
-        public void SetColorFilter(Color color, PorterDuff.Mode mode)
-        {
-        }
-
-        public void ClearColorFilter()
-        {
-        }
 
         protected internal override void ApplyAttributes(XmlAttributeSet attributes)
         {
@@ -394,23 +234,6 @@ namespace Android.Widget
             }
         }
 
-        public sealed partial class ScaleType : Java.Lang.Object
-        {
-            readonly string name;
-
-            ScaleType(string name)
-            {
-                this.name = name;
-            }
-
-            public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
-            public static ScaleType CenterInside { get; } = new ScaleType("CENTER_INSIDE");
-            public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
-            public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
-            public static ScaleType Center { get; } = new ScaleType("CENTER");
-
-            public override string ToString() => name;
-        }
     }
 
     public partial class ImageButton : ImageView
@@ -440,10 +263,6 @@ namespace Android.Widget
         {
         }
 
-        public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         protected ProgressBar(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
@@ -452,36 +271,12 @@ namespace Android.Widget
         public virtual int Max { get; set; } = 100;
         public bool Indeterminate { get; set; }
 
-        public void SetProgress(int progress, bool animate) => Progress = progress;
-
         protected internal override void ApplyAttributes(XmlAttributeSet attributes)
         {
             base.ApplyAttributes(attributes);
             Progress = attributes.GetAttributeIntValue(null, "progress", 0);
             Max = attributes.GetAttributeIntValue(null, "max", 100);
             Indeterminate = attributes.Get("indeterminate") == "true";
-        }
-    }
-
-    public partial class SeekBar : ProgressBar
-    {
-        public SeekBar(Context context) : base(context)
-        {
-        }
-
-        public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public partial class Space : View
-    {
-        public Space(Context context) : base(context)
-        {
-        }
-
-        public Space(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
         }
     }
 
@@ -495,27 +290,10 @@ namespace Android.Widget
         {
         }
 
-        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         protected FrameLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
-        public new partial class LayoutParams : MarginLayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
-            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height)
-            {
-                Gravity = gravity;
-            }
-
-            public GravityFlags Gravity { get; set; }
-        }
     }
 
     public partial class LinearLayout : ViewGroup
@@ -528,36 +306,10 @@ namespace Android.Widget
         {
         }
 
-        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         protected LinearLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
-        public Orientation Orientation { get; set; }
-
-        public new partial class LayoutParams : MarginLayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
-            public LayoutParams(int width, int height, float weight) : base(width, height)
-            {
-                Weight = weight;
-            }
-
-            public float Weight { get; set; }
-            public GravityFlags Gravity { get; set; }
-        }
-    }
-
-    public enum Orientation
-    {
-        Horizontal = 0,
-        Vertical = 1,
     }
 
     public partial class RelativeLayout : ViewGroup
@@ -570,92 +322,10 @@ namespace Android.Widget
         {
         }
 
-        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         protected RelativeLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
-        public new partial class LayoutParams : MarginLayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
-            public void AddRule(LayoutRules verb)
-            {
-            }
-
-            public void AddRule(LayoutRules verb, int subject)
-            {
-            }
-        }
-    }
-
-    public enum LayoutRules
-    {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignParentTop = 10,
-        AlignParentBottom = 12,
-        CenterInParent = 13,
-        CenterHorizontal = 14,
-        CenterVertical = 15,
-    }
-
-    public partial class ScrollView : FrameLayout
-    {
-        public ScrollView(Context context) : base(context)
-        {
-        }
-
-        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public void ScrollTo(int x, int y)
-        {
-        }
-
-        public bool FullScroll(FocusSearchDirection direction) => true;
-    }
-
-    public partial class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : base(context)
-        {
-        }
-
-        public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public enum FocusSearchDirection
-    {
-        Up = 33,
-        Down = 130,
-    }
-
-    public partial class Toolbar : ViewGroup
-    {
-        public Toolbar(Context context) : base(context)
-        {
-        }
-
-        public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected Toolbar(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
-        public string Title { get; set; }
     }
 
     /// <summary>A Toast shows as a `toast:` line on the next screen.</summary>
@@ -670,15 +340,8 @@ namespace Android.Widget
 
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
 
-        public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => new Toast(text?.ToString());
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
-
         public void Show() => Overlays.Message($"toast: {text}");
 
-        public void SetGravity(GravityFlags gravity, int xOffset, int yOffset)
-        {
-        }
     }
 
     // ---- lists and adapters ----
@@ -721,28 +384,12 @@ namespace Android.Widget
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual int GetItemViewType(int position) => 0;
         public virtual int ViewTypeCount => 1;
-        public virtual bool HasStableIds => false;
-        public virtual bool IsEmpty => Count == 0;
-        public virtual bool IsEnabled(int position) => true;
-
         public void RegisterDataSetObserver(Android.Database.DataSetObserver observer) => observers.Add(observer);
 
         public void UnregisterDataSetObserver(Android.Database.DataSetObserver observer) => observers.Remove(observer);
 
         public virtual void NotifyDataSetChanged() => observers.ToList().ForEach(o => o.OnChanged());
 
-        public virtual void NotifyDataSetInvalidated() => observers.ToList().ForEach(o => o.OnInvalidated());
-    }
-
-    public abstract partial class BaseAdapter<T> : BaseAdapter
-    {
-        protected BaseAdapter()
-        {
-        }
-
-        public abstract T this[int position] { get; }
-
-        public override Java.Lang.Object GetItem(int position) => null;
     }
 
     /// <summary>Rows of a one-TextView layout, each showing an item's ToString().</summary>
@@ -752,18 +399,12 @@ namespace Android.Widget
         readonly int resource;
         protected readonly List<object> items;
 
-        public ArrayAdapter(Context context, int resource) : this(context, resource, new List<object>())
-        {
-        }
-
         protected ArrayAdapter(Context context, int resource, List<object> items)
         {
             this.context = context;
             this.resource = resource;
             this.items = items;
         }
-
-        public Context Context => context;
 
         public override int Count => items.Count;
 
@@ -779,46 +420,14 @@ namespace Android.Widget
             return view;
         }
 
-        public void Clear()
-        {
-            items.Clear();
-            NotifyDataSetChanged();
-        }
     }
 
     public partial class ArrayAdapter<T> : ArrayAdapter
     {
-        public ArrayAdapter(Context context, int resource) : base(context, resource, new List<object>())
-        {
-        }
-
         public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, objects.Cast<object>().ToList())
         {
         }
 
-        public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource, objects.Cast<object>().ToList())
-        {
-        }
-
-        public new T GetItem(int position) => (T)items[position];
-
-        public void Add(T item)
-        {
-            items.Add(item);
-            NotifyDataSetChanged();
-        }
-
-        public void AddAll(ICollection<T> collection)
-        {
-            items.AddRange(collection.Cast<object>());
-            NotifyDataSetChanged();
-        }
-
-        public void Remove(T item)
-        {
-            items.Remove(item);
-            NotifyDataSetChanged();
-        }
     }
 
     public abstract partial class AdapterView : ViewGroup
@@ -841,32 +450,15 @@ namespace Android.Widget
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
-        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-
-        public int SelectedItemPosition { get; private set; } = -1;
-
-        IOnItemClickListener itemClickListener;
-
-        public IOnItemClickListener OnItemClickListener
-        {
-            get => itemClickListener;
-            set => itemClickListener = value;
-        }
 
         public virtual bool PerformItemClick(View view, int position, long id)
         {
-            bool handled = false;
-            if (ItemClick != null)
+            if (ItemClick == null)
             {
-                ItemClick(this, new ItemClickEventArgs(this, view, position, id));
-                handled = true;
+                return false;
             }
-            if (itemClickListener != null)
-            {
-                itemClickListener.OnItemClick(this, view, position, id);
-                handled = true;
-            }
-            return handled;
+            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+            return true;
         }
 
         public virtual bool PerformItemLongClick(View view, int position, long id)
@@ -878,17 +470,6 @@ namespace Android.Widget
                 return args.Handled;
             }
             return false;
-        }
-
-        public void SetSelection(int position)
-        {
-            SelectedItemPosition = position;
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, GetChildAt(position), position, position));
-        }
-
-        public interface IOnItemClickListener : IJavaObject
-        {
-            void OnItemClick(AdapterView parent, View view, int position, long id);
         }
 
         public partial class ItemClickEventArgs : EventArgs
@@ -925,21 +506,6 @@ namespace Android.Widget
             public long Id { get; }
         }
 
-        public partial class ItemSelectedEventArgs : EventArgs
-        {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
-            {
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
-
-            public AdapterView Parent { get; }
-            public View View { get; }
-            public int Position { get; }
-            public long Id { get; }
-        }
     }
 
     /// <summary>A list: its children are the rows its adapter makes, remade when the adapter is set or notified.</summary>
@@ -984,10 +550,6 @@ namespace Android.Widget
 
         readonly HashSet<int> checkedPositions = new HashSet<int>();
 
-        public int CheckedItemPosition => checkedPositions.Count == 1 ? checkedPositions.First() : -1;
-
-        public int CheckedItemCount => checkedPositions.Count;
-
         public void SetItemChecked(int position, bool value)
         {
             if (ChoiceMode == ChoiceMode.Single && value)
@@ -1005,8 +567,6 @@ namespace Android.Widget
         }
 
         public bool IsItemChecked(int position) => checkedPositions.Contains(position);
-
-        public event EventHandler<ScrollEventArgs> Scroll;
 
         /// <summary>The rows, made again from the adapter.</summary>
         internal void MakeRows()
@@ -1075,12 +635,6 @@ namespace Android.Widget
             public override void OnInvalidated() => list.MakeRows();
         }
 
-        public partial class ScrollEventArgs : EventArgs
-        {
-            public int FirstVisibleItem { get; set; }
-            public int VisibleItemCount { get; set; }
-            public int TotalItemCount { get; set; }
-        }
     }
 
     public partial class ListView : AbsListView
@@ -1105,39 +659,8 @@ namespace Android.Widget
         {
         }
 
-        public Drawable Divider { get; set; }
-        public int DividerHeight { get; set; }
         public bool TextFilterEnabled { get; set; }
 
-        public void AddHeaderView(View v)
-        {
-        }
-
-        public void AddFooterView(View v)
-        {
-        }
-    }
-
-    public partial class GridView : AbsListView
-    {
-        public GridView(Context context) : base(context)
-        {
-        }
-
-        public GridView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public partial class Spinner : AbsListView
-    {
-        public Spinner(Context context) : base(context)
-        {
-        }
-
-        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
     }
 
     // ---- popups ----
@@ -1147,15 +670,7 @@ namespace Android.Widget
     {
         View contentView;
 
-        public PopupWindow()
-        {
-        }
-
         public PopupWindow(Context context)
-        {
-        }
-
-        public PopupWindow(View contentView) : this(contentView, ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
         {
         }
 
@@ -1187,28 +702,14 @@ namespace Android.Widget
         public int Width { get; set; }
         public int Height { get; set; }
         public bool Focusable { get; set; }
-        public bool Touchable { get; set; } = true;
-        public bool OutsideTouchable { get; set; }
         public int AnimationStyle { get; set; }
         public bool IsShowing { get; private set; }
-        public Drawable Background { get; private set; }
-
         public Android.App.Activity Owner { get; private set; }
 
         public event EventHandler<View.TouchEventArgs> TouchIntercepted;
         public event EventHandler DismissEvent;
 
-        public void SetBackgroundDrawable(Drawable background) => Background = background;
-
         public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y) => Show(parent);
-
-        public void ShowAsDropDown(View anchor) => Show(anchor);
-
-        public void ShowAsDropDown(View anchor, int xoff, int yoff) => Show(anchor);
-
-        public void Update()
-        {
-        }
 
         void Show(View anchor)
         {
@@ -1301,8 +802,6 @@ namespace Android.Widget
 
         public Android.App.Activity Owner { get; private set; }
 
-        public void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, menu);
-
         public void Show()
         {
             Owner = Anchor?.Context as Android.App.Activity ?? Android.App.Activity.Top;
@@ -1359,10 +858,6 @@ namespace Android.Widget
     public partial class PopupMenu : PopupMenuBase
     {
         public PopupMenu(Context context, View anchor) : base(context, anchor)
-        {
-        }
-
-        public PopupMenu(Context context, View anchor, GravityFlags gravity) : base(context, anchor)
         {
         }
 

@@ -21,7 +21,6 @@ namespace Com.Bumptech.Glide
 
         public static RequestManager With(Android.Support.V4.App.Fragment fragment) => new RequestManager();
 
-        public static RequestManager With(Android.Views.View view) => new RequestManager();
     }
 
     public partial class RequestManager : Java.Lang.Object
@@ -29,8 +28,6 @@ namespace Com.Bumptech.Glide
         public RequestBuilder Load(string path) => new RequestBuilder(path == null ? null : new FileDrawable(path.StartsWith("file://") ? Android.Net.Uri.Parse(path).LocalPath : path));
 
         public RequestBuilder Load(Android.Net.Uri uri) => new RequestBuilder(uri == null ? null : new FileDrawable(uri.LocalPath));
-
-        public RequestBuilder Load(Java.IO.File file) => new RequestBuilder(file == null ? null : new FileDrawable(file.Path));
 
         public RequestBuilder Load(int resourceId) => new RequestBuilder(new ResourceDrawable(resourceId));
     }
@@ -96,8 +93,6 @@ namespace Com.Bumptech.Glide.Load.Engine
         }
 
         public static DiskCacheStrategy None { get; } = new DiskCacheStrategy();
-        public static DiskCacheStrategy All { get; } = new DiskCacheStrategy();
-        public static DiskCacheStrategy Automatic { get; } = new DiskCacheStrategy();
     }
 }
 
@@ -211,8 +206,6 @@ namespace Com.Isseiaoki.Simplecropview
             internal double Ratio { get; }
 
             public static CropMode Free { get; } = new CropMode(0);
-            public static CropMode Square { get; } = new CropMode(1);
-            public static CropMode Ratio43 { get; } = new CropMode(4 / 3.0);
             public static CropMode Ratio169 { get; } = new CropMode(16 / 9.0);
         }
     }
