@@ -216,12 +216,11 @@ namespace AndroidHost
             var state = "";
             bool isChecked = view switch
             {
-                CompoundButton button => button.Checked,
                 Android.Support.Design.Widget.NavigationMenuItemView item => item.ItemData.IsChecked,
                 Android.Support.Design.Internal.BottomNavigationItemView item => item.ItemData.IsChecked,
                 _ => false,
             };
-            if (isChecked || view.Parent is AbsListView list && list.IsItemChecked(list.IndexOfChild(view)))
+            if (isChecked)
             {
                 state += " [checked]";
             }

@@ -32,18 +32,7 @@ namespace Android.Views
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
             var file = ResourceTable.FileOf("layout", resource);
-            var element = XDocument.Load(file).Root;
-            if (element.Name.LocalName == "merge")
-            {
-                if (root == null || !attachToRoot)
-                {
-                    throw new InflateException("<merge /> can be used only with a valid ViewGroup root and attachToRoot=true");
-                }
-                AddChildren(root, element);
-                return root;
-            }
-            var view = Create(element, root);
-            view.LayoutName = ResourceTable.NameOf("layout", resource);
+            var view = Create(XDocument.Load(file).Root, root);
             if (root != null && attachToRoot)
             {
                 root.AddView(view);
@@ -56,66 +45,27 @@ namespace Android.Views
         {
             var attributes = new XmlAttributeSet(element);
             string name = element.Name.LocalName;
-            if (name == "include")
-            {
-                var included = ResourceTable.FileOf("layout", ResourceTable.Resolve(attributes.Get("layout")));
-                var view = Create(XDocument.Load(included).Root, parent);
-                int id = ResourceTable.Resolve(attributes.Get("id"));
-                if (id != 0)
-                {
-                    view.Id = id;
-                }
-                if (attributes.Get("visibility") != null)
-                {
-                    view.Visibility = View.ParseVisibility(attributes.Get("visibility"));
-                }
-                return view;
-            }
-            if (name == "fragment")
-            {
-                return FragmentPlaceholder(attributes);
-            }
-            if (name == "view")
-            {
-                name = attributes.Get("class");
-            }
             var type = FindViewType(name) ?? throw new InflateException($"Error inflating class {name}: no such view class");
             var created = Construct(type, attributes);
             created.LayoutParameters = parent != null ? parent.GenerateLayoutParams(attributes) : ViewGroup.LayoutParamsFrom(attributes);
             created.ApplyAttributes(attributes);
             if (created is ViewGroup group)
             {
-                AddChildren(group, element);
-            }
-            created.FinishInflate();
-            return created;
-        }
-
-        void AddChildren(ViewGroup group, XElement element)
-        {
-            foreach (var child in element.Elements())
-            {
-                if (child.Name.LocalName == "requestFocus")
+                foreach (var child in element.Elements())
                 {
-                    continue;
+                    group.AddView(Create(child, group));
                 }
-                group.AddView(Create(child, group));
             }
+            return created;
         }
 
         View Construct(Type type, XmlAttributeSet attributes)
         {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            var withAttributes = type.GetConstructor(flags, null, new[] { typeof(Context), typeof(IAttributeSet) }, null);
+            var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(Context), typeof(IAttributeSet) }, null)
+                ?? throw new InflateException($"Error inflating class {type.FullName}: no constructor (Context, IAttributeSet)");
             try
             {
-                if (withAttributes != null)
-                {
-                    return (View)withAttributes.Invoke(new object[] { Context, attributes });
-                }
-                var plain = type.GetConstructor(flags, null, new[] { typeof(Context) }, null)
-                    ?? throw new InflateException($"Error inflating class {type.FullName}: no constructor (Context, IAttributeSet)");
-                return (View)plain.Invoke(new object[] { Context });
+                return (View)constructor.Invoke(new object[] { Context, attributes });
             }
             catch (TargetInvocationException e)
             {
@@ -124,27 +74,8 @@ namespace Android.Views
             }
         }
 
-        /// <summary>
-        /// A &lt;fragment android:name="..."&gt; becomes a frame with the element's id; the fragment is
-        /// added to it through the activity's fragment manager once the layout is in place.
-        /// </summary>
-        View FragmentPlaceholder(XmlAttributeSet attributes)
-        {
-            var frame = new Android.Widget.FrameLayout(Context) { Id = ResourceTable.Resolve(attributes.Get("id")) };
-            frame.LayoutParameters = ViewGroup.LayoutParamsFrom(attributes);
-            var className = attributes.Get("name") ?? attributes.Get("class");
-            var type = FindType(className) ?? throw new InflateException($"Error inflating fragment {className}: no such class");
-            if (Context is Android.Support.V4.App.FragmentActivity activity)
-            {
-                var fragment = (Android.Support.V4.App.Fragment)Activator.CreateInstance(type);
-                Android.OS.Looper.MainLooper.Enqueue(() =>
-                    activity.SupportFragmentManager.BeginTransaction().Add(frame.Id, fragment, attributes.Get("tag")).CommitNow());
-            }
-            return frame;
-        }
-
         /// <summary>The view class for an element name: a framework widget by simple name, else the class of that full name.</summary>
-        public static Type FindViewType(string name)
+        static Type FindViewType(string name)
         {
             if (!name.Contains('.'))
             {
@@ -176,8 +107,7 @@ namespace Android.Views
                 var assemblies = new[] { typeof(View).Assembly, ResourceTable.AppAssembly }.Where(a => a != null).Distinct();
                 var candidates = assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.IsAbstract &&
                     string.Equals(bySimpleName ? t.Name : t.FullName, name, StringComparison.OrdinalIgnoreCase));
-                found = candidates.FirstOrDefault(t => typeof(View).IsAssignableFrom(t))
-                    ?? candidates.FirstOrDefault(t => t.FullName.Replace('+', '.').Length > 0 && typeof(Android.Support.V4.App.Fragment).IsAssignableFrom(t));
+                found = candidates.FirstOrDefault(t => typeof(View).IsAssignableFrom(t));
                 types[key] = found;
                 return found;
             }
@@ -226,11 +156,6 @@ namespace Android.Views
             }
         }
 
-        protected virtual void OnFinishInflate()
-        {
-        }
-
-        internal void FinishInflate() => OnFinishInflate();
     }
 
     public partial class ViewGroup

@@ -76,7 +76,6 @@ namespace Android.Views
         public static int GetSize(int measureSpec) => measureSpec & 0x3fffffff;
 
         public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & unchecked((int)0xc0000000));
-
     }
 
     public partial interface IViewParent : IJavaObject
@@ -111,17 +110,12 @@ namespace Android.Views
         public static int ScreenWidth { get; set; } = 1080;
         public static int ScreenHeight { get; set; } = 1920;
 
-        ViewStates visibility;
         ViewTreeObserver viewTreeObserver;
         readonly List<IOnClickListener> clickListeners = new List<IOnClickListener>();
 
         public virtual int Id { get; set; } = NoId;
 
-        public virtual ViewStates Visibility
-        {
-            get => visibility;
-            set => visibility = value;
-        }
+        public virtual ViewStates Visibility { get; set; }
 
         public virtual bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
@@ -138,9 +132,6 @@ namespace Android.Views
         public int PaddingStart => PaddingLeft;
         public int PaddingEnd => PaddingRight;
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
-
-        /// <summary>The resource name the view was given in its layout file (for messages).</summary>
-        public string LayoutName { get; set; }
 
         public IViewParent Parent { get; internal set; }
 
@@ -201,7 +192,7 @@ namespace Android.Views
             return width ? ScreenWidth : ScreenHeight;
         }
 
-        public IBinder WindowToken => IsAttachedToWindow || RootView.IsAttachedToWindow ? new Binder() : null;
+        public IBinder WindowToken => RootView.IsAttachedToWindow ? new Binder() : null;
 
         public ViewTreeObserver ViewTreeObserver => viewTreeObserver ??= new ViewTreeObserver(this);
 
@@ -231,7 +222,7 @@ namespace Android.Views
             LongClickable = listener != null;
         }
 
-        /// <summary>Whether a click would reach anything (for the host's tap).</summary>
+        /// <summary>Whether a click would reach a handler.</summary>
         public bool HasClickHandlers => Click != null || clickListeners.Count > 0;
 
         public virtual bool PerformClick()
@@ -251,11 +242,8 @@ namespace Android.Views
                 listener.OnClick(this);
                 handled = true;
             }
-            return handled || OnClickedWithoutHandler();
+            return handled;
         }
-
-        /// <summary>What a widget does on a click nobody handles (a checkbox toggles).</summary>
-        protected virtual bool OnClickedWithoutHandler() => false;
 
         public virtual bool PerformLongClick()
         {
@@ -314,10 +302,6 @@ namespace Android.Views
         {
             Looper.MainLooper.Enqueue(action);
             return true;
-        }
-
-        public virtual void Invalidate()
-        {
         }
 
         public void PostInvalidate()

@@ -22,14 +22,6 @@ namespace Android.Widget
         Long = 1,
     }
 
-    public enum ChoiceMode
-    {
-        None = 0,
-        Single = 1,
-        Multiple = 2,
-        MultipleModal = 3,
-    }
-
     public partial class TextView : View
     {
         string text = "";
@@ -129,72 +121,6 @@ namespace Android.Widget
 
         protected Button(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
-        }
-    }
-
-    public abstract partial class CompoundButton : Button
-    {
-        bool isChecked;
-
-        protected CompoundButton(Context context) : base(context)
-        {
-        }
-
-        protected CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected CompoundButton(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
-        public bool Checked
-        {
-            get => isChecked;
-            set
-            {
-                if (isChecked == value)
-                {
-                    return;
-                }
-                isChecked = value;
-                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
-            }
-        }
-
-        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-
-        public void Toggle() => Checked = !Checked;
-
-        protected override bool OnClickedWithoutHandler()
-        {
-            Toggle();
-            return true;
-        }
-
-        public override bool PerformClick()
-        {
-            if (Enabled && HasClickHandlers)
-            {
-                Toggle();
-            }
-            return base.PerformClick();
-        }
-
-        protected internal override void ApplyAttributes(XmlAttributeSet attributes)
-        {
-            base.ApplyAttributes(attributes);
-            isChecked = attributes.Get("checked") == "true";
-        }
-
-        public partial class CheckedChangeEventArgs : EventArgs
-        {
-            public CheckedChangeEventArgs(bool isChecked)
-            {
-                IsChecked = isChecked;
-            }
-
-            public bool IsChecked { get; }
         }
     }
 
@@ -546,28 +472,6 @@ namespace Android.Widget
             }
         }
 
-        public ChoiceMode ChoiceMode { get; set; }
-
-        readonly HashSet<int> checkedPositions = new HashSet<int>();
-
-        public void SetItemChecked(int position, bool value)
-        {
-            if (ChoiceMode == ChoiceMode.Single && value)
-            {
-                checkedPositions.Clear();
-            }
-            if (value)
-            {
-                checkedPositions.Add(position);
-            }
-            else
-            {
-                checkedPositions.Remove(position);
-            }
-        }
-
-        public bool IsItemChecked(int position) => checkedPositions.Contains(position);
-
         /// <summary>The rows, made again from the adapter.</summary>
         internal void MakeRows()
         {
@@ -590,19 +494,6 @@ namespace Android.Widget
                     AddView(row);
                 }
             }
-        }
-
-        public override bool PerformItemClick(View view, int position, long id)
-        {
-            if (ChoiceMode == ChoiceMode.Single)
-            {
-                SetItemChecked(position, true);
-            }
-            else if (ChoiceMode == ChoiceMode.Multiple || ChoiceMode == ChoiceMode.MultipleModal)
-            {
-                SetItemChecked(position, !IsItemChecked(position));
-            }
-            return base.PerformItemClick(view, position, id);
         }
 
         /// <summary>A press on a row clicks that row's item.</summary>
