@@ -333,15 +333,24 @@ namespace Android.App
             return activity;
         }
 
-        static Activity Create(Type type)
+        static Activity Create(Type type) => (Activity)CreateComponent(type);
+
+        /// <summary>Creates an activity or service by its plain constructor, else its (IntPtr, JniHandleOwnership) one.</summary>
+        internal static object CreateComponent(Type type)
         {
-            var plain = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (plain != null)
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            try
             {
-                return (Activity)plain.Invoke(null);
+                var plain = type.GetConstructor(flags, null, Type.EmptyTypes, null);
+                return plain != null
+                    ? plain.Invoke(null)
+                    : Activator.CreateInstance(type, flags, null, new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer }, null);
             }
-            return (Activity)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
-                new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer }, null);
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
         }
 
         static void Remove(Activity activity)

@@ -432,11 +432,7 @@ namespace Android.App
         {
             if (!running.TryGetValue(intent.ComponentType, out var service))
             {
-                var plain = intent.ComponentType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                service = plain != null
-                    ? (Service)plain.Invoke(null)
-                    : (Service)Activator.CreateInstance(intent.ComponentType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
-                        new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer }, null);
+                service = (Service)Activity.CreateComponent(intent.ComponentType);
                 running[intent.ComponentType] = service;
                 service.OnCreate();
             }
