@@ -69,6 +69,7 @@ namespace SelneVio.Android
                 // These ids belong to screens opened to return a result, such as crop, the dongle
                 // list and the installation type list.
                 case Resource.Id.add_edit_vessel:
+                case Resource.Id.itemAddVessel:
                 case Resource.Id.dongleList:
                 case Resource.Id.signal_test_tab_linearlayout:
                 case Resource.Id.crop:

@@ -50,9 +50,9 @@ namespace SelneVio.Android.AppNavigation
 			//SET ICON SIZE
 			for (int i = 0; i < menuView.ChildCount; i++)
 			{
-                // Each menu item view must contain a child with Resource.Id.iconView, or the loop
+                // Each menu item view must contain a child with Resource.Id.icon, or the loop
                 // fails.
-                var childView = menuView.GetChildAt(i).FindViewById<global::Android.Views.View>(Resource.Id.iconView);
+                var childView = menuView.GetChildAt(i).FindViewById<global::Android.Views.View>(Resource.Id.icon);
 				var layoutParams = childView.LayoutParameters;
 				layoutParams.Height = iconWidth;
                 layoutParams.Width = iconWidth;
