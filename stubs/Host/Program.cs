@@ -1,6 +1,7 @@
-// The start: plays Android's part for the app. It loads the app assembly, registers its declared
-// broadcast receivers, creates the [Application] class and starts the MainLauncher activity, then
-// reads the user's commands from standard input, one a line, and prints the screen after each.
+// Stand-in for Android starting the app (the start): it loads the app assembly, registers its
+// declared broadcast receivers, creates the [Application] class and starts the MainLauncher
+// activity, then reads the user's commands from standard input, one a line, and prints the screen
+// after each.
 // Usage: dotnet run --project stubs/Host -- [--data DIR] [--tablet] < commands
 using System;
 using System.Globalization;

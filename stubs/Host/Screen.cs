@@ -1,6 +1,7 @@
-// The host's picture of the screen: the top activity's views that show and have an id, list rows
-// indented under their list, then what shows over it (dialogs, popups, action modes), the options
-// menu, and the messages since the last screen (toasts, snackbars, notifications, system).
+// Stand-in for the phone's screen, as the host prints it: the top activity's views that show and
+// have an id, list rows indented under their list, then what shows over it (dialogs, popups, action
+// modes), the options menu, and the messages since the last screen (toasts, snackbars,
+// notifications, system).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

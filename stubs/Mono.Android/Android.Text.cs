@@ -1,4 +1,4 @@
-// Stand-in for Android.Text: the text-changed event arguments and watchers of text fields, and the
+// Stand-in for Android.Text: the text-changed event arguments of text fields, and the
 // framework's permission names and resource ids.
 using System;
 using Android.Runtime;
