@@ -17,7 +17,8 @@ namespace SelneVio.Tests
         [ModuleInitializer]
         internal static void PointHomeAtTempFolder()
         {
-            Directory.CreateDirectory(Home);
+            // .NET takes $HOME/Documents as the personal folder, and only when it exists.
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Home);
         }
     }
