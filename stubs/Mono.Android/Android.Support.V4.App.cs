@@ -206,6 +206,7 @@ namespace Android.Support.V4.App
                         }
                         break;
                     case FragmentState.ViewCreated:
+                        childFragmentManager?.ExecutePendingTransactions();
                         State = FragmentState.Started;
                         OnStart();
                         break;
@@ -290,6 +291,7 @@ namespace Android.Support.V4.App
     {
         readonly FragmentActivity activity;
         readonly List<Fragment> fragments = new List<Fragment>();
+        internal readonly List<FragmentTransaction> Pending = new List<FragmentTransaction>();
 
         internal FragmentManager(FragmentActivity activity)
         {
@@ -331,6 +333,17 @@ namespace Android.Support.V4.App
             foreach (var fragment in fragments.ToList())
             {
                 fragment.MoveTo(Target(fragment), () => FindContainer(fragment.ContainerId));
+            }
+        }
+
+        /// <summary>Runs the committed transactions now, as a fragment does for its children before it starts.</summary>
+        internal void ExecutePendingTransactions()
+        {
+            while (Pending.Count > 0)
+            {
+                var transaction = Pending[0];
+                Pending.RemoveAt(0);
+                transaction.Run();
             }
         }
 
@@ -412,7 +425,7 @@ namespace Android.Support.V4.App
 
         public FragmentTransaction Attach(Fragment fragment) => Operation(() => manager.SetDetached(fragment, false));
 
-        void Run()
+        internal void Run()
         {
             foreach (var operation in operations)
             {
@@ -420,7 +433,7 @@ namespace Android.Support.V4.App
             }
         }
 
-        /// <summary>Runs the transaction on the UI queue, after the caller's current work.</summary>
+        /// <summary>Runs the transaction on the UI queue, after the caller's current work (or earlier, when the host fragment starts).</summary>
         public int Commit()
         {
             if (committed)
@@ -428,7 +441,14 @@ namespace Android.Support.V4.App
                 throw new InvalidOperationException("commit already called");
             }
             committed = true;
-            Looper.MainLooper.Enqueue(Run);
+            manager.Pending.Add(this);
+            Looper.MainLooper.Enqueue(() =>
+            {
+                if (manager.Pending.Remove(this))
+                {
+                    Run();
+                }
+            });
             return 0;
         }
 
