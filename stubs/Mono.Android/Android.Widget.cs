@@ -624,9 +624,13 @@ namespace Android.Widget
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>A touch on the popup goes to the touch interceptor first, then to its views.</summary>
+        /// <summary>A touch on the popup goes to the touch interceptor first, then to its views (none once dismissed).</summary>
         internal bool DispatchTouchEvent(MotionEvent e)
         {
+            if (!IsShowing)
+            {
+                return false;
+            }
             if (TouchIntercepted != null)
             {
                 var args = new View.TouchEventArgs(true, e);
