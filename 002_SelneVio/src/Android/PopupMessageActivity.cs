@@ -182,13 +182,13 @@ namespace SelneVio.Android
 
             if (connectionStatus.Spinner)
             {
-                // ShowPopUp is queued with RunOnUiThread rather than run inline, so _popupWindow
-                // may still be the old or a null window at the subscription below.
-                RunOnUiThread(() => ShowPopUp(connectionStatus.Title, connectionStatus.Message, true, false));
+                // Already on the UI thread: ShowPopUp runs inline, so the subscription below is on
+                // the new window.
+                ShowPopUp(connectionStatus.Title, connectionStatus.Message, true, false);
             }
             else
             {
-                RunOnUiThread(() => ShowPopUp(connectionStatus.Title, connectionStatus.Message, false));
+                ShowPopUp(connectionStatus.Title, connectionStatus.Message, false);
             }
 
             if (!connectionStatus.NeedsOnTouchListener)
@@ -247,6 +247,12 @@ namespace SelneVio.Android
         /// </summary>
         void ShowConnectionErrorAlert(string reason = null)
         {
+            // The dongle may go on retrying behind the dialog; one dialog is enough.
+            if (_alertDialog != null && _alertDialog.IsShowing)
+            {
+                return;
+            }
+
             var builder = new AlertDialog.Builder(this);
 
             builder.SetTitle(GetString(Resource.String.connection_failed_to_open_title));
@@ -258,10 +264,10 @@ namespace SelneVio.Android
                     RetryConnection();
                 });
 
-            // The cast assumes this activity is a MainActivity and throws on any other subclass.
+            // Only MainActivity navigates; on another subclass the dialog just closes.
             builder.SetNeutralButton(Localization.Localized("Boat Details"), (senderAlert, args) =>
             {
-                RunOnUiThread(() => { ((MainActivity)this).NavigateToView(Resource.Id.nav_vessel_details, 0); });
+                RunOnUiThread(() => { (this as MainActivity)?.NavigateToView(Resource.Id.nav_vessel_details, 0); });
                 Singleton<BLECommunication>.Instance.UpdateStateMachine();
             });
 

@@ -466,7 +466,8 @@ namespace SelneVio.Shared
                 return;
             }
 
-            if (ConnectionWanted)
+            // With no active boat no dongle is wanted, which is not a connection.
+            if (ConnectionWanted && donglesThatShouldBeConnected.Count > 0)
             {
                 if(AwaitUserInteraction)
                 {

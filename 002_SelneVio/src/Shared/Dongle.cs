@@ -432,6 +432,9 @@ namespace SelneVio.Shared
 							log.Debug($"Could not connect after {connectionAttempt} attempts");
 							this.stateMachine = BLECommunication.BLEHandlerStates.Disconnected;
 							this.ActiveDevice = null;
+							// Reported like any connection error, so the user is asked before the
+							// next round of attempts.
+							HandleConnectionError("Could not connect to the dongle.");
 							break;
 						}
 						connectionAttempt++;
