@@ -20,6 +20,9 @@ namespace Java.Lang
 
         public static implicit operator Object(int value) => new Integer(value);
 
+        /// <summary>As in Mono.Android: a string is passed where a Java object is asked for (format arguments).</summary>
+        public static implicit operator Object(string value) => value == null ? null : new String(value);
+
         public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject =>
             GetObject<T>(handle, transfer);
 
@@ -81,6 +84,8 @@ namespace Java.Lang
         protected virtual IntPtr ThresholdClass => JNIEnv.FindClass("java/lang/Throwable");
 
         protected virtual System.Type ThresholdType => typeof(Throwable);
+
+        public void PrintStackTrace() => System.Console.Error.WriteLine(ToString());
 
         protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
         {
