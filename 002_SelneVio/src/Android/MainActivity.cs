@@ -185,8 +185,6 @@ namespace SelneVio.Android
             // Restores the last fragment view saved by OpenFragment, so the user returns to where
             // they left off.
             NavigateToView(PersistentStoreHelper.GetViewId(App.GetContext()));
-            
-            _navigationView.SetCheckedItem(Resource.Id.itemCaptain);
 
             PopupSelectorStylewrapper = new ContextThemeWrapper(this, Resource.Style.SelectorPopupMenuStyle);
             
@@ -332,8 +330,11 @@ namespace SelneVio.Android
             NavigateToView(Resource.Id.itemMyVessels);
         }
         
-        // The app has no slide animations among its resources, so the view opens as without one.
-        public void NavigateToView(int viewId, ViewAnimation animation) => NavigateToView(viewId);
+        // The app has no slide animations among its resources, so the view opens as without one;
+        // these ids (BoatDetailsFragment's links) name the activity whose result comes back.
+        public void NavigateToView(int viewId, ViewAnimation animation) => NavigateToView(viewId,
+            viewId == Resource.Id.installationTypeFragment ? InstallationTypeRequest
+            : viewId == Resource.Id.boardAndVersionFragmentPort ? BleDeviceRequestPort : BoatImageRequest);
 
         // "requestCode" was set to zero because it's necessary to avoid automatic navigation and breaks the "Add Vessel Flow",
         // all the requests that should come back are handled in the "OnActivityResult" method.
@@ -393,6 +394,9 @@ namespace SelneVio.Android
             }
             
             UpdateToolBarTitle(viewId);
+            // The drawer checks the item of the screen shown, a page by its view's item.
+            _navigationView.SetCheckedItem(navigationType == Navigator.NavigationType.Captain ? Resource.Id.itemCaptain
+                : navigationType == Navigator.NavigationType.Home ? Resource.Id.itemHome : viewId);
         }
         
         /// <summary>
@@ -492,6 +496,10 @@ namespace SelneVio.Android
                 case AddVesselRequest:
                     intent = new Intent(this, typeof(AddVesselActivity));
                     break;
+
+                // No request code (itemAddAnotherVessel after the first vessel): nothing opens.
+                default:
+                    return;
             }
             
             // Every case except the image chooser falls through to this call with its own request
@@ -573,7 +581,8 @@ namespace SelneVio.Android
         {
             var viewId = e.MenuItem.ItemId;
             
-            NavigateToView(viewId);
+            // Add vessel comes back with its result, like the first-use request.
+            NavigateToView(viewId, viewId == Resource.Id.itemAddVessel ? AddVesselRequest : 0);
             
             // This is necessary to keep Drawer opened in case some PopUp is opened
             if (Navigator.GetNavigationType(viewId) == Navigator.NavigationType.PopUp)
@@ -741,8 +750,8 @@ namespace SelneVio.Android
         {
             var v = _navigationView.FindViewById(anchorView);
             var menu = new PopupMenu(PopupSelectorStylewrapper, v);
-            menu.Menu.Add(1, 0, 0, GetString(Resource.String.compass_heading));
-            menu.Menu.Add(1, 1, 1, GetString(Resource.String.gps_heading));
+            menu.Menu.Add(1, 0, 0, GetString(Resource.String.enabled));
+            menu.Menu.Add(1, 1, 1, GetString(Resource.String.disabled));
             
             var selectedOption = UserSettings.ActiveBoat != null && UserSettings.ActiveBoat.NMEA2000GatewayEnabled ? 0 : 1;         
             menu.Menu.GetItem(selectedOption).SetEnabled(false);
@@ -772,8 +781,8 @@ namespace SelneVio.Android
         {
             var v = _navigationView.FindViewById(anchorView);
             var menu = new PopupMenu(PopupSelectorStylewrapper, v);
-            menu.Menu.Add(1, 0, 0, GetString(Resource.String.compass_heading));
-            menu.Menu.Add(1, 1, 1, GetString(Resource.String.gps_heading));
+            menu.Menu.Add(1, 0, 0, GetString(Resource.String.enabled));
+            menu.Menu.Add(1, 1, 1, GetString(Resource.String.disabled));
             
             var selectedOption = UserSettings.ActiveBoat != null && UserSettings.ActiveBoat.EVCGatewayEnabled ? 0 : 1;  
             menu.Menu.GetItem(selectedOption).SetEnabled(false);
@@ -830,6 +839,11 @@ namespace SelneVio.Android
                     _toolBarTitle.Text = GetString(Resource.String.navigation_add_vessel);
                     break;
                 case Resource.Id.itemCaptain:
+                case Resource.Id.navigation_actionbar_captain_dashboard:
+                case Resource.Id.navigation_actionbar_captain_my_view:
+                case Resource.Id.navigation_actionbar_captain_map:
+                case Resource.Id.navigation_actionbar_captain_trip:
+                case Resource.Id.navigation_actionbar_captain_status:
                     _toolBarTitle.Text = GetString(Resource.String.navigation_captain);
                     break;
                 case Resource.Id.itemBoatEngine:
@@ -849,6 +863,9 @@ namespace SelneVio.Android
                     break;
                 case Resource.Id.itemLegalInfo:
                     _toolBarTitle.Text = GetString(Resource.String.navigation_legal);
+                    break;
+                case Resource.Id.fragment_faq:
+                    _toolBarTitle.Text = GetString(Resource.String.faq);
                     break;
             }
         }

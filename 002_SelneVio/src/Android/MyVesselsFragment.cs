@@ -44,7 +44,7 @@ namespace SelneVio.Android
         {
             // Use this to return your custom view for this Fragment
             var view = inflater.Inflate(Resource.Layout.activity_my_vessels, container, false);
-            ((MainActivity) Activity).UpdateToolBarTitle(Resource.String.title_myvessels);
+            ((MainActivity) Activity).UpdateToolBarTitle(Resource.Id.itemMyVessels);
 
             // Every new view starts outside selection mode.
             _selectionModeEnabled = false;
@@ -161,7 +161,7 @@ namespace SelneVio.Android
 
         private void OnAddVesselClick(object sender, EventArgs args)
         {
-            ((MainActivity)Activity).NavigateToView(Resource.Id.addvesselScreen, 5);
+            ((MainActivity)Activity).NavigateToView(Resource.Id.itemAddVessel, 5);
         }
 
         /// <summary>

@@ -39,47 +39,50 @@ namespace SelneVio.Android
             var resourceId = viewId;
             switch (resourceId)
             {
-                case Resource.Id.navigation_captain_dashboard:
-                case Resource.Id.navigation_captain_parameter_list:
-                case Resource.Id.navigation_captain_diagnostics:
-                case Resource.Id.navigation_captain_software_info:
+                // The drawer item and the pages of its bottom bar; a page is named by its bar item.
+                case Resource.Id.itemCaptain:
+                case Resource.Id.navigation_actionbar_captain_my_view:
+                case Resource.Id.navigation_actionbar_captain_map:
+                case Resource.Id.navigation_actionbar_captain_status:
+                case Resource.Id.navigation_actionbar_captain_trip:
                 // The tablet dashboard id counts as part of Captain, like the phone captain pages.
-                case Resource.Id.fragment:
+                case Resource.Id.navigation_actionbar_captain_dashboard:
                     return NavigationType.Captain;
-                case Resource.Id.navigation_home:
-                case Resource.Id.navigation_my_vessels:
-                case Resource.Id.navigation_my_dealers:
-                case Resource.Id.navigation_more:
+                case Resource.Id.itemHome:
+                case Resource.Id.navigation_actionbar_dashboard:
+                case Resource.Id.navigation_actionbar_map:
+                case Resource.Id.navigation_actionbar_journey:
+                case Resource.Id.navigation_actionbar_status:
                     return NavigationType.Home;
-                case Resource.Id.fragment_vessel_list:
+                case Resource.Id.itemMyVessels:
                     return NavigationType.MyVessels;
-                // The device search and connect dialogs are popups, so they leave the current
-                // bottom bar untouched.
-                case Resource.Id.user_dialog_searching_for_devices_view:
-                case Resource.Id.user_dialog_list_found_devices_view:
-                case Resource.Id.user_dialog_connect_to_device_view:
-                case Resource.Id.user_dialog_connection_ok_view:
-                case Resource.Id.user_dialog_faulty_view:
-                case Resource.Id.user_dialog_disconnect_view:
+                // The drawer's settings popups, so they leave the current bottom bar untouched.
+                case Resource.Id.itemDistanceMeasurementSystem:
+                case Resource.Id.itemOverallMeasurementSystem:
+                case Resource.Id.itemSpeedMeasurementSystem:
+                case Resource.Id.itemCompassVsGpsHeading:
+                case Resource.Id.itemNMEAGatewayEnabled:
+                case Resource.Id.itemEVCGatewayEnabled:
                     return NavigationType.PopUp;
-                case Resource.Id.fragment_boat_details:
+                case Resource.Id.itemBoatDetails:
                     return NavigationType.BoatDetails;
-                case Resource.Id.fragment_dealers:
+                case Resource.Id.itemDealer:
                     return NavigationType.Dealer;
                 // These ids belong to screens opened to return a result, such as crop, the dongle
                 // list and the installation type list.
-                case Resource.Id.add_edit_vessel:
                 case Resource.Id.itemAddVessel:
-                case Resource.Id.dongleList:
+                case Resource.Id.itemAddAnotherVessel:
+                case Resource.Id.boardAndVersionFragmentPort:
                 case Resource.Id.signal_test_tab_linearlayout:
                 case Resource.Id.crop:
-                case Resource.Id.listview:
+                case Resource.Id.installationTypeFragment:
+                case Resource.Id.boatImage:
                     return NavigationType.ActivityWithResult;
-                case Resource.Id.fragment_legal_info:
+                case Resource.Id.itemLegalInfo:
                     return NavigationType.LegalInfo;
                 case Resource.Id.fragment_faq:
                     return NavigationType.Faq;
-                case Resource.Id.NewUpdate:
+                case Resource.Id.itemDebugger:
                     return NavigationType.Activity;
             }
 
@@ -113,22 +116,22 @@ namespace SelneVio.Android
 
             switch (resourceId)
             {
-                case Resource.Id.navigation_home:
-                    return Resource.Id.navbar_item_home;
-                case Resource.Id.navigation_my_vessels:
-                    return Resource.Id.navbar_item_my_vessels;
-                case Resource.Id.navigation_my_dealers:
-                    return Resource.Id.navbar_item_my_dealers;
-                case Resource.Id.navigation_more:
-                    return Resource.Id.navbar_item_more;
+                // The drawer item opens the first page.
+                case Resource.Id.itemHome:
+                    return Resource.Id.navigation_actionbar_dashboard;
+                // A page is named by its bar item.
+                case Resource.Id.navigation_actionbar_dashboard:
+                case Resource.Id.navigation_actionbar_map:
+                case Resource.Id.navigation_actionbar_journey:
+                case Resource.Id.navigation_actionbar_status:
+                    return resourceId;
                 default:
                     throw new NotImplementedException();
             }
         }
 
         /// <summary>
-        /// Must stay the exact inverse of GetCaptainFragmentId; both use the navbar_item_captian
-        /// ids as spelled.
+        /// Must stay the exact inverse of GetCaptainFragmentId.
         /// </summary>
         private static int GetCaptainNavigationBottomBarNavItem(int fragmentId)
         {
@@ -136,16 +139,15 @@ namespace SelneVio.Android
 
             switch (resourceId)
             {
-                case Resource.Id.fragment:
-                    return Resource.Id.navbar_item_captain_tablet_dashboard;
-                case Resource.Id.navigation_captain_dashboard:
-                    return Resource.Id.navbar_item_captain_dashboard;
-                case Resource.Id.navigation_captain_parameter_list:
-                    return Resource.Id.navbar_item_captain_parameter_list;
-                case Resource.Id.navigation_captain_software_info:
-                    return Resource.Id.navbar_item_captian_software_info;
-                case Resource.Id.navigation_captain_diagnostics:
-                    return Resource.Id.navbar_item_captian_diagnostics;
+                // The drawer item opens the first page: the dashboard on a tablet, My view on a phone.
+                case Resource.Id.itemCaptain:
+                    return App.IsTablet ? Resource.Id.navigation_actionbar_captain_dashboard : Resource.Id.navigation_actionbar_captain_my_view;
+                case Resource.Id.navigation_actionbar_captain_dashboard:
+                case Resource.Id.navigation_actionbar_captain_my_view:
+                case Resource.Id.navigation_actionbar_captain_map:
+                case Resource.Id.navigation_actionbar_captain_trip:
+                case Resource.Id.navigation_actionbar_captain_status:
+                    return resourceId;
                 default:
                     throw new NotImplementedException();
             }
@@ -172,14 +174,11 @@ namespace SelneVio.Android
             var resourceId = navigationBarId;
             switch (resourceId)
             {
-                case Resource.Id.navbar_item_home:
-                    return Resource.Id.navigation_home;
-                case Resource.Id.navbar_item_my_vessels:
-                    return Resource.Id.navigation_my_vessels;
-                case Resource.Id.navbar_item_my_dealers:
-                    return Resource.Id.navigation_my_dealers;
-                case Resource.Id.navbar_item_more:
-                    return Resource.Id.navigation_more;
+                case Resource.Id.navigation_actionbar_dashboard:
+                case Resource.Id.navigation_actionbar_map:
+                case Resource.Id.navigation_actionbar_journey:
+                case Resource.Id.navigation_actionbar_status:
+                    return resourceId;
                 default:
                     throw new NotImplementedException();
             }
@@ -190,16 +189,12 @@ namespace SelneVio.Android
             var resourceId = navigationBarId;
             switch (resourceId)
             {
-                case Resource.Id.navbar_item_captain_tablet_dashboard:
-                    return Resource.Id.fragment;
-                case Resource.Id.navbar_item_captain_dashboard:
-                    return Resource.Id.navigation_captain_dashboard;
-                case Resource.Id.navbar_item_captain_parameter_list:
-                    return Resource.Id.navigation_captain_parameter_list;
-                case Resource.Id.navbar_item_captian_software_info:
-                    return Resource.Id.navigation_captain_software_info;
-                case Resource.Id.navbar_item_captian_diagnostics:
-                    return Resource.Id.navigation_captain_diagnostics;
+                case Resource.Id.navigation_actionbar_captain_dashboard:
+                case Resource.Id.navigation_actionbar_captain_my_view:
+                case Resource.Id.navigation_actionbar_captain_map:
+                case Resource.Id.navigation_actionbar_captain_trip:
+                case Resource.Id.navigation_actionbar_captain_status:
+                    return resourceId;
                 default:
                     throw new NotImplementedException();
             }

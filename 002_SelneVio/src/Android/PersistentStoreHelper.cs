@@ -37,11 +37,11 @@ namespace SelneVio.Android
             {
                 // With nothing stored, tablets start on the tablet dashboard and phones on the
                 // captain dashboard.
-                return PreferenceManager.GetDefaultSharedPreferences(context).GetInt(PreferenceAccessKey, App.IsTablet ? Resource.Id.fragment : Resource.Id.navigation_captain_dashboard);
+                return PreferenceManager.GetDefaultSharedPreferences(context).GetInt(PreferenceAccessKey, App.IsTablet ? Resource.Id.navigation_actionbar_captain_dashboard : Resource.Id.navigation_actionbar_captain_my_view);
             }
             catch (Exception)
             {
-                return App.IsTablet ? Resource.Id.fragment : Resource.Id.navigation_captain_dashboard;
+                return App.IsTablet ? Resource.Id.navigation_actionbar_captain_dashboard : Resource.Id.navigation_actionbar_captain_my_view;
             }
         }
 

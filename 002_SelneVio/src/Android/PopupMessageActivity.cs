@@ -258,10 +258,10 @@ namespace SelneVio.Android
                     RetryConnection();
                 });
 
-            // The cast assumes this activity is a MainActivity and throws on any other subclass.
+            // Only MainActivity shows Boat details; on another subclass (AddVesselActivity) the button just closes.
             builder.SetNeutralButton(Localization.Localized("Boat Details"), (senderAlert, args) =>
             {
-                RunOnUiThread(() => { ((MainActivity)this).NavigateToView(Resource.Id.nav_vessel_details, 0); });
+                RunOnUiThread(() => { (this as MainActivity)?.NavigateToView(Resource.Id.itemBoatDetails, 0); });
                 Singleton<BLECommunication>.Instance.UpdateStateMachine();
             });
 

@@ -103,7 +103,7 @@ namespace SelneVio.Android.BoatInfo
           Bundle savedInstanceState)
         {
             View view = inflater.Inflate(Resource.Layout.BoatDetailsView, container, false);
-            (Activity as MainActivity).UpdateToolBarTitle(Resource.String.nav_drawer_your_settings);
+            (Activity as MainActivity).UpdateToolBarTitle(Resource.Id.itemBoatDetails);
 
             // Default from the stored boat; a saved installation type read below takes its place.
             IsTwin = Shared.Settings.UserSettings.ActiveBoat?.Installation == InstallationType.TwinNonEVC;
@@ -235,7 +235,7 @@ namespace SelneVio.Android.BoatInfo
                     Shared.Settings.UserSettings.AddOrEditBoat(boat);
                     Shared.Settings.UserSettings.ActiveBoat = boat;
 
-                    (Activity as MainActivity).UpdateToolBarTitle(Resource.String.nav_drawer_your_settings);
+                    (Activity as MainActivity).UpdateToolBarTitle(Resource.Id.itemBoatDetails);
                     // Saving clears the pending port interface prompt in the BLE layer and
                     // re-checks whether an update exists for the saved interface.
                     Platform.Helpers.Singleton<Shared.BLECommunication>.Instance.ClearAwaitingUserInteraction(DrivelineSide.Port);

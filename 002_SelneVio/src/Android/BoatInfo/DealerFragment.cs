@@ -40,7 +40,7 @@ namespace SelneVio.Android.BoatInfo
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			var view = inflater.Inflate(Resource.Layout.fragment_dealer, container, false);
-			(Activity as MainActivity).UpdateToolBarTitle(Resource.String.dealer);
+			(Activity as MainActivity).UpdateToolBarTitle(Resource.Id.itemDealer);
 
 			_dealerEmail = view.FindViewById<EditText>(Resource.Id.input_dealer_email);
 			// A null stored value leaves the field empty, so ValidateUserInput treats any

@@ -18,7 +18,7 @@ namespace SelneVio.Android.BoatInfo
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			var view = inflater.Inflate(Resource.Layout.fragment_legal_webview, container, false);
-			(Activity as MainActivity).UpdateToolBarTitle(Resource.String.legal_information);
+			(Activity as MainActivity).UpdateToolBarTitle(Resource.Id.itemLegalInfo);
 
 			var webView = view.FindViewById<WebView>(Resource.Id.webView_legal);
 			webView.LoadUrl("file:///android_asset/legal.html");

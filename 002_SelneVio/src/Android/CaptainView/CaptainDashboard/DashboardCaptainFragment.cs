@@ -122,9 +122,9 @@ namespace SelneVio.Android.CaptainView.CaptainDashboard
             }
         }
 
-        private void GoogleMapFragment_CaptainDashBoardMapViewPressedEvent(object sender, EventArgs e) { NavigateToView(Resource.Id.mapCaptainNavLoc); }
+        private void GoogleMapFragment_CaptainDashBoardMapViewPressedEvent(object sender, EventArgs e) { NavigateToView(Resource.Id.navigation_actionbar_captain_map); }
 
-        private void GaugeListTripFragment_TripListViewPressedEvent(object sender, EventArgs e) { NavigateToView(Resource.Id.tripCaptainNavLoc); }
+        private void GaugeListTripFragment_TripListViewPressedEvent(object sender, EventArgs e) { NavigateToView(Resource.Id.navigation_actionbar_captain_trip); }
 
         /// <summary>
         /// The dashboard map is reloaded by a stop, a one second wait and a start, but only if this
@@ -160,16 +160,16 @@ namespace SelneVio.Android.CaptainView.CaptainDashboard
             switch (v.Id)
             {
                 case Resource.Id.captain_settings:
-                    NavigateToView(Resource.Id.settingsCaptainNavLoc);
+                    NavigateToView(Resource.Id.navigation_actionbar_captain_my_view);
                     break;
                 case Resource.Id.captain_map_touchview:
-                    NavigateToView(Resource.Id.mapCaptainNavLoc);
+                    NavigateToView(Resource.Id.navigation_actionbar_captain_map);
                     break;
                 case Resource.Id.captain_trip:
-                    NavigateToView(Resource.Id.tripCaptainNavLoc);
+                    NavigateToView(Resource.Id.navigation_actionbar_captain_trip);
                     break;
                 case Resource.Id.captain_status:
-                    NavigateToView(Resource.Id.statusCaptainNavLoc);
+                    NavigateToView(Resource.Id.navigation_actionbar_captain_status);
                     break;
             }
         }

@@ -103,7 +103,7 @@ namespace SelneVio.Android.CaptainView.CaptainStatus
 
         private void _showHomeStatusBtn_Click(object sender, EventArgs e)
         {
-            ((MainActivity)Activity).NavigateToView(Resource.Id.nav_map, 0);
+            ((MainActivity)Activity).NavigateToView(Resource.Id.navigation_actionbar_map, 0);
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)

@@ -53,7 +53,7 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
                 _allJourneys = (Button)view.FindViewById(Resource.Id.allJourneys);
 
                 _allJourneys.Click += (sender, e) => {
-                    ((MainActivity)Activity).NavigateToView(Resource.Id.navigation_journey_list);
+                    ((MainActivity)Activity).NavigateToView(Resource.Id.navigation_actionbar_journey);
                 };
 
                 _journeyName = view.FindViewById<TextView>(Resource.Id.journeyName);
