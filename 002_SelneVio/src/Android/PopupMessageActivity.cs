@@ -258,7 +258,7 @@ namespace SelneVio.Android
                     RetryConnection();
                 });
 
-            // Only MainActivity shows Boat details; on another subclass (AddVesselActivity) the button just closes.
+            // Only MainActivity navigates; on another subclass the dialog just closes.
             builder.SetNeutralButton(Localization.Localized("Boat Details"), (senderAlert, args) =>
             {
                 RunOnUiThread(() => { (this as MainActivity)?.NavigateToView(Resource.Id.itemBoatDetails, 0); });
