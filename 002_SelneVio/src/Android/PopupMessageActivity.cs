@@ -267,7 +267,7 @@ namespace SelneVio.Android
             // Only MainActivity navigates; on another subclass the dialog just closes.
             builder.SetNeutralButton(Localization.Localized("Boat Details"), (senderAlert, args) =>
             {
-                RunOnUiThread(() => { (this as MainActivity)?.NavigateToView(Resource.Id.nav_vessel_details, 0); });
+                RunOnUiThread(() => { (this as MainActivity)?.NavigateToView(Resource.Id.itemBoatDetails, 0); });
                 Singleton<BLECommunication>.Instance.UpdateStateMachine();
             });
 
