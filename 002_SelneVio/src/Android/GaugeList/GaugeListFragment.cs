@@ -85,7 +85,8 @@ namespace SelneVio.Android.GaugeList
             // The slot's current type is disabled in the popup by its enum position. If the enum
             // and the menu order ever differ, the wrong item is disabled.
             var selectedIndex = GaugeTypeList.IndexOf(UserSettings.GetCompactGaugeContentTypeForPosition(_lastClickedIndex));
-            popup.Menu.GetItem(selectedIndex).SetEnabled(false);
+            if (selectedIndex >= 0)
+                popup.Menu.GetItem(selectedIndex).SetEnabled(false);
 
             popup.Show();
         }

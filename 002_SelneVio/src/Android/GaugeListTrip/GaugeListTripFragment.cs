@@ -128,11 +128,11 @@ namespace SelneVio.Android.GaugeListTrip
 
             inflater.Inflate(Resource.Menu.menu_tripcomputer, menu.Menu);
 
-            // If the stored type is missing from GaugeTypeList, IndexOf gives -1 and GetItem
-            // fails.
+            // A stored type missing from GaugeTypeList (IndexOf -1) leaves every item enabled.
             int pos = GaugeTypeList.IndexOf(UserSettings.GetCompactTripComputerContentTypeForPosition(_lastClickedIndex));
 
-            menu.Menu.GetItem(pos).SetEnabled(false);
+            if (pos >= 0)
+                menu.Menu.GetItem(pos).SetEnabled(false);
 
             menu.Show();
         }

@@ -97,9 +97,9 @@ namespace SelneVio.Android.GaugeTextView
 
             // Disable the displayed type from being selected
             var index = _gaugeTypeList.IndexOf(UserSettings.GetGaugeContentTypeForGaugePosition(_gaugePosition));
-            // IndexOf returns -1 for a stored type not in _gaugeTypeList, and GetItem(-1) then
-            // throws.
-            dropDownMenu.Menu.GetItem(index).SetEnabled(false);
+            // A stored type not in _gaugeTypeList (IndexOf -1) leaves every item enabled.
+            if (index >= 0)
+                dropDownMenu.Menu.GetItem(index).SetEnabled(false);
 
             dropDownMenu.Show();
         }

@@ -151,10 +151,10 @@ namespace SelneVio.Android.GaugeTextViewTrip
             popupMenuSelector.MenuItemClick += GaugeTypeClicked;
             menuInflater.Inflate(Resource.Menu.TripComputerTypeMenu, popupMenuSelector.Menu);
 
-            // If the stored type is missing from _gaugeTypeList, IndexOf returns -1 and GetItem
-            // fails.
+            // A stored type missing from _gaugeTypeList (IndexOf -1) leaves every item enabled.
             var indexOf = _gaugeTypeList.IndexOf(UserSettings.GetTripComputerContentTypeForTripComputerPosition(_gaugePosition));
-            popupMenuSelector.Menu.GetItem(indexOf).SetEnabled(false);
+            if (indexOf >= 0)
+                popupMenuSelector.Menu.GetItem(indexOf).SetEnabled(false);
 
             popupMenuSelector.Show();
         }

@@ -283,7 +283,9 @@ namespace SelneVio.Android.GaugeView
 				indexToDisable = _gaugeTypeListFiveSegments.IndexOf(UserSettings.GetGaugeContentTypeForGaugePosition(_gaugePosition));
 			}
 
-			menu.Menu.GetItem(indexToDisable).SetEnabled(false);
+			// A stored type not in this popup's list (IndexOf -1) leaves every item enabled.
+			if (indexToDisable >= 0)
+				menu.Menu.GetItem(indexToDisable).SetEnabled(false);
 			menu.Show();
 		}
 

@@ -234,7 +234,8 @@ namespace SelneVio.Android.GaugeView
 
             for (int i = 0; i < numberOfTicks; i++)
             {
-                var value = (float)i / numberOfIntervals * interval + minDisplayValue;
+                // Multiplied before dividing, so whole ticks stay whole (60, not 60.000004).
+                var value = i * interval / numberOfIntervals + minDisplayValue;
                 values[i] = value.ToString();
             }
 
