@@ -208,6 +208,10 @@ namespace AndroidHost
                 case Android.Support.Design.Internal.BottomNavigationItemView item:
                     line += $" \"{item.Text}\"" + (item.Icon.Source != null ? " " + item.Icon.Source : "");
                     break;
+                case View custom when custom.GetType().Assembly != typeof(View).Assembly && custom.DrawnText() is string drawn:
+                    // An app's own view shows what it draws (the compass strip its heading).
+                    line += $" \"{drawn}\"";
+                    break;
             }
             return line + State(view);
         }

@@ -370,6 +370,15 @@ namespace Android.Views
 
         public virtual void Draw(Canvas canvas) => OnDraw(canvas);
 
+        /// <summary>Measures and draws the view at its size, as a frame would; gives the text drawn nearest its middle, or null.</summary>
+        public string DrawnText()
+        {
+            OnMeasure(Width | (int)MeasureSpecMode.Exactly, Height | (int)MeasureSpecMode.Exactly);
+            var canvas = new Canvas();
+            Draw(canvas);
+            return canvas.Texts.OrderBy(t => Math.Abs(t.X - Width / 2f)).Select(t => t.Text).FirstOrDefault();
+        }
+
         protected virtual void OnAttachedToWindow()
         {
         }
