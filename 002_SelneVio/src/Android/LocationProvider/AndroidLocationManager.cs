@@ -260,7 +260,10 @@ namespace SelneVio.Android.LocationProvider
 
 		public void RemoveHeadingListenerIfNotInCaptainView(bool remove)
 		{
-			_androidSensorManager.SetSensorListener(false);
+			if (remove)
+			{
+				_androidSensorManager.SetSensorListener(false);
+			}
 		}
 
 		/// <summary>
@@ -465,8 +468,11 @@ namespace SelneVio.Android.LocationProvider
 			log.Debug(string.Format("OnLocationChanged: longitude: {0} latitude: {1}", e.Location.Longitude, e.Location.Latitude));
 			HandleLocationUpdates(this, new LocationUpdatedEventArgs(e.Location));
 			// The GPS bearing becomes the heading and replaces any compass value until the next
-			// sensor sample.
-			HandleHeadingUpdates(this, new HeadingUpdatedEventArgs(e.Location.Bearing));
+			// sensor sample; a fix without a bearing leaves the heading as it is.
+			if (e.Location.HasBearing)
+			{
+				HandleHeadingUpdates(this, new HeadingUpdatedEventArgs(e.Location.Bearing));
+			}
 		}
 
 		public void StopHeadingUpdates()
