@@ -9,6 +9,7 @@ using SelneVio.Platform.FaultCodes;
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared;
 using SelneVio.Shared.Diagnostics;
+using SelneVio.Shared.FaultCodes;
 using SelneVio.Shared.Parameters;
 using SignalLogsDatabase = SelneVio.Shared.SignalLogsDatabase;
 
@@ -38,8 +39,12 @@ namespace SelneVio.Android
 
             // The version is part of the file name, so raising it makes a new database file; these
             // tasks are started and not awaited.
-            Task faultCodeTextsDatabase = Singleton<FaultCodeTextsDatabase>.Instance.Init(FileHelper.GetLocalTempFilePath($"fault_code_texts_{FaultCodeTextsDatabase.DatabaseVersion:D}.db3"));
+            Task faultCodeTextsDatabase = Task.Run(() => Singleton<FaultCodeTextsDatabase>.Instance.Init(FileHelper.GetLocalTempFilePath($"fault_code_texts_{FaultCodeTextsDatabase.DatabaseVersion:D}.db3")));
             Task signalsLogDatabase = Singleton<SignalLogsDatabase.DatabaseController>.Instance.Init(FileHelper.GetLocalBackupableFilePath($"signal_logs_{SignalLogsDatabase.DatabaseController.DatabaseVersion:D}.db3"));
+
+            // Every FaultCode looks up its texts, so they are loaded before anything builds one (the
+            // handlers created below, the mock-up dongle, the stored codes); off this thread, which waits.
+            Task.Run(() => FaultCodeTextsLoader.LoadAsync(faultCodeTextsDatabase)).Wait();
 
             var singletons = Singleton<SingletonFactory>.Instance;
 
