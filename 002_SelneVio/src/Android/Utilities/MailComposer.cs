@@ -116,7 +116,7 @@ namespace SelneVio.Android.Utilities
         }
 
         /// <summary>
-        /// Collects the Historic or Active fault list, describes each fault in turn, and then
+        /// Collects the Historic or Active fault list and describes each fault in turn; GetBody
         /// appends the dealer template.
         /// </summary>
         private static string GetFaultDescription(FaultCodeMail faultCodeMail, bool plainText)
@@ -142,7 +142,6 @@ namespace SelneVio.Android.Utilities
                     {
                         body += GetSingleFaultDescription(faultCode, plainText);
                     }
-                    body += plainText ? CreatePlainDealerTemplate() : CreateDealerTemplate();
                     return body;
             }
 

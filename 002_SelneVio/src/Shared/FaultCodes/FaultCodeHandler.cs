@@ -307,9 +307,9 @@ namespace SelneVio.Shared.FaultCodes
                             else
                             {
                                 FaultCodesList[FaultCodesList.IndexOf(f2)] = f;
-                                // Runs after the local list has been updated, so IndexOf on the
-                                // old entry gives -1 here.
-                                Singleton<FaultCodeHandlerGatherer>.Instance.FaultCodesList[FaultCodesList.IndexOf(f2)] = f;
+                                // The shared list holds every dongle's codes, so the entry is
+                                // found by its own index there (equal codes compare by hash).
+                                Singleton<FaultCodeHandlerGatherer>.Instance.FaultCodesList[Singleton<FaultCodeHandlerGatherer>.Instance.FaultCodesList.IndexOf(f2)] = f;
 
                                 HistoricalFaultCodes.Add(f);
                             }
@@ -320,8 +320,8 @@ namespace SelneVio.Shared.FaultCodes
                         {
                             if (!faulCodesListInProgress.Contains(FaultCodesList[a]))
                             {
+                                Singleton<FaultCodeHandlerGatherer>.Instance.FaultCodesList.Remove(FaultCodesList[a]);
                                 FaultCodesList.RemoveAt(a);
-                                Singleton<FaultCodeHandlerGatherer>.Instance.FaultCodesList.RemoveAt(a);
                             }
                         }
                     }
