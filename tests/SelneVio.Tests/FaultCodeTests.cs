@@ -7,8 +7,11 @@ using Xunit;
 
 namespace SelneVio.Tests
 {
-    public class FaultCodeTests
+    public class FaultCodeTests : IDisposable
     {
+        // The texts the started app loaded, given back after each test.
+        readonly List<FaultCodeInfo> appTexts = FaultCodeTexts.FaultCodeTextsDb;
+
         /// <summary>Builds a 12-byte frame: count, index, then the fields at bit offsets counted after the header.</summary>
         internal static byte[] Frame(params (int start, int length, int value)[] fields)
         {
@@ -38,6 +41,8 @@ namespace SelneVio.Tests
                 new FaultCodeInfo { DTC_Format = FaultCode.DTC_Format.DM1, J1939_SPN = 100, J1939_FMI = 1, HeaderText = "Oil pressure (engine)", Icon = FaultCode.Icon.Warning },
             };
         }
+
+        public void Dispose() => FaultCodeTexts.FaultCodeTextsDb = appTexts;
 
         [Fact]
         public void DecodesEachFrameFormat()

@@ -17,7 +17,9 @@ namespace SelneVio.Tests
         [ModuleInitializer]
         internal static void PointHomeAtTempFolder()
         {
-            Directory.CreateDirectory(Home);
+            // .NET's personal folder, where the settings are kept, is HOME/Documents when it exists
+            // (else the current folder, which outlives the run).
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Home);
         }
     }
