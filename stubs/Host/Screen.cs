@@ -1,6 +1,7 @@
-// The host's picture of the screen: the top activity's views that show and have an id, list rows
-// indented under their list, then what shows over it (dialogs, popups, action modes), the options
-// menu, and the messages since the last screen (toasts, snackbars, notifications, system).
+// Stand-in for the phone's screen, as the host prints it: the top activity's views that show and
+// have an id, list rows indented under their list, then what shows over it (dialogs, popups, action
+// modes), the options menu, and the messages since the last screen (toasts, snackbars,
+// notifications, system).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -216,13 +217,11 @@ namespace AndroidHost
             var state = "";
             bool isChecked = view switch
             {
-                CompoundButton button => button.Checked,
-                CheckedTextView text => text.Checked,
                 Android.Support.Design.Widget.NavigationMenuItemView item => item.ItemData.IsChecked,
                 Android.Support.Design.Internal.BottomNavigationItemView item => item.ItemData.IsChecked,
                 _ => false,
             };
-            if (isChecked || view.Parent is AbsListView list && list.IsItemChecked(list.IndexOfChild(view)))
+            if (isChecked)
             {
                 state += " [checked]";
             }
@@ -237,7 +236,7 @@ namespace AndroidHost
         {
             string Point(Android.Gms.Maps.Model.LatLng p) => FormattableString.Invariant($"{p.Latitude:0.00000},{p.Longitude:0.00000}");
             var camera = map.CameraPosition;
-            var markers = map.Markers.Select(m => Point(m.Position) + (m.Title != null ? $" \"{m.Title}\"" : ""));
+            var markers = map.Markers.Select(m => Point(m.Position));
             var polylines = map.Polylines.Select(p => $"{p.Points.Count} points");
             return $"markers [{string.Join("; ", markers)}] polylines [{string.Join(", ", polylines)}] camera {Point(camera.Target)} zoom {camera.Zoom.ToString("0.#", CultureInfo.InvariantCulture)}";
         }

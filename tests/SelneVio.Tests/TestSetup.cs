@@ -17,8 +17,7 @@ namespace SelneVio.Tests
         [ModuleInitializer]
         internal static void PointHomeAtTempFolder()
         {
-            // .NET's personal folder, where the settings are kept, is HOME/Documents when it exists
-            // (else the current folder, which outlives the run).
+            // .NET takes $HOME/Documents as the personal folder, and only when it exists.
             Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Home);
         }
