@@ -218,9 +218,9 @@ namespace SelneVio.Shared
 			}
 			UInt64 value = BitConverter.ToUInt64(temp, 0);
 
-			// The shift is skipped on TwinNonEVC boats, where each side has its own
-			// characteristic.
-			if (rightShiftBy != null && UserSettings.ActiveBoat != null && UserSettings.ActiveBoat.Installation != Boat.InstallationType.TwinNonEVC)
+			// The shift of a starboard value is skipped on TwinNonEVC boats, where each side has
+			// its own characteristic; vessel and port values keep their place in the payload.
+			if (rightShiftBy != null && UserSettings.ActiveBoat != null && (UserSettings.ActiveBoat.Installation != Boat.InstallationType.TwinNonEVC || drivelineSide != SourceIfTwinNonEVC.Starboard))
 			{
 				value >>= rightShiftBy.Value;
 			}
