@@ -516,8 +516,8 @@ namespace SelneVio.Shared
 					log.Error("TryToGetServiceAndReadSoftwareVersionAsync:: Failed to get service. Reconnect");
 					await Disconnect();
 					await Task.Delay(3000);
-					// Clears the Port side regardless of which driveline side this dongle serves.
-					Singleton<BLECommunication>.Instance.ClearAwaitingUserInteraction(DrivelineSide.Port);
+					// Clears the side this dongle serves.
+					Singleton<BLECommunication>.Instance.ClearAwaitingUserInteraction(this.drivelineSide);
 					Singleton<BLECommunication>.Instance.UpdateStateMachine();
 				}
 				else
@@ -844,9 +844,13 @@ namespace SelneVio.Shared
             try
             {
                 var signals = Singleton<SignalDatabase>.Instance.SignalUuidDictionary[uuid];
+                // On TwinNonEVC each dongle carries only its own side, so it keeps only that
+                // side's last valid value.
+                var twinNonEVC = UserSettings.ActiveBoat?.Installation == Boat.InstallationType.TwinNonEVC;
+                var ownSide = this.drivelineSide == DrivelineSide.Port ? SourceIfTwinNonEVC.Port : SourceIfTwinNonEVC.Starboard;
                 foreach (var signal in signals)
                 {
-                    if (signal.shouldSaveLastValue)
+                    if (signal.shouldSaveLastValue && (!twinNonEVC || signal.drivelineSide == ownSide))
                     {
                         double? valueDouble = signal.ByteArrayToSignalValue(byteArray);
                         signal.LastValidValue = valueDouble;
