@@ -29,8 +29,9 @@ namespace SelneVio.Android.HorizontalFuelView {
 
         private void FuelBarFragment_ValuesUpdated(object sender, FuelBarEventArgs e) {
             // A missing level is drawn as 0 on the gauge, but the text shows "-" instead of "0 %".
+            // Both sides are rounded alike, so equal tanks show the same percentage.
             var portValue = Convert.ToInt32(e.PortValue ?? 0);
-            var newStarBoardValue = Convert.ToInt32((int)(e.StarBoardValue ?? 0));
+            var newStarBoardValue = Convert.ToInt32(e.StarBoardValue ?? 0);
 
             var portEngineFuelLevel = e.PortValue != null ? $"{portValue} %" : "-";
             var starboardEngineFuelLevel = e.StarBoardValue != null ? $"{newStarBoardValue} %" : "-";
