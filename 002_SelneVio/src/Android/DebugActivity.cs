@@ -155,7 +155,7 @@ namespace SelneVio.Android
             "TripDistance: {32:F2} km\r\n" +
             "FuelUsed: {33:F2} l\r\n" +
             "TimeToEmptyFuel: {34:F2} h\r\n" +
-            "AverageFuelEconomy: {35:F2} l/m\r\n" +
+            "AverageFuelEconomy: {35:F2} l/km\r\n" +
             "FuelRate: {36:F2} l/h\r\n" +
            "\r\n" +
             "Vessel:\r\n" +
@@ -170,8 +170,8 @@ namespace SelneVio.Android
             "App Version: {44}\r\n" +
             "            ",
 
-           UserSettings.ActiveBoat.Name ?? "null",
-           UserSettings.ActiveBoat.DongleGUIDPort ?? "null",
+           UserSettings.ActiveBoat?.Name ?? "null",
+           UserSettings.ActiveBoat?.DongleGUIDPort ?? "null",
            Singleton<BLECommunication>.Instance.ConnectionWanted,
            Singleton<BLECommunication>.Instance.dongles[0].stateMachine,
            Singleton<BLECommunication>.Instance.dongles[0].DEBUG_AverageCycleTime,
