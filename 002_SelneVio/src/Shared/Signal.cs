@@ -218,9 +218,10 @@ namespace SelneVio.Shared
 			}
 			UInt64 value = BitConverter.ToUInt64(temp, 0);
 
-			// The shift of a starboard value is skipped on TwinNonEVC boats, where each side has
-			// its own characteristic; vessel and port values keep their place in the payload.
-			if (rightShiftBy != null && UserSettings.ActiveBoat != null && (UserSettings.ActiveBoat.Installation != Boat.InstallationType.TwinNonEVC || drivelineSide != SourceIfTwinNonEVC.Starboard))
+			// The shift of a starboard value next to its port twin is skipped on TwinNonEVC boats,
+			// where each side has its own characteristic; vessel, port and centre values keep
+			// their place in the payload.
+			if (rightShiftBy != null && UserSettings.ActiveBoat != null && (UserSettings.ActiveBoat.Installation != Boat.InstallationType.TwinNonEVC || drivelineSide != SourceIfTwinNonEVC.Starboard || rightShiftBy != bitLength))
 			{
 				value >>= rightShiftBy.Value;
 			}
