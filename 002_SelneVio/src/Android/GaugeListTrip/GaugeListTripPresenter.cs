@@ -90,6 +90,8 @@ namespace SelneVio.Android.GaugeListTrip
             // next time.
             UserSettings.SetCompactTripComputerContentTypeForPosition(type, listPosition);
             view.SetGaugeType(listPosition, type);
+            // The slot's unit follows its new type.
+            view.SetUnit(listPosition, UnitsRepresentation.GetTripComputerUnitFor(type));
             // Refreshes all values so the slot shows its new type's value at once instead of the
             // previous one.
             SignalsUpdated(null, null);
