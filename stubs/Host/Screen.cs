@@ -1,7 +1,7 @@
 // Stand-in for the phone's screen, as the host prints it: the top activity's views that show and
-// have an id, list rows indented under their list, then what shows over it (dialogs, popups, action
-// modes), the options menu, and the messages since the last screen (toasts, snackbars,
-// notifications, system).
+// have an id (a turned one with its rotation), list rows indented under their list, then what
+// shows over it (dialogs, popups, action modes), the options menu, and the messages since the
+// last screen (toasts, snackbars, notifications, system).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -212,6 +212,10 @@ namespace AndroidHost
                     // An app's own view shows what it draws (the compass strip its heading).
                     line += $" \"{drawn}\"";
                     break;
+            }
+            if (view.Rotation != 0)
+            {
+                line += FormattableString.Invariant($" rotation {view.Rotation:0.#}");
             }
             return line + State(view);
         }
