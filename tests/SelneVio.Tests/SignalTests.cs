@@ -35,6 +35,23 @@ namespace SelneVio.Tests
         }
 
         [Fact]
+        public void OnTwinNonEvcOnlyAStarboardValueNextToItsPortTwinSkipsItsShift()
+        {
+            var boat = new Boat { Name = "Twin", Installation = Boat.InstallationType.TwinNonEVC };
+            UserSettings.AddBoat(boat);
+            UserSettings.ActiveBoat = boat;
+
+            // Each dongle sends its own engine in the first slot: the starboard one reads it there.
+            Assert.Equal(1000, Signals.EngineSpeedStarboard.ByteArrayToSignalValue(BitConverter.GetBytes(8000u)));
+            // A vessel value keeps its place: longitude is the second 32-bit value, not the latitude.
+            var position = BitConverter.GetBytes(2600000000u | (ulong)2200000000u << 32);
+            Assert.Equal(50, Signals.PositionWGS84Latitude.ByteArrayToSignalValue(position).Value, 6);
+            Assert.Equal(10, Signals.PositionWGS84Longitude.ByteArrayToSignalValue(position).Value, 6);
+            // And so does the starboard centre engine, after the other three speeds.
+            Assert.Equal(500, Signals.EngineSpeedStarboardCenter.ByteArrayToSignalValue(BitConverter.GetBytes((ulong)4000u << 48)));
+        }
+
+        [Fact]
         public void RejectsSentinelsAndOutOfRangeValues()
         {
             Assert.Null(Signals.EngineSpeedPort.ByteArrayToSignalValue(null));

@@ -36,6 +36,8 @@ namespace SelneVio.Tests
             // One engine alone counts as it is; none gives "-".
             Assert.Equal("3.5", UnitsRepresentation.GetTripComputerValueFor(TripComputerContentType.TimeToEmpty, null, 3.5f));
             Assert.Equal("-", UnitsRepresentation.GetTripComputerValueFor(TripComputerContentType.FuelUsed, null, null));
+            // Economies add their reciprocals: 1/0.5 + 1/0.25 = 6 (in the metric economy unit).
+            Assert.Equal(6, float.Parse(UnitsRepresentation.GetTripComputerValueFor(TripComputerContentType.FuelEconomy, 0.5f, 0.25f), System.Globalization.CultureInfo.InvariantCulture), 1);
 
             UserSettings.PreferenceOverallMeasurementSystem = UserSettings.OverallMeasurementSystem.Imperial;
             Assert.Equal("26", UnitsRepresentation.GetTripComputerValueFor(TripComputerContentType.FuelUsed, 60f, 40f));
