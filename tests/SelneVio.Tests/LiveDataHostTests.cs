@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -88,6 +89,10 @@ namespace SelneVio.Tests
             Assert.Contains("gauge_center_icon ImageView @drawable/Battery_48\n    gauge_center_unit_text TextView \"V\"\n    gauge_right_value_text TextView \"13.8\"", metric);
 
             var imperial = phone.ScreenAfter("wait 1000");
+            // The engine speed sweeps: it has moved on a second later.
+            string Rpm(string screen) => Regex.Match(screen, "gauge_left_value_text TextView \"(\\d+)\"\n(?:.*\n){0,2}    gauge_center_unit_text TextView \"rpm\"").Groups[1].Value;
+            Assert.NotEqual("", Rpm(metric));
+            Assert.NotEqual(Rpm(metric), Rpm(imperial));
             Assert.Contains("gauge_left_unit_text TextView \"°F\"\n    gauge_right_value_text TextView \"185\"", imperial);
             Assert.Contains("gauge_left_unit_text TextView \"ft\"\n    gauge_right_value_text TextView \"49\"", imperial);
             Assert.Contains("gauge_left_unit_text TextView \"psi\"\n    gauge_right_value_text TextView \"34\"", imperial);
