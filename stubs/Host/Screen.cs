@@ -71,6 +71,10 @@ namespace AndroidHost
             text.AppendLine(activity == null ? "== (no activity) ==" : $"== {activity.GetType().Name} ==");
             if (activity != null)
             {
+                if (activity.RequestedOrientation == Android.Content.PM.ScreenOrientation.Locked)
+                {
+                    text.AppendLine("orientation: locked");
+                }
                 Views(text, activity.Window.DecorView, "");
                 foreach (var overlay in Overlays.Over(activity))
                 {

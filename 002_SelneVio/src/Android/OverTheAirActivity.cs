@@ -171,6 +171,7 @@ namespace SelneVio.Android
                 // activity while the update is running.
                 RequestedOrientation = ScreenOrientation.Locked;
                 await OverTheAirDownloader.PerformOverTheAirDownload(_activeBoatUuid, _versionToInstall.BinFilename, true);
+                RequestedOrientation = ScreenOrientation.Unspecified;
             }
             catch (Exception)
             {

@@ -282,10 +282,11 @@ namespace SelneVio.Android.BoatInfo
         {
 
             _softwareVersion.SetTextColor(isUpdateAvailable ? global::Android.Graphics.Color.Red : global::Android.Graphics.Color.Black);
-            // The handler is subscribed on each call with true. "-=" removes one copy, so repeated
-            // true calls stack handlers and open the update screen more than once per tap.
+            // The handler is removed before it is added, so repeated true calls keep one handler
+            // and a tap opens the update screen once.
             if (isUpdateAvailable)
             {
+                _softwareVersionContainer.Click -= this.OpenSoftwareUpdateView;
                 _softwareVersionContainer.Click += this.OpenSoftwareUpdateView;
                 _softwareUpdateArrow.Visibility = ViewStates.Visible;
             }else
