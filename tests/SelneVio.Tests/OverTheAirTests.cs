@@ -69,12 +69,19 @@ namespace SelneVio.Tests
         }
 
         [Fact]
-        public async Task ARefusedIdentityEndsTheUpdateBeforeAnyBlock()
+        public async Task TheUpdateFailsWhenTheDongleRefusesTheImageOrIsOutOfReach()
         {
             var dongle = new ScriptedDongle { IdentityStatus = (byte)OADReturnValue.OAD_INCOMPATIBLE_IMAGE };
-
             Assert.Equal(OverTheAirDownloader.OADState.UpdateFailed, await Download(dongle));
             Assert.Empty(dongle.Blocks);
+
+            // The radio finds no such dongle: the failure is reported, not thrown.
+            var states = new List<OverTheAirDownloader.OADState>();
+            EventHandler<StateChangedEventArgs> changed = (sender, e) => states.Add(e.State);
+            OverTheAirDownloader.StateChanged += changed;
+            await OverTheAirDownloader.PerformOverTheAirDownload(Guid.NewGuid().ToString(), Image);
+            OverTheAirDownloader.StateChanged -= changed;
+            Assert.Equal(new[] { OverTheAirDownloader.OADState.Updating, OverTheAirDownloader.OADState.UpdateFailed }, states);
         }
 
         [Fact]
