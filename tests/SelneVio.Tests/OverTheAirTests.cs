@@ -18,6 +18,42 @@ namespace SelneVio.Tests
         const string Image = "NMBTGW_BLE_1.0.23.0.bin";
 
         [Fact]
+        public void TheMockUpDongleIsUpdatedFromBoatDetails()
+        {
+            var host = new HostRun();
+            host.Run("tap ok_disclaimer_btn", "type edit_boat_name Aurora", "tap bleWrapper", "row easyconnectdevicelist 0",
+                "menu menu_add_vessel_done", "wait 6000",
+                "menu navigation_actionbar_captain_status", "menu itemBoatDetails",
+                "tap softwareVersionContainer", "back", "tap softwareVersionContainer",
+                "tap actionButton", "dialog Update interface", "wait 400", "back", "dialog Stay", "wait 4000",
+                "back", "menu itemCaptain", "menu navigation_actionbar_captain_status");
+
+            Assert.Equal(0, host.ExitCode);
+            // The mock-up reports "1.0" (1.0.22.0): both marks show.
+            Assert.Contains("Version 1.0.23.0 is available", host.ScreenAfter("menu navigation_actionbar_captain_status"));
+            var details = host.ScreenAfter("menu itemBoatDetails");
+            Assert.Contains("softwareUpadteVersion TextView \"1.0.22.0\"", details);
+            Assert.Contains("uploadNewVersionArrow", details);
+            var screen = host.ScreenAfter("tap softwareVersionContainer", 2);
+            Assert.Contains("availableVersion TextView \"1.0.23.0\"", screen);
+            Assert.Contains("Fixes iOS bonding issue", screen);
+            // During the update: locked, partway, and Back asks first.
+            var back = host.ScreenAfter("back", 2);
+            Assert.Contains("orientation: locked", back);
+            Assert.Contains("dialog \"Cancel update\"", back);
+            Assert.Contains(System.Text.RegularExpressions.Regex.Matches(host.Output, @"ProgressBar (\d+)/100"), m => m.Groups[1].Value is not ("0" or "100"));
+            var done = host.ScreenAfter("wait 4000");
+            Assert.Contains("Update successful", done);
+            Assert.Contains("ProgressBar 100/100", done);
+            Assert.DoesNotContain("orientation", done);
+            // One tap opened one update screen, so Back returns to Boat details, now up to date.
+            details = host.ScreenAfter("back", 3);
+            Assert.Contains("softwareUpadteVersion TextView \"1.0.23.0\"", details);
+            Assert.DoesNotContain("uploadNewVersionArrow", details);
+            Assert.DoesNotContain("interfaceUpdateSection", host.ScreenAfter("menu navigation_actionbar_captain_status", 2));
+        }
+
+        [Fact]
         public void TheImageHeaderGivesTheIdentityTheDongleChecks()
         {
             var image = OADBinaryReader.ReadBinaryFile(Image);
