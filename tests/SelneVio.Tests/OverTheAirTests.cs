@@ -118,6 +118,11 @@ namespace SelneVio.Tests
             await OverTheAirDownloader.PerformOverTheAirDownload(Guid.NewGuid().ToString(), Image);
             OverTheAirDownloader.StateChanged -= changed;
             Assert.Equal(new[] { OverTheAirDownloader.OADState.Updating, OverTheAirDownloader.OADState.UpdateFailed }, states);
+
+            // With no active vessel (the last one deleted while Status still offers the update) the
+            // update screen still opens; an update from it then fails for want of a dongle.
+            UserSettings.ActiveBoat = null;
+            new SelneVio.Android.OverTheAirActivity();
         }
 
         [Fact]

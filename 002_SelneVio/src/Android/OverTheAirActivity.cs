@@ -47,11 +47,11 @@ namespace SelneVio.Android
         }
 
         /// <summary>
-        /// Both values are read once when the activity is constructed; the active boat must already
-        /// be set, or construction throws.
+        /// Both values are read once when the activity is constructed; with no active boat there is
+        /// no dongle, and an update started then fails.
         /// </summary>
         private readonly OADSoftwarePackage _versionToInstall = MostRecentSoftwarePackage.MostRecent;
-        private readonly string _activeBoatUuid = UserSettings.ActiveBoat.DongleGUIDPort;
+        private readonly string _activeBoatUuid = UserSettings.ActiveBoat?.DongleGUIDPort;
 
         private ProgressBar _progressBar;
         private Button _updateButton;
