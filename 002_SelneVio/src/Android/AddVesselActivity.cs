@@ -296,11 +296,11 @@ namespace SelneVio.Android
                     if (_selectedImageUri != null)
                         ImageHandler.StoreBoatImage(this, Uri.Parse(_selectedImageUri), _newBoat.ID.ToString());
 
-                    UserSettings.AddBoat(_newBoat);
-                    // The installation type is set after AddBoat on the same object. The stored
-                    // boat sees it only if AddBoat keeps this reference.
+                    // The installation type is set before AddBoat, which stores the list as it
+                    // is at that moment.
                     if (_selectedInstallationType != null)
                         _newBoat.Installation = (Boat.InstallationType)_selectedInstallationType;
+                    UserSettings.AddBoat(_newBoat);
 
                     Intent data = new Intent(this, typeof(MainActivity));
                     // Read before FirstTimeUse is cleared below. On first use this is false, so
