@@ -32,8 +32,9 @@ namespace SelneVio.Android.Bluetooth
                 // matches only if the stored port GUID was formed the same way.
                 var deviceId = ParseDeviceId(device);
 
-                // Pairing requests from any other device are left to Android's normal flow.
-                if (deviceId != Guid.Parse(UserSettings.ActiveBoat.DongleGUIDPort))
+                // Pairing requests from any other device, or with no active boat or dongle, are
+                // left to Android's normal flow.
+                if (!Guid.TryParse(UserSettings.ActiveBoat?.DongleGUIDPort, out var dongleId) || deviceId != dongleId)
                 {
                     log.Debug("Pairing request not from dongle. Don't do anything");
                     return;
