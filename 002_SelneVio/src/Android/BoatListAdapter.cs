@@ -182,7 +182,7 @@ namespace SelneVio.Android
                 boats.Remove(selected);
                 if (UserSettings.ActiveBoat != null &&
                     (selected.Boat.DongleGUIDPort == UserSettings.ActiveBoat.DongleGUIDPort ||
-                    selected.Boat.DongleGUIDStarboard == UserSettings.ActiveBoat.DongleGUIDStarboard))
+                    (selected.Boat.DongleGUIDStarboard != null && selected.Boat.DongleGUIDStarboard == UserSettings.ActiveBoat.DongleGUIDStarboard)))
                 {
                     Singleton<BLECommunication>.Instance.ConnectionWanted = false;
                 }
