@@ -174,7 +174,7 @@ namespace SelneVio.Shared.Parameters
                 this.SourceOfParameterDataStarboard = ParameterDataSource.Dongle;
                 if (UserSettings.ActiveBoat != null && UserSettings.ActiveBoat.DongleGUIDStarboard != null)
                 {
-                    ParametersMemory.SetStoredParameterData(Guid.Parse(UserSettings.ActiveBoat.DongleGUIDStarboard), this);
+                    ParametersMemory.SetStoredParameterData(Guid.Parse(UserSettings.ActiveBoat.DongleGUIDStarboard), this, drivelineSide);
                 }
             }
             else

@@ -51,12 +51,12 @@ namespace SelneVio.Shared.Settings
 			return Data;
 		}
 
-		public static void SetStoredParameterData(Guid dongleGuid, ParameterGroup parametergroup)
+		public static void SetStoredParameterData(Guid dongleGuid, ParameterGroup parametergroup, Dongle.DrivelineSide drivelineSide = Dongle.DrivelineSide.Port)
 		{
 			string key = GetKey(dongleGuid, parametergroup);
 
-			// Only bytesPort is stored.
-			var TheString = JsonConvert.SerializeObject(parametergroup.bytesPort);
+			// The bytes of the side this dongle serves are stored.
+			var TheString = JsonConvert.SerializeObject(parametergroup.GetBytes(drivelineSide));
 			AppSettings.AddOrUpdateValue(key, TheString);
 		}
 
