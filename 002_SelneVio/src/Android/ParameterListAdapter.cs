@@ -78,8 +78,10 @@ namespace SelneVio.Android
                     var parameterNameTextView = row.FindViewById(Resource.Id.parameter_name_text_view) as TextView;
                     var parameterValueTextView = row.FindViewById(Resource.Id.parameter_value_text_view) as TextView;
                     parameterNameTextView.SetText(parameter.FriendlyName, TextView.BufferType.Normal);
-                    // Values always show the port side, even on twin installations.
-                    parameterValueTextView.SetText(parameter.ValueString(DrivelineSide.Port), TextView.BufferType.Normal);
+                    // On twin installations (a dongle per side) the starboard dongle answers the
+                    // starboard parameters; otherwise the one dongle answers both sides.
+                    var twin = SelneVio.Shared.Settings.UserSettings.ActiveBoat?.Installation == SelneVio.Shared.Boat.InstallationType.TwinNonEVC;
+                    parameterValueTextView.SetText(parameter.ValueString(twin && parameter.Tags.Contains("Starboard") ? DrivelineSide.Starboard : DrivelineSide.Port), TextView.BufferType.Normal);
                     break;
                 case TYPE_SEPARATOR:
                     row = convertView ?? context.LayoutInflater.Inflate(Resource.Layout.layout_parameter_header_row, parent, false);

@@ -571,9 +571,9 @@ namespace SelneVio.Android.BoatInfo
             foreach (Shared.Parameters.Parameter param in paramList)
             {
                 string paramName = param.FriendlyName;
-                // Values are always read for the port side, even on twin boats where names are
-                // tagged Port or Starboard.
-                string paramValue = param.ValueString(DrivelineSide.Port);
+                // On twin boats (a dongle per side) starboard values come from the starboard
+                // dongle.
+                string paramValue = param.ValueString(IsTwin && param.Tags.Contains("Starboard") ? DrivelineSide.Starboard : DrivelineSide.Port);
 
                 if (IsTwin)
                 {
