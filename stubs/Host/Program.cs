@@ -216,6 +216,12 @@ namespace AndroidHost
                 case "longrow":
                     Row(words.FirstOrDefault(), words.Length > 1 ? Number(words[1]) : -1, command == "longrow");
                     break;
+                case "swipe":
+                    if (!Input.Swipe(FindView(words.FirstOrDefault()), words.Length > 1 ? words[1] : ""))
+                    {
+                        throw new CommandException("swipe ID down (a refresh layout) or left/right (a pager)");
+                    }
+                    break;
                 case "menu":
                     Menu(rest);
                     break;

@@ -1,6 +1,6 @@
 // Stand-in for the support library's pager and drawer: a ViewPager makes the pages around its
 // current item from its adapter (the current one is the one shown), a DrawerLayout opens and closes
-// its drawer, a SwipeRefreshLayout keeps its refreshing flag.
+// its drawer, a SwipeRefreshLayout keeps its refreshing flag and tells its listeners when pulled.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -274,6 +274,13 @@ namespace Android.Support.V4.Widget
         public bool Refreshing { get; set; }
 
         public event EventHandler Refresh;
+
+        /// <summary>The user's pull: the indicator shows and the listeners are told to refresh.</summary>
+        public void Pull()
+        {
+            Refreshing = true;
+            Refresh?.Invoke(this, EventArgs.Empty);
+        }
 
         /// <summary>The colors of the refresh indicator (read from the app's color resources).</summary>
         public Android.Graphics.Color[] ColorScheme { get; private set; }

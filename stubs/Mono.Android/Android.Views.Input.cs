@@ -17,6 +17,25 @@ namespace Android.Views
         /// <summary>Holds the view pressed (its long-click handlers).</summary>
         public static bool LongTap(View view) => view.PerformLongClick();
 
+        /// <summary>
+        /// Drags a finger across the view: "down" pulls a SwipeRefreshLayout to refresh, "left" and
+        /// "right" turn a ViewPager to the next or previous page. False when the view does not move.
+        /// </summary>
+        public static bool Swipe(View view, string direction)
+        {
+            switch (view)
+            {
+                case Android.Support.V4.Widget.SwipeRefreshLayout refresher when direction == "down":
+                    refresher.Pull();
+                    return true;
+                case Android.Support.V4.View.ViewPager pager when direction == "left" || direction == "right":
+                    pager.SetCurrentItem(pager.CurrentItem + (direction == "left" ? 1 : -1), true);
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
         /// <summary>Gives the view the focus and puts the text in it, as typing would.</summary>
         public static void Type(Android.Widget.TextView view, string text)
         {
