@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
-using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
@@ -13,55 +11,20 @@ namespace Android.App
 {
     public partial class Dialog : Java.Lang.Object, IDialogInterface, IOverlay
     {
-        View contentView;
         IDialogInterfaceOnShowListener showListener;
-        IDialogInterfaceOnDismissListener dismissListener;
-        IDialogInterfaceOnCancelListener cancelListener;
 
         public Dialog(Context context)
         {
             Context = context;
         }
 
-        protected Dialog(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
         public Context Context { get; }
 
         public bool IsShowing { get; private set; }
 
-        public bool Cancelable { get; private set; } = true;
-
-        public string Title { get; private set; }
-
         public Activity Owner => Context as Activity ?? (Context as ContextThemeWrapper)?.BaseContext as Activity;
 
-        public View ContentView => contentView;
-
-        public event EventHandler ShowEvent;
-        public event EventHandler DismissEvent;
-        public event EventHandler CancelEvent;
-
-        public virtual void SetTitle(string title) => Title = title;
-
-        public void SetCancelable(bool flag) => Cancelable = flag;
-
-        public void SetContentView(View view)
-        {
-            contentView = view;
-            view.WindowOwner = this;
-        }
-
         public void SetOnShowListener(IDialogInterfaceOnShowListener listener) => showListener = listener;
-
-        public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => dismissListener = listener;
-
-        protected virtual void OnCreate(Bundle savedInstanceState)
-        {
-        }
-
-        bool created;
 
         public virtual void Show()
         {
@@ -69,20 +32,9 @@ namespace Android.App
             {
                 return;
             }
-            if (!created)
-            {
-                created = true;
-                OnCreate(null);
-            }
             IsShowing = true;
-            if (contentView != null)
-            {
-                contentView.IsAttachedToWindow = true;
-                contentView.DispatchAttached(true);
-            }
             Overlays.Show(this);
             showListener?.OnShow(this);
-            ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void Dismiss()
@@ -93,49 +45,22 @@ namespace Android.App
             }
             IsShowing = false;
             Overlays.Hide(this);
-            if (contentView != null)
-            {
-                contentView.IsAttachedToWindow = false;
-                contentView.DispatchAttached(false);
-            }
-            dismissListener?.OnDismiss(this);
-            DismissEvent?.Invoke(this, EventArgs.Empty);
         }
-
-        public virtual void Cancel()
-        {
-            if (!IsShowing)
-            {
-                return;
-            }
-            cancelListener?.OnCancel(this);
-            CancelEvent?.Invoke(this, EventArgs.Empty);
-            Dismiss();
-        }
-
-        public virtual bool DispatchTouchEvent(MotionEvent ev) => contentView?.DispatchTouchEvent(ev) ?? false;
 
         /// <summary>The lines the screen shows for the dialog.</summary>
         protected virtual IEnumerable<string> Describe()
         {
-            yield return Title == null ? "dialog" : $"dialog \"{Title}\"";
+            yield return "dialog";
         }
 
         /// <summary>Presses a button or item with that text.</summary>
-        protected virtual bool Press(string text)
-        {
-            var target = contentView?.AllViews().OfType<TextView>().FirstOrDefault(t => t.IsShown && t.Text == text);
-            if (target == null)
-            {
-                return false;
-            }
-            Input.Tap(target);
-            return true;
-        }
+        protected virtual bool Press(string text) => false;
 
         IEnumerable<string> IOverlay.Describe() => Describe();
 
         bool IOverlay.Press(string text) => Press(text);
+
+        View IOverlay.ContentView => null;
 
         IMenu IOverlay.Menu => null;
 
@@ -145,26 +70,18 @@ namespace Android.App
 
         bool IOverlay.Cancel()
         {
-            if (Cancelable)
-            {
-                Cancel();
-            }
+            Dismiss();
             return true;
         }
     }
 
-    /// <summary>What an alert shows and does: title, message, items and up to three buttons.</summary>
+    /// <summary>What an alert shows and does: title, message and up to three buttons.</summary>
     public partial class AlertContent
     {
         public string Title;
         public string Message;
-        public string[] Items;
-        public EventHandler<DialogClickEventArgs> ItemsHandler;
-        public bool Cancelable = true;
-        public View View;
         public readonly Dictionary<int, (string text, EventHandler<DialogClickEventArgs> handler)> Buttons =
             new Dictionary<int, (string, EventHandler<DialogClickEventArgs>)>();
-        public IDialogInterfaceOnDismissListener DismissListener;
 
         public IEnumerable<string> Describe()
         {
@@ -172,13 +89,6 @@ namespace Android.App
             if (Message != null)
             {
                 yield return $"  \"{Message}\"";
-            }
-            if (Items != null)
-            {
-                foreach (var item in Items)
-                {
-                    yield return $"  item \"{item}\"";
-                }
             }
             foreach (var which in new[] { DialogInterface.ButtonNegative, DialogInterface.ButtonNeutral, DialogInterface.ButtonPositive })
             {
@@ -189,7 +99,7 @@ namespace Android.App
             }
         }
 
-        /// <summary>Runs the handler of the button or item with that text; the dialog closes.</summary>
+        /// <summary>Runs the handler of the button with that text; the dialog closes.</summary>
         public bool Press(Dialog dialog, string text)
         {
             foreach (var button in Buttons)
@@ -201,38 +111,18 @@ namespace Android.App
                     return true;
                 }
             }
-            int index = Items == null ? -1 : Array.IndexOf(Items, text);
-            if (index >= 0)
-            {
-                ItemsHandler?.Invoke(dialog, new DialogClickEventArgs(index));
-                dialog.Dismiss();
-                return true;
-            }
             return false;
         }
     }
 
     public partial class AlertDialog : Dialog
     {
-        internal AlertContent Alert { get; } = new AlertContent();
+        internal AlertContent Alert { get; }
         readonly Dictionary<int, Button> buttonViews = new Dictionary<int, Button>();
-
-        protected AlertDialog(Context context) : base(context)
-        {
-        }
 
         internal AlertDialog(Context context, AlertContent content) : base(context)
         {
             Alert = content;
-            SetCancelable(content.Cancelable);
-            if (content.DismissListener != null)
-            {
-                SetOnDismissListener(content.DismissListener);
-            }
-            if (content.View != null)
-            {
-                SetContentView(content.View);
-            }
         }
 
         public Button GetButton(int whichButton)
@@ -248,9 +138,9 @@ namespace Android.App
             return view;
         }
 
-        protected override IEnumerable<string> Describe() => Alert.Describe().Concat(base.Describe().Skip(1));
+        protected override IEnumerable<string> Describe() => Alert.Describe();
 
-        protected override bool Press(string text) => Alert.Press(this, text) || base.Press(text);
+        protected override bool Press(string text) => Alert.Press(this, text);
 
         public partial class Builder : Java.Lang.Object
         {

@@ -79,23 +79,12 @@ namespace Android.Content
 
     public partial interface IDialogInterface : IJavaObject
     {
-        void Cancel();
         void Dismiss();
     }
 
     public partial interface IDialogInterfaceOnShowListener : IJavaObject
     {
         void OnShow(IDialogInterface dialog);
-    }
-
-    public partial interface IDialogInterfaceOnDismissListener : IJavaObject
-    {
-        void OnDismiss(IDialogInterface dialog);
-    }
-
-    public partial interface IDialogInterfaceOnCancelListener : IJavaObject
-    {
-        void OnCancel(IDialogInterface dialog);
     }
 
     public partial class DialogClickEventArgs : EventArgs

@@ -79,14 +79,7 @@ namespace Android.Support.V7.App
 
     }
 
-    public partial class AppCompatDialog : Android.App.Dialog
-    {
-        public AppCompatDialog(Context context) : base(context)
-        {
-        }
-    }
-
-    public partial class AlertDialog : AppCompatDialog
+    public partial class AlertDialog : Android.App.Dialog
     {
         internal AlertContent Alert { get; }
         readonly Dictionary<int, Android.Widget.Button> buttonViews = new Dictionary<int, Android.Widget.Button>();
@@ -94,15 +87,6 @@ namespace Android.Support.V7.App
         internal AlertDialog(Context context, AlertContent content) : base(context)
         {
             Alert = content;
-            SetCancelable(content.Cancelable);
-            if (content.DismissListener != null)
-            {
-                SetOnDismissListener(content.DismissListener);
-            }
-            if (content.View != null)
-            {
-                SetContentView(content.View);
-            }
         }
 
         public Android.Widget.Button GetButton(int whichButton)
@@ -120,7 +104,7 @@ namespace Android.Support.V7.App
 
         protected override IEnumerable<string> Describe() => Alert.Describe();
 
-        protected override bool Press(string text) => Alert.Press(this, text) || base.Press(text);
+        protected override bool Press(string text) => Alert.Press(this, text);
 
         public partial class Builder : Java.Lang.Object
         {

@@ -1,5 +1,5 @@
 // Stand-in for the touch screen and keyboard: a tap is a press and a release aimed at a view,
-// dispatched from the top of its window (activity, dialog or popup) down to it, so the app's
+// dispatched from the top of its window (activity or popup) down to it, so the app's
 // DispatchTouchEvent, touch interceptors and click handlers all see it.
 using System.Linq;
 
@@ -53,9 +53,6 @@ namespace Android.Views
                     break;
                 case Android.Widget.PopupWindow popup:
                     popup.DispatchTouchEvent(e);
-                    break;
-                case Android.App.Dialog dialog:
-                    dialog.DispatchTouchEvent(e);
                     break;
                 default:
                     root.DispatchTouchEvent(e);

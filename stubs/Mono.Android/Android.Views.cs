@@ -201,7 +201,7 @@ namespace Android.Views
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<ScrollChangeEventArgs> ScrollChange;
 
-        /// <summary>The window a root view belongs to (an Activity, Dialog or PopupWindow).</summary>
+        /// <summary>The window a root view belongs to (an Activity or PopupWindow).</summary>
         public object WindowOwner { get; set; }
 
         public void SetOnClickListener(IOnClickListener listener)
