@@ -2,18 +2,18 @@
 // message and buttons) until a button is pressed, Back cancels it, or the app dismisses it.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
 
 namespace Android.App
 {
-    public partial class Dialog : Java.Lang.Object, IDialogInterface, IOverlay
+    /// <summary>A window over its activity; the alert dialogs below say what it shows and does.</summary>
+    public abstract partial class Dialog : Java.Lang.Object, IDialogInterface, IOverlay
     {
         IDialogInterfaceOnShowListener showListener;
 
-        public Dialog(Context context)
+        protected Dialog(Context context)
         {
             Context = context;
         }
@@ -48,13 +48,10 @@ namespace Android.App
         }
 
         /// <summary>The lines the screen shows for the dialog.</summary>
-        protected virtual IEnumerable<string> Describe()
-        {
-            yield return "dialog";
-        }
+        protected abstract IEnumerable<string> Describe();
 
         /// <summary>Presses a button or item with that text.</summary>
-        protected virtual bool Press(string text) => false;
+        protected abstract bool Press(string text);
 
         IEnumerable<string> IOverlay.Describe() => Describe();
 
@@ -75,59 +72,32 @@ namespace Android.App
         }
     }
 
-    /// <summary>What an alert shows and does: title, message and up to three buttons.</summary>
-    public partial class AlertContent
+    /// <summary>What an alert shows: title, message and up to three buttons, as its builder set them.</summary>
+    internal sealed class AlertContent
     {
         public string Title;
         public string Message;
         public readonly Dictionary<int, (string text, EventHandler<DialogClickEventArgs> handler)> Buttons =
             new Dictionary<int, (string, EventHandler<DialogClickEventArgs>)>();
-
-        public IEnumerable<string> Describe()
-        {
-            yield return Title == null ? "dialog" : $"dialog \"{Title}\"";
-            if (Message != null)
-            {
-                yield return $"  \"{Message}\"";
-            }
-            foreach (var which in new[] { DialogInterface.ButtonNegative, DialogInterface.ButtonNeutral, DialogInterface.ButtonPositive })
-            {
-                if (Buttons.TryGetValue(which, out var button))
-                {
-                    yield return $"  [{button.text}]";
-                }
-            }
-        }
-
-        /// <summary>Runs the handler of the button with that text; the dialog closes.</summary>
-        public bool Press(Dialog dialog, string text)
-        {
-            foreach (var button in Buttons)
-            {
-                if (button.Value.text == text)
-                {
-                    button.Value.handler?.Invoke(dialog, new DialogClickEventArgs(button.Key));
-                    dialog.Dismiss();
-                    return true;
-                }
-            }
-            return false;
-        }
     }
 
-    public partial class AlertDialog : Dialog
+    /// <summary>
+    /// Both alert dialogs (this one and the support library's): the screen shows the alert's title,
+    /// message and buttons; pressing a button runs its handler and closes the dialog.
+    /// </summary>
+    public abstract partial class AlertDialogBase : Dialog
     {
-        internal AlertContent Alert { get; }
+        readonly AlertContent alert;
         readonly Dictionary<int, Button> buttonViews = new Dictionary<int, Button>();
 
-        internal AlertDialog(Context context, AlertContent content) : base(context)
+        private protected AlertDialogBase(Context context, AlertContent alert) : base(context)
         {
-            Alert = content;
+            this.alert = alert;
         }
 
         public Button GetButton(int whichButton)
         {
-            if (!Alert.Buttons.TryGetValue(whichButton, out var button))
+            if (!alert.Buttons.TryGetValue(whichButton, out var button))
             {
                 return null;
             }
@@ -138,44 +108,84 @@ namespace Android.App
             return view;
         }
 
-        protected override IEnumerable<string> Describe() => Alert.Describe();
-
-        protected override bool Press(string text) => Alert.Press(this, text);
-
-        public partial class Builder : Java.Lang.Object
+        protected override IEnumerable<string> Describe()
         {
-            readonly Context context;
-            readonly AlertContent content = new AlertContent();
-
-            public Builder(Context context)
+            yield return alert.Title == null ? "dialog" : $"dialog \"{alert.Title}\"";
+            if (alert.Message != null)
             {
-                this.context = context;
+                yield return $"  \"{alert.Message}\"";
             }
-
-            public Builder SetTitle(string title)
+            foreach (var which in new[] { DialogInterface.ButtonNegative, DialogInterface.ButtonNeutral, DialogInterface.ButtonPositive })
             {
-                content.Title = title;
-                return this;
+                if (alert.Buttons.TryGetValue(which, out var button))
+                {
+                    yield return $"  [{button.text}]";
+                }
             }
+        }
 
-            public Builder SetMessage(string message)
+        protected override bool Press(string text)
+        {
+            foreach (var button in alert.Buttons)
             {
-                content.Message = message;
-                return this;
+                if (button.Value.text == text)
+                {
+                    button.Value.handler?.Invoke(this, new DialogClickEventArgs(button.Key));
+                    Dismiss();
+                    return true;
+                }
             }
-
-            Builder Button(int which, string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                content.Buttons[which] = (text, handler);
-                return this;
-            }
-
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, text, handler);
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, text, handler);
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, text, handler);
-            public AlertDialog Create() => new AlertDialog(context, content);
-
+            return false;
         }
     }
 
+    /// <summary>The builder of both alert dialogs; each setter returns the builder itself (TBuilder).</summary>
+    public abstract partial class AlertDialogBuilder<TBuilder> : Java.Lang.Object where TBuilder : AlertDialogBuilder<TBuilder>
+    {
+        private protected readonly Context context;
+        private protected readonly AlertContent content = new AlertContent();
+
+        private protected AlertDialogBuilder(Context context)
+        {
+            this.context = context;
+        }
+
+        public TBuilder SetTitle(string title)
+        {
+            content.Title = title;
+            return (TBuilder)this;
+        }
+
+        public TBuilder SetMessage(string message)
+        {
+            content.Message = message;
+            return (TBuilder)this;
+        }
+
+        TBuilder Button(int which, string text, EventHandler<DialogClickEventArgs> handler)
+        {
+            content.Buttons[which] = (text, handler);
+            return (TBuilder)this;
+        }
+
+        public TBuilder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, text, handler);
+        public TBuilder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, text, handler);
+        public TBuilder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, text, handler);
+    }
+
+    public partial class AlertDialog : AlertDialogBase
+    {
+        AlertDialog(Context context, AlertContent content) : base(context, content)
+        {
+        }
+
+        public partial class Builder : AlertDialogBuilder<Builder>
+        {
+            public Builder(Context context) : base(context)
+            {
+            }
+
+            public AlertDialog Create() => new AlertDialog(context, content);
+        }
+    }
 }

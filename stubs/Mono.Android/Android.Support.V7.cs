@@ -79,64 +79,18 @@ namespace Android.Support.V7.App
 
     }
 
-    public partial class AlertDialog : Android.App.Dialog
+    public partial class AlertDialog : Android.App.AlertDialogBase
     {
-        internal AlertContent Alert { get; }
-        readonly Dictionary<int, Android.Widget.Button> buttonViews = new Dictionary<int, Android.Widget.Button>();
-
-        internal AlertDialog(Context context, AlertContent content) : base(context)
+        AlertDialog(Context context, Android.App.AlertContent content) : base(context, content)
         {
-            Alert = content;
         }
 
-        public Android.Widget.Button GetButton(int whichButton)
+        public partial class Builder : Android.App.AlertDialogBuilder<Builder>
         {
-            if (!Alert.Buttons.TryGetValue(whichButton, out var button))
+            public Builder(Context context) : base(context)
             {
-                return null;
-            }
-            if (!buttonViews.TryGetValue(whichButton, out var view))
-            {
-                buttonViews[whichButton] = view = new Android.Widget.Button(Context) { Text = button.text };
-            }
-            return view;
-        }
-
-        protected override IEnumerable<string> Describe() => Alert.Describe();
-
-        protected override bool Press(string text) => Alert.Press(this, text);
-
-        public partial class Builder : Java.Lang.Object
-        {
-            readonly Context context;
-            readonly AlertContent content = new AlertContent();
-
-            public Builder(Context context)
-            {
-                this.context = context;
             }
 
-            public Builder SetTitle(string title)
-            {
-                content.Title = title;
-                return this;
-            }
-
-            public Builder SetMessage(string message)
-            {
-                content.Message = message;
-                return this;
-            }
-
-            Builder Button(int which, string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                content.Buttons[which] = (text, handler);
-                return this;
-            }
-
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonPositive, text, handler);
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNegative, text, handler);
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogInterface.ButtonNeutral, text, handler);
             public AlertDialog Create() => new AlertDialog(context, content);
 
             public AlertDialog Show()
