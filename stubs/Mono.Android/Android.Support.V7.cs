@@ -281,32 +281,17 @@ namespace Android.Support.V7.Widget
         }
 
         public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
-        public event EventHandler<DismissEventArgs> DismissEvent;
 
-        protected override void OnItemClicked(IMenuItem item) => MenuItemClick?.Invoke(this, new MenuItemClickEventArgs(true, item));
-
-        protected override void OnDismissed() => DismissEvent?.Invoke(this, new DismissEventArgs(this));
+        protected override void OnItemClicked(IMenuItem item) => MenuItemClick?.Invoke(this, new MenuItemClickEventArgs(item));
 
         public partial class MenuItemClickEventArgs : EventArgs
         {
-            public MenuItemClickEventArgs(bool handled, IMenuItem item)
+            public MenuItemClickEventArgs(IMenuItem item)
             {
-                Handled = handled;
                 Item = item;
             }
 
-            public bool Handled { get; set; }
             public IMenuItem Item { get; }
-        }
-
-        public partial class DismissEventArgs : EventArgs
-        {
-            public DismissEventArgs(PopupMenu menu)
-            {
-                Menu = menu;
-            }
-
-            public PopupMenu Menu { get; }
         }
     }
 

@@ -680,16 +680,15 @@ namespace Android.Widget
     public abstract partial class PopupMenuBase : Java.Lang.Object, IOverlay
     {
         readonly Context context;
+        readonly View anchor;
         readonly Android.Views.Menu menu;
 
         protected PopupMenuBase(Context context, View anchor)
         {
             this.context = context;
-            Anchor = anchor;
+            this.anchor = anchor;
             menu = new Android.Views.Menu(context);
         }
-
-        public View Anchor { get; }
 
         public IMenu Menu => menu;
 
@@ -699,7 +698,7 @@ namespace Android.Widget
 
         public void Show()
         {
-            Owner = Anchor?.Context as Android.App.Activity ?? Android.App.Activity.Top;
+            Owner = anchor?.Context as Android.App.Activity ?? Android.App.Activity.Top;
             Overlays.Show(this);
         }
 
@@ -715,7 +714,9 @@ namespace Android.Widget
 
         protected abstract void OnItemClicked(IMenuItem item);
 
-        protected abstract void OnDismissed();
+        protected virtual void OnDismissed()
+        {
+        }
 
         View IOverlay.ContentView => null;
 
@@ -759,30 +760,22 @@ namespace Android.Widget
         public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
         public event EventHandler<DismissEventArgs> DismissEvent;
 
-        protected override void OnItemClicked(IMenuItem item) => MenuItemClick?.Invoke(this, new MenuItemClickEventArgs(true, item));
+        protected override void OnItemClicked(IMenuItem item) => MenuItemClick?.Invoke(this, new MenuItemClickEventArgs(item));
 
-        protected override void OnDismissed() => DismissEvent?.Invoke(this, new DismissEventArgs(this));
+        protected override void OnDismissed() => DismissEvent?.Invoke(this, new DismissEventArgs());
 
         public partial class MenuItemClickEventArgs : EventArgs
         {
-            public MenuItemClickEventArgs(bool handled, IMenuItem item)
+            public MenuItemClickEventArgs(IMenuItem item)
             {
-                Handled = handled;
                 Item = item;
             }
 
-            public bool Handled { get; set; }
             public IMenuItem Item { get; }
         }
 
         public partial class DismissEventArgs : EventArgs
         {
-            public DismissEventArgs(PopupMenu menu)
-            {
-                Menu = menu;
-            }
-
-            public PopupMenu Menu { get; }
         }
     }
 }
