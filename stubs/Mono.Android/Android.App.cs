@@ -27,10 +27,6 @@ namespace Android.App
         {
         }
 
-        protected Fragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
         public virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -47,10 +43,6 @@ namespace Android.App
         public partial class Builder : Java.Lang.Object
         {
             readonly Notification notification = new Notification();
-
-            public Builder(Context context)
-            {
-            }
 
             public Builder(Context context, string channelId)
             {

@@ -48,20 +48,14 @@ namespace Android.Content
 
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
-        public Intent PutExtra(string name, long value) => Put(name, value);
         public Intent PutExtra(string name, bool value) => Put(name, value);
-        public Intent PutExtra(string name, double value) => Put(name, value);
         public Intent PutExtra(string name, IParcelable value) => Put(name, value);
-
-        public bool HasExtra(string name) => extras.ContainsKey(name);
 
         T Get<T>(string name, T defaultValue) => extras.TryGetValue(name, out var value) && value is T typed ? typed : defaultValue;
 
         public string GetStringExtra(string name) => Get<string>(name, null);
         public int GetIntExtra(string name, int defaultValue) => Get(name, defaultValue);
-        public long GetLongExtra(string name, long defaultValue) => Get(name, defaultValue);
         public bool GetBooleanExtra(string name, bool defaultValue) => Get(name, defaultValue);
-        public double GetDoubleExtra(string name, double defaultValue) => Get(name, defaultValue);
         public Java.Lang.Object GetParcelableExtra(string name) => Get<object>(name, null) as Java.Lang.Object;
     }
 
@@ -91,10 +85,6 @@ namespace Android.Content
         {
         }
 
-        protected BroadcastReceiver(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
         public abstract void OnReceive(Context context, Intent intent);
 
         /// <summary>Set by InvokeAbortBroadcast while an ordered broadcast is delivered.</summary>
@@ -116,14 +106,6 @@ namespace Android.Content
                 receivers.Add((receiver, filter));
             }
             return null;
-        }
-
-        public virtual void UnregisterReceiver(BroadcastReceiver receiver)
-        {
-            lock (receivers)
-            {
-                receivers.RemoveAll(r => r.receiver == receiver);
-            }
         }
 
         public virtual void SendBroadcast(Intent intent) => SendOrderedBroadcast(intent, null);

@@ -328,10 +328,6 @@ namespace Android.Content.Res
 
         public partial class NotFoundException : Java.Lang.Throwable
         {
-            public NotFoundException()
-            {
-            }
-
             public NotFoundException(string name) : base(name)
             {
             }
@@ -475,10 +471,6 @@ namespace Android.Content.PM
 
         public partial class NameNotFoundException : Android.Util.AndroidException
         {
-            public NameNotFoundException()
-            {
-            }
-
             public NameNotFoundException(string name) : base(name)
             {
             }
@@ -490,10 +482,6 @@ namespace Android.Util
 {
     public partial class AndroidException : Java.Lang.Throwable
     {
-        public AndroidException()
-        {
-        }
-
         public AndroidException(string message) : base(message)
         {
         }

@@ -347,24 +347,20 @@ namespace Android.Gms.Maps.Model
 
     public partial class BitmapDescriptor : Java.Lang.Object
     {
-        internal BitmapDescriptor(Bitmap bitmap)
+        internal BitmapDescriptor()
         {
-            Bitmap = bitmap;
         }
-
-        internal Bitmap Bitmap { get; }
     }
 
     public static partial class BitmapDescriptorFactory
     {
-        public static BitmapDescriptor FromBitmap(Bitmap image) => new BitmapDescriptor(image);
+        public static BitmapDescriptor FromBitmap(Bitmap image) => new BitmapDescriptor();
 
     }
 
     public partial class MarkerOptions : Java.Lang.Object
     {
         public LatLng Position { get; private set; }
-        public BitmapDescriptor Icon { get; private set; }
 
         public MarkerOptions SetPosition(LatLng latLng)
         {
@@ -372,11 +368,7 @@ namespace Android.Gms.Maps.Model
             return this;
         }
 
-        public MarkerOptions SetIcon(BitmapDescriptor icon)
-        {
-            Icon = icon;
-            return this;
-        }
+        public MarkerOptions SetIcon(BitmapDescriptor icon) => this;
 
         public MarkerOptions Anchor(float u, float v) => this;
 
@@ -401,10 +393,6 @@ namespace Android.Gms.Maps.Model
         readonly List<LatLng> points = new List<LatLng>();
 
         public IList<LatLng> Points => points;
-        public int Color { get; private set; } = unchecked((int)0xFF000000);
-        public float Width { get; private set; } = 10;
-        public float ZIndex { get; private set; }
-        public bool IsGeodesic { get; private set; }
 
         public PolylineOptions Add(params LatLng[] newPoints)
         {
@@ -412,29 +400,13 @@ namespace Android.Gms.Maps.Model
             return this;
         }
 
-        public PolylineOptions InvokeColor(int color)
-        {
-            Color = color;
-            return this;
-        }
+        public PolylineOptions InvokeColor(int color) => this;
 
-        public PolylineOptions InvokeWidth(float width)
-        {
-            Width = width;
-            return this;
-        }
+        public PolylineOptions InvokeWidth(float width) => this;
 
-        public PolylineOptions InvokeZIndex(float zIndex)
-        {
-            ZIndex = zIndex;
-            return this;
-        }
+        public PolylineOptions InvokeZIndex(float zIndex) => this;
 
-        public PolylineOptions Geodesic(bool geodesic)
-        {
-            IsGeodesic = geodesic;
-            return this;
-        }
+        public PolylineOptions Geodesic(bool geodesic) => this;
     }
 
     public partial class Polyline : Java.Lang.Object
@@ -445,11 +417,9 @@ namespace Android.Gms.Maps.Model
         {
             this.map = map;
             Points = options.Points.ToList();
-            Color = options.Color;
         }
 
         public IList<LatLng> Points { get; set; }
-        public int Color { get; set; }
         public void Remove() => map.Remove(this);
     }
 }

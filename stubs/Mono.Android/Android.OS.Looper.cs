@@ -18,8 +18,6 @@ namespace Android.OS
         /// <summary>The thread that pumps the queue (the host's main thread).</summary>
         public Thread Thread { get; private set; }
 
-        public static Looper MyLooper() => Thread.CurrentThread == MainLooper.Thread ? MainLooper : null;
-
         public bool IsCurrentThread => Thread.CurrentThread == Thread;
 
         /// <summary>Makes the calling thread the UI thread: it pumps the queue and awaits return to it.</summary>
@@ -127,10 +125,6 @@ namespace Android.OS
     {
         readonly Looper looper;
 
-        public Handler() : this(Looper.MainLooper)
-        {
-        }
-
         public Handler(Looper looper)
         {
             this.looper = looper ?? Looper.MainLooper;
@@ -139,12 +133,6 @@ namespace Android.OS
         public bool Post(Action action)
         {
             looper.Enqueue(action);
-            return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            looper.Enqueue(action, delayMillis);
             return true;
         }
     }

@@ -133,8 +133,4 @@ namespace Android.Provider
             }
         }
     }
-
-    public static partial class Telephony
-    {
-    }
 }

@@ -21,15 +21,8 @@ namespace Android.Runtime
         [FieldOffset(0)] internal float f;
         [FieldOffset(0)] internal double d;
         [FieldOffset(0)] internal IntPtr l;
-
-        public JValue(bool value) : this() { j = value ? 1 : 0; }
-        public JValue(sbyte value) : this() { j = value; }
-        public JValue(char value) : this() { j = value; }
-        public JValue(short value) : this() { j = value; }
         public JValue(int value) : this() { j = value; }
         public JValue(long value) : this() { j = value; }
-        public JValue(float value) : this() { f = value; }
-        public JValue(double value) : this() { d = value; }
         public JValue(IntPtr value) : this() { l = value; }
         public JValue(IJavaObject value) : this() { l = value == null ? IntPtr.Zero : value.Handle; }
     }
@@ -287,8 +280,6 @@ namespace Android.Runtime
 
         public static void CallStaticVoidMethod(IntPtr jclass, IntPtr jmethod) => Called(jmethod, null);
         public static void CallStaticVoidMethod(IntPtr jclass, IntPtr jmethod, JValue* parms) => Called(jmethod, parms);
-
-        public static void CallNonvirtualVoidMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod) => Called(jmethod, null);
         public static void CallNonvirtualVoidMethod(IntPtr jobject, IntPtr jclass, IntPtr jmethod, JValue* parms) => Called(jmethod, parms);
 
         public static IntPtr CallObjectMethod(IntPtr jobject, IntPtr jmethod) => CallObjectMethod(jobject, jmethod, null);

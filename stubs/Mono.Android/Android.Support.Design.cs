@@ -15,32 +15,13 @@ namespace Android.Support.Design.Widget
 {
     public partial class CoordinatorLayout : ViewGroup
     {
-        public CoordinatorLayout(Context context) : base(context)
-        {
-        }
-
         public CoordinatorLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
-    public partial class AppBarLayout : LinearLayout
-    {
-        public AppBarLayout(Context context) : base(context)
-        {
-        }
-
-        public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }
 
     public partial class FloatingActionButton : ImageButton
     {
-        public FloatingActionButton(Context context) : base(context)
-        {
-        }
-
         public FloatingActionButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -88,10 +69,6 @@ namespace Android.Support.Design.Widget
         readonly Android.Views.Menu menu;
         readonly LinearLayout items;
         readonly List<Android.Views.View> headers = new List<Android.Views.View>();
-
-        public NavigationView(Context context) : this(context, null)
-        {
-        }
 
         public NavigationView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -183,10 +160,6 @@ namespace Android.Support.Design.Widget
     {
         readonly Android.Views.Menu menu;
         readonly Android.Support.Design.Internal.BottomNavigationMenuView menuView;
-
-        public BottomNavigationView(Context context) : this(context, null)
-        {
-        }
 
         public BottomNavigationView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -331,10 +304,6 @@ namespace Android.Support.Constraints
 {
     public partial class ConstraintLayout : ViewGroup
     {
-        public ConstraintLayout(Context context) : base(context)
-        {
-        }
-
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

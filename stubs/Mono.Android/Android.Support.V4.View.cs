@@ -192,15 +192,7 @@ namespace Android.Support.V4.Widget
     {
         readonly List<IDrawerListener> listeners = new List<IDrawerListener>();
 
-        public DrawerLayout(Context context) : base(context)
-        {
-        }
-
         public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected DrawerLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
@@ -256,17 +248,11 @@ namespace Android.Support.V4.Widget
         {
             void OnDrawerClosed(Android.Views.View drawerView);
             void OnDrawerOpened(Android.Views.View drawerView);
-            void OnDrawerSlide(Android.Views.View drawerView, float slideOffset);
-            void OnDrawerStateChanged(int newState);
         }
     }
 
     public partial class SwipeRefreshLayout : ViewGroup
     {
-        public SwipeRefreshLayout(Context context) : base(context)
-        {
-        }
-
         public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

@@ -22,13 +22,9 @@ namespace Android.Support.V7.App
         {
         }
 
-        protected AppCompatActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
         public ActionBar SupportActionBar { get; private set; }
 
-        public void SetSupportActionBar(Android.Support.V7.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
+        public void SetSupportActionBar(Android.Support.V7.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ActionBar();
 
         /// <summary>The action mode showing over this activity, or null.</summary>
         public Android.Support.V7.View.ActionMode SupportActionMode { get; internal set; }
@@ -60,16 +56,14 @@ namespace Android.Support.V7.App
 
     public partial class ActionBar : Java.Lang.Object
     {
-        internal ActionBar(Android.Support.V7.Widget.Toolbar toolbar)
+        internal ActionBar()
         {
-            Toolbar = toolbar;
         }
 
-        internal Android.Support.V7.Widget.Toolbar Toolbar { get; }
-
-        public bool DisplayShowTitle { get; private set; } = true;
         public bool DisplayHomeAsUp { get; private set; }
-        public void SetDisplayShowTitleEnabled(bool showTitle) => DisplayShowTitle = showTitle;
+        public void SetDisplayShowTitleEnabled(bool showTitle)
+        {
+        }
 
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUp = showHomeAsUp;
 
@@ -142,14 +136,6 @@ namespace Android.Support.V7.App
         }
 
         public virtual void OnDrawerOpened(Android.Views.View drawerView)
-        {
-        }
-
-        public virtual void OnDrawerSlide(Android.Views.View drawerView, float slideOffset)
-        {
-        }
-
-        public virtual void OnDrawerStateChanged(int newState)
         {
         }
     }
@@ -252,15 +238,7 @@ namespace Android.Support.V7.Widget
 {
     public partial class Toolbar : Android.Views.ViewGroup
     {
-        public Toolbar(Context context) : base(context)
-        {
-        }
-
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected Toolbar(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
@@ -300,29 +278,22 @@ namespace Android.Support.V7.Widget
     {
         Adapter adapter;
         readonly List<ViewHolder> holders = new List<ViewHolder>();
-        readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
-
-        public RecyclerView(Context context) : base(context)
-        {
-        }
 
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
-        protected RecyclerView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+        public void SetLayoutManager(LayoutManager layout)
         {
         }
-
-        LayoutManager layoutManager;
-
-        public void SetLayoutManager(LayoutManager layout) => layoutManager = layout;
 
         public ItemAnimator GetItemAnimator() => itemAnimator;
 
         ItemAnimator itemAnimator = new SimpleItemAnimator();
 
-        public void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
+        public void AddItemDecoration(ItemDecoration decor)
+        {
+        }
 
         public void SetAdapter(Adapter value)
         {
@@ -360,7 +331,6 @@ namespace Android.Support.V7.Widget
         {
             var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
             holder.Owner = this;
-            holder.ItemViewType = adapter.GetItemViewType(position);
             if (!(holder.ItemView.LayoutParameters is LayoutParams))
             {
                 holder.ItemView.LayoutParameters = new LayoutParams(holder.ItemView.LayoutParameters ?? new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.WrapContent));
@@ -409,10 +379,6 @@ namespace Android.Support.V7.Widget
             {
             }
 
-            protected Adapter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-            {
-            }
-
             public abstract int ItemCount { get; }
 
             public abstract ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int viewType);
@@ -440,15 +406,9 @@ namespace Android.Support.V7.Widget
                 ItemView = itemView ?? throw new ArgumentException("itemView may not be null");
             }
 
-            protected ViewHolder(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-            {
-            }
-
             public Android.Views.View ItemView { get; }
 
             internal RecyclerView Owner { get; set; }
-
-            public int ItemViewType { get; internal set; }
 
             /// <summary>The row's position in the list, or -1 when it is no longer in one.</summary>
             public int AdapterPosition => Owner == null ? -1 : Owner.holders.IndexOf(this);

@@ -180,11 +180,8 @@ namespace Android.Views
 
     public partial class MenuInflater : Java.Lang.Object
     {
-        readonly Context context;
-
         public MenuInflater(Context context)
         {
-            this.context = context;
         }
 
         /// <summary>Adds the items of menu/NAME.xml (groups and sub-menus flattened) to the menu.</summary>

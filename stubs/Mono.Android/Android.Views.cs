@@ -298,12 +298,6 @@ namespace Android.Views
             yield return this;
         }
 
-        public bool Post(Action action)
-        {
-            Looper.MainLooper.Enqueue(action);
-            return true;
-        }
-
         public void PostInvalidate()
         {
         }
@@ -737,22 +731,18 @@ namespace Android.Views
     public partial interface IMenuItem : IJavaObject
     {
         int ItemId { get; }
-        int GroupId { get; }
-        int Order { get; }
         string Title { get; }
         Java.Lang.ICharSequence TitleFormatted { get; }
         bool IsChecked { get; }
         bool IsEnabled { get; }
         bool IsVisible { get; }
         bool IsCheckable { get; }
-        IMenuItem SetTitle(string title);
         IMenuItem SetTitle(int titleRes);
         IMenuItem SetChecked(bool isChecked);
         IMenuItem SetCheckable(bool checkable);
         IMenuItem SetEnabled(bool enabled);
         IMenuItem SetVisible(bool visible);
         IMenuItem SetIcon(int iconRes);
-        Drawable Icon { get; }
     }
 
     /// <summary>A menu: its items in order (by Order, then by when they were added).</summary>
@@ -782,7 +772,7 @@ namespace Android.Views
 
         public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
-            var item = new MenuItem(this, groupId, itemId, order, title);
+            var item = new MenuItem(this, itemId, order, title);
             items.Add(item);
             RaiseChanged();
             return item;
@@ -794,17 +784,15 @@ namespace Android.Views
     {
         readonly Menu menu;
 
-        internal MenuItem(Menu menu, int groupId, int itemId, int order, string title)
+        internal MenuItem(Menu menu, int itemId, int order, string title)
         {
             this.menu = menu;
-            GroupId = groupId;
             ItemId = itemId;
             Order = order;
             Title = title;
         }
 
         public int ItemId { get; }
-        public int GroupId { get; }
         public int Order { get; }
         public string Title { get; private set; }
         public Java.Lang.ICharSequence TitleFormatted => Title == null ? null : new Java.Lang.String(Title);

@@ -74,10 +74,6 @@ namespace Android.Webkit
         {
         }
 
-        protected WebViewClient(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
         public virtual void OnPageFinished(WebView view, string url)
         {
         }

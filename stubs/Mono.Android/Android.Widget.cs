@@ -34,14 +34,6 @@ namespace Android.Widget
         {
         }
 
-        public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        protected TextView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
         /// <summary>The text; setting it raises BeforeTextChanged, TextChanged and AfterTextChanged when it changes.</summary>
         public virtual string Text
         {
@@ -118,10 +110,6 @@ namespace Android.Widget
         {
             Clickable = true;
         }
-
-        protected Button(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
     }
 
     public partial class ImageView : View
@@ -131,10 +119,6 @@ namespace Android.Widget
         }
 
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected ImageView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
@@ -164,32 +148,15 @@ namespace Android.Widget
 
     public partial class ImageButton : ImageView
     {
-        public ImageButton(Context context) : base(context)
-        {
-            Clickable = true;
-        }
-
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Clickable = true;
-        }
-
-        protected ImageButton(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
         }
     }
 
     public partial class ProgressBar : View
     {
-        public ProgressBar(Context context) : base(context)
-        {
-        }
-
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected ProgressBar(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
@@ -216,10 +183,6 @@ namespace Android.Widget
         {
         }
 
-        protected FrameLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
     }
 
     public partial class LinearLayout : ViewGroup
@@ -232,23 +195,11 @@ namespace Android.Widget
         {
         }
 
-        protected LinearLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
     }
 
     public partial class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected RelativeLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
@@ -275,10 +226,8 @@ namespace Android.Widget
     public partial interface IAdapter : IJavaObject
     {
         int Count { get; }
-        Java.Lang.Object GetItem(int position);
         long GetItemId(int position);
         View GetView(int position, View convertView, ViewGroup parent);
-        int GetItemViewType(int position);
         int ViewTypeCount { get; }
         void RegisterDataSetObserver(Android.Database.DataSetObserver observer);
         void UnregisterDataSetObserver(Android.Database.DataSetObserver observer);
@@ -297,10 +246,6 @@ namespace Android.Widget
         readonly List<Android.Database.DataSetObserver> observers = new List<Android.Database.DataSetObserver>();
 
         protected BaseAdapter()
-        {
-        }
-
-        protected BaseAdapter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 
@@ -522,8 +467,6 @@ namespace Android.Widget
             }
 
             public override void OnChanged() => list.MakeRows();
-
-            public override void OnInvalidated() => list.MakeRows();
         }
 
     }
@@ -560,10 +503,6 @@ namespace Android.Widget
     public partial class PopupWindow : Java.Lang.Object, IOverlay
     {
         View contentView;
-
-        public PopupWindow(Context context)
-        {
-        }
 
         public PopupWindow(View contentView, int width, int height) : this(contentView, width, height, false)
         {
@@ -785,10 +724,6 @@ namespace Android.Database
     public abstract partial class DataSetObserver : Java.Lang.Object
     {
         public virtual void OnChanged()
-        {
-        }
-
-        public virtual void OnInvalidated()
         {
         }
     }

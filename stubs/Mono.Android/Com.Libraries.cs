@@ -15,8 +15,6 @@ namespace Com.Bumptech.Glide
 {
     public partial class Glide : Java.Lang.Object
     {
-        public static RequestManager With(Context context) => new RequestManager();
-
         public static RequestManager With(Android.App.Activity activity) => new RequestManager();
 
         public static RequestManager With(Android.Support.V4.App.Fragment fragment) => new RequestManager();
@@ -131,10 +129,6 @@ namespace Com.Isseiaoki.Simplecropview
 {
     public partial class CropImageView : ImageView
     {
-        public CropImageView(Context context) : base(context)
-        {
-        }
-
         public CropImageView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

@@ -124,8 +124,6 @@ namespace Java.Lang
             this.value = value;
         }
 
-        public int IntValue() => value;
-
         public override string ToString() => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 

@@ -73,10 +73,6 @@ namespace Android.App
         protected Service()
         {
         }
-
-        protected Service(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
     }
 }
 
@@ -130,15 +126,7 @@ namespace Android.Webkit
 {
     public partial class WebView : Android.Views.View
     {
-        public WebView(Android.Content.Context context) : base(context)
-        {
-        }
-
         public WebView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected WebView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
     }
@@ -149,10 +137,6 @@ namespace Android.Graphics
     public sealed partial class Rect : Java.Lang.Object
     {
         public Rect()
-        {
-        }
-
-        public Rect(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
     }
