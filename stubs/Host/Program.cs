@@ -8,7 +8,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using Android.App;
 using Android.Bluetooth;
 using Android.Content;
@@ -17,7 +16,6 @@ using Android.Content.Res;
 using Android.Hardware;
 using Android.Locations;
 using Android.OS;
-using Android.Runtime;
 using Android.Support.Design.Widget;
 using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
@@ -96,7 +94,7 @@ namespace AndroidHost
 
             var types = app.GetTypes();
             var applicationType = types.Single(t => t.GetCustomAttribute<ApplicationAttribute>() != null);
-            application = (Application)Create(applicationType);
+            application = (Application)Activity.CreateComponent(applicationType);
             foreach (var receiverType in types.Where(t => t.GetCustomAttribute<BroadcastReceiverAttribute>()?.Enabled == true))
             {
                 foreach (var filterAttribute in receiverType.GetCustomAttributes<IntentFilterAttribute>())
@@ -106,7 +104,7 @@ namespace AndroidHost
                     {
                         filter.AddAction(action);
                     }
-                    application.RegisterReceiver((BroadcastReceiver)Create(receiverType), filter);
+                    application.RegisterReceiver((BroadcastReceiver)Activity.CreateComponent(receiverType), filter);
                 }
             }
             application.OnCreate();
@@ -130,24 +128,6 @@ namespace AndroidHost
                 }
             }
             throw new DirectoryNotFoundException("002_SelneVio/Resources not found above " + AppContext.BaseDirectory);
-        }
-
-        /// <summary>Creates a component as Android does: by its (IntPtr, JniHandleOwnership) constructor, else its plain one.</summary>
-        static object Create(Type type)
-        {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            try
-            {
-                var jni = type.GetConstructor(flags, null, new[] { typeof(IntPtr), typeof(JniHandleOwnership) }, null);
-                return jni != null
-                    ? jni.Invoke(new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer })
-                    : Activator.CreateInstance(type, true);
-            }
-            catch (TargetInvocationException e)
-            {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
-            }
         }
 
         /// <summary>Runs the UI queue for a while, then until it is empty.</summary>

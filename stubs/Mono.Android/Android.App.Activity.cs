@@ -335,8 +335,8 @@ namespace Android.App
 
         static Activity Create(Type type) => (Activity)CreateComponent(type);
 
-        /// <summary>Creates an activity or service by its plain constructor, else its (IntPtr, JniHandleOwnership) one.</summary>
-        internal static object CreateComponent(Type type)
+        /// <summary>Creates a component (activity, service, application, receiver) by its plain constructor, else its (IntPtr, JniHandleOwnership) one.</summary>
+        public static object CreateComponent(Type type)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             try
