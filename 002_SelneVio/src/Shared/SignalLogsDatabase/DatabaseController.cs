@@ -136,6 +136,8 @@ namespace SelneVio.Shared.SignalLogsDatabase
                 await database.ExecuteAsync($"DELETE FROM {tableJourney} WHERE NOT ID = {ongoingJourney.ID}");
                 await database.ExecuteAsync($"DELETE FROM {tablePositionLog} WHERE NOT JourneyID = {ongoingJourney.ID}");
                 await database.ExecuteAsync($"DELETE FROM {tableSignalLog} WHERE Not JourneyID = {ongoingJourney.ID}");
+                // NOT JourneyID = id never matches a NULL JourneyID; journeyless rows go here.
+                await DeleteDataNotConnectedToJourneys();
             }
             else
             {
