@@ -466,7 +466,8 @@ namespace SelneVio.Android.LocationProvider
 			HandleLocationUpdates(this, new LocationUpdatedEventArgs(e.Location));
 			// The GPS bearing becomes the heading and replaces any compass value until the next
 			// sensor sample.
-			HandleHeadingUpdates(this, new HeadingUpdatedEventArgs(e.Location.Bearing));
+			if (e.Location.HasBearing)
+				HandleHeadingUpdates(this, new HeadingUpdatedEventArgs(e.Location.Bearing));
 		}
 
 		public void StopHeadingUpdates()

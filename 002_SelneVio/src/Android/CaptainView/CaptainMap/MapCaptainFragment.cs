@@ -28,9 +28,9 @@ namespace SelneVio.Android.CaptainView.CaptainMap
             inflater.Inflate(Resource.Menu.main_trip_menu, menu);
             _menu = menu;
             var trailButton = _menu.FindItem(Resource.Id.trailHidden);
-            // The title is set from _hideTrail before ToggleMenu runs, and ToggleMenu flips it, so
-            // a rebuilt menu ends with the title and trail state swapped from the stored flag.
-            trailButton.SetTitle(_hideTrail ? Resource.String.captain_show_trail : Resource.String.captain_hide_trail);
+            // The title is set to the opposite of _hideTrail's state, and ToggleMenu flips it, so a
+            // rebuilt menu ends with the stored trail state and the label of the next action.
+            trailButton.SetTitle(_hideTrail ? Resource.String.captain_hide_trail : Resource.String.captain_show_trail);
             ToggleMenu(trailButton);
             base.OnCreateOptionsMenu(menu, inflater);
         }
@@ -66,14 +66,14 @@ namespace SelneVio.Android.CaptainView.CaptainMap
                 if (title.Equals(GetString(Resource.String.captain_show_trail)))
                 {
                     item.SetTitle(Resource.String.captain_hide_trail);
-                    _presenter.ToggleTrailVisibility(false);
-                    _hideTrail = true;
+                    _presenter.ToggleTrailVisibility(true);
+                    _hideTrail = false;
                 }
                 else
                 {
                     item.SetTitle(Resource.String.captain_show_trail);
-                    _presenter.ToggleTrailVisibility(true);
-                    _hideTrail = false;
+                    _presenter.ToggleTrailVisibility(false);
+                    _hideTrail = true;
                 }
             }
         }

@@ -159,7 +159,7 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
         }
 
         /// <summary>
-        /// Only switches to the single layout; nothing here switches back to the twin layout.
+        /// Switches between the single layout and the twin layout the fragment starts with.
         /// </summary>
         public void SetSingleFuelTank(bool isSingleFuelTank) {
             // Presenter callbacks can arrive off the UI thread; a null Activity after detaching
@@ -178,6 +178,15 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
                         _portEngineFuelLevel.Visibility = ViewStates.Invisible;
                     }
                 }
+                else if (App.IsTablet) {
+                    _multipleEngineFuel.Visibility = ViewStates.Visible;
+                    _singleEngineFuelLevel.Visibility = ViewStates.Gone;
+                }
+                else {
+                    _singleSetupEngineFuel.Visibility = ViewStates.Gone;
+                    _twinSetupEngineFuel.Visibility = ViewStates.Visible;
+                    _portEngineFuelLevel.Visibility = ViewStates.Visible;
+                }
             });
         }
 
@@ -193,6 +202,15 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
                         _twinSetupEngineHours.Visibility = ViewStates.Invisible;
                         _portEngineHours.Visibility = ViewStates.Invisible;
                     }
+                }
+                else if (App.IsTablet) {
+                    _multipleEngineHours.Visibility = ViewStates.Visible;
+                    _singleEngineHours.Visibility = ViewStates.Gone;
+                }
+                else {
+                    _singleSetupEngineHours.Visibility = ViewStates.Gone;
+                    _twinSetupEngineHours.Visibility = ViewStates.Visible;
+                    _portEngineHours.Visibility = ViewStates.Visible;
                 }
             });
         }

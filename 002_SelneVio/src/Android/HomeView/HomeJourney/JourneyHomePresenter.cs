@@ -180,6 +180,10 @@ namespace SelneVio.Android.HomeView.HomeJourney
         public void OnItemViewLongClicked(int position)
         {
             _allRowsSelected = false;
+            if (position == -1)
+            {
+                return;
+            }
             SetEditingMode(true);
             // Starts a fresh selection with only the long-pressed row marked.
             _selectedItems = new List<bool>(new bool[_journeys.Count]) { [position] = true };
@@ -262,7 +266,7 @@ namespace SelneVio.Android.HomeView.HomeJourney
 
         public void MergeRequest()
         {
-            _view.ShowPopUp(App.GetLocalizedString(Resource.String.journeyhome_deleteallrequest), App.GetLocalizedString(Resource.String.journeyhome_mergemessage), App.GetLocalizedString(Resource.String.yes), App.GetLocalizedString(Resource.String.cancel), JourneyHomeFragment.RequestType.MergeRquest);
+            _view.ShowPopUp(App.GetLocalizedString(Resource.String.journeyhome_mergemessage), null, App.GetLocalizedString(Resource.String.yes), App.GetLocalizedString(Resource.String.cancel), JourneyHomeFragment.RequestType.MergeRquest);
         }
 
         public async Task DeleteAll()
