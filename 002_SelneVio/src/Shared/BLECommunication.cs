@@ -334,7 +334,7 @@ namespace SelneVio.Shared
             };
             portDongle.InternalPositionSensorRequestedChanged += (sender, e) =>
             {
-                InternalHeadingSensorRequestedChanged?.Invoke(sender, e);
+                InternalPositionSensorRequested = portDongle.InternalPositionSensorRequested;
             };
 
             // TimeOfConnection holds the moment the overall state became Connected, and is null in
