@@ -374,9 +374,11 @@ namespace SelneVio.Shared.SignalLogsDatabase
             }
 
             //save logs
+            // One after the other: two transactions at once on the connection break each other's
+            // savepoints.
             var positionLogsUpdate = database.UpdateAllAsync(positionLogs);
-            var signalLogsUpdate = database.UpdateAllAsync(signalLogs);
             await positionLogsUpdate;
+            var signalLogsUpdate = database.UpdateAllAsync(signalLogs);
             await signalLogsUpdate;
 
             //update start time, to fit the logs
