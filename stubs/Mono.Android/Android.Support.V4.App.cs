@@ -325,9 +325,17 @@ namespace Android.Support.V4.App
                 $"No view found for id 0x{id:x} ({ResourceTable.IdName(id)}) for fragment");
         }
 
+        /// <summary>Transactions committed and not yet run.</summary>
+        internal List<FragmentTransaction> Pending { get; } = new List<FragmentTransaction>();
+
         internal void MoveTo(FragmentState state)
         {
             State = state;
+            // As on Android, the transactions committed so far have run once the host is started.
+            if (state >= FragmentState.Started)
+            {
+                Pending.ToList().ForEach(t => t.Run());
+            }
             foreach (var fragment in fragments.ToList())
             {
                 fragment.MoveTo(Target(fragment), () => FindContainer(fragment.ContainerId));
@@ -412,15 +420,19 @@ namespace Android.Support.V4.App
 
         public FragmentTransaction Attach(Fragment fragment) => Operation(() => manager.SetDetached(fragment, false));
 
-        void Run()
+        internal void Run()
         {
+            if (!manager.Pending.Remove(this))
+            {
+                return;
+            }
             foreach (var operation in operations)
             {
                 operation();
             }
         }
 
-        /// <summary>Runs the transaction on the UI queue, after the caller's current work.</summary>
+        /// <summary>Runs the transaction on the UI queue, after the caller's current work, or when its host starts if that comes first.</summary>
         public int Commit()
         {
             if (committed)
@@ -428,6 +440,7 @@ namespace Android.Support.V4.App
                 throw new InvalidOperationException("commit already called");
             }
             committed = true;
+            manager.Pending.Add(this);
             Looper.MainLooper.Enqueue(Run);
             return 0;
         }
@@ -435,6 +448,7 @@ namespace Android.Support.V4.App
         public void CommitNow()
         {
             committed = true;
+            manager.Pending.Add(this);
             Run();
         }
 
