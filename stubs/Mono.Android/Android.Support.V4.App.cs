@@ -206,6 +206,7 @@ namespace Android.Support.V4.App
                         }
                         break;
                     case FragmentState.ViewCreated:
+                        childFragmentManager?.ExecutePendingTransactions();
                         State = FragmentState.Started;
                         OnStart();
                         break;
@@ -290,6 +291,7 @@ namespace Android.Support.V4.App
     {
         readonly FragmentActivity activity;
         readonly List<Fragment> fragments = new List<Fragment>();
+        internal readonly List<FragmentTransaction> Pending = new List<FragmentTransaction>();
 
         internal FragmentManager(FragmentActivity activity)
         {
@@ -325,20 +327,23 @@ namespace Android.Support.V4.App
                 $"No view found for id 0x{id:x} ({ResourceTable.IdName(id)}) for fragment");
         }
 
-        /// <summary>Transactions committed and not yet run.</summary>
-        internal List<FragmentTransaction> Pending { get; } = new List<FragmentTransaction>();
-
         internal void MoveTo(FragmentState state)
         {
             State = state;
-            // As on Android, the transactions committed so far have run once the host is started.
-            if (state >= FragmentState.Started)
-            {
-                Pending.ToList().ForEach(t => t.Run());
-            }
             foreach (var fragment in fragments.ToList())
             {
                 fragment.MoveTo(Target(fragment), () => FindContainer(fragment.ContainerId));
+            }
+        }
+
+        /// <summary>Runs the committed transactions now, as a fragment does for its children before it starts.</summary>
+        internal void ExecutePendingTransactions()
+        {
+            while (Pending.Count > 0)
+            {
+                var transaction = Pending[0];
+                Pending.RemoveAt(0);
+                transaction.Run();
             }
         }
 
@@ -422,17 +427,13 @@ namespace Android.Support.V4.App
 
         internal void Run()
         {
-            if (!manager.Pending.Remove(this))
-            {
-                return;
-            }
             foreach (var operation in operations)
             {
                 operation();
             }
         }
 
-        /// <summary>Runs the transaction on the UI queue, after the caller's current work, or when its host starts if that comes first.</summary>
+        /// <summary>Runs the transaction on the UI queue, after the caller's current work (or earlier, when the host fragment starts).</summary>
         public int Commit()
         {
             if (committed)
@@ -441,14 +442,19 @@ namespace Android.Support.V4.App
             }
             committed = true;
             manager.Pending.Add(this);
-            Looper.MainLooper.Enqueue(Run);
+            Looper.MainLooper.Enqueue(() =>
+            {
+                if (manager.Pending.Remove(this))
+                {
+                    Run();
+                }
+            });
             return 0;
         }
 
         public void CommitNow()
         {
             committed = true;
-            manager.Pending.Add(this);
             Run();
         }
 
@@ -472,14 +478,23 @@ namespace Android.Support.V4.App
 
         internal override void AfterCreate() => SupportFragmentManager.MoveTo(FragmentState.ViewCreated);
 
-        internal override void FragmentsTo(Stage stage) => SupportFragmentManager.MoveTo(stage switch
+        internal override void FragmentsTo(Stage stage)
         {
-            Stage.Started or Stage.Paused => FragmentState.Started,
-            Stage.Resumed => FragmentState.Resumed,
-            Stage.Stopped => FragmentState.ViewCreated,
-            Stage.Destroyed => FragmentState.Initializing,
-            _ => FragmentState.ViewCreated,
-        });
+            // As the support library's activity does when it starts, the transactions committed so
+            // far run before its fragments start, so its OnResume finds them added.
+            if (stage == Stage.Started)
+            {
+                SupportFragmentManager.ExecutePendingTransactions();
+            }
+            SupportFragmentManager.MoveTo(stage switch
+            {
+                Stage.Started or Stage.Paused => FragmentState.Started,
+                Stage.Resumed => FragmentState.Resumed,
+                Stage.Stopped => FragmentState.ViewCreated,
+                Stage.Destroyed => FragmentState.Initializing,
+                _ => FragmentState.ViewCreated,
+            });
+        }
 
         internal override void CreateFragmentsMenu(IMenu menu) => SupportFragmentManager.CreateOptionsMenu(menu, MenuInflater);
 

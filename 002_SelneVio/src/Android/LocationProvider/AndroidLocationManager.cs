@@ -465,9 +465,11 @@ namespace SelneVio.Android.LocationProvider
 			log.Debug(string.Format("OnLocationChanged: longitude: {0} latitude: {1}", e.Location.Longitude, e.Location.Latitude));
 			HandleLocationUpdates(this, new LocationUpdatedEventArgs(e.Location));
 			// The GPS bearing becomes the heading and replaces any compass value until the next
-			// sensor sample.
+			// sensor sample; a fix without a bearing leaves the heading as it is.
 			if (e.Location.HasBearing)
+			{
 				HandleHeadingUpdates(this, new HeadingUpdatedEventArgs(e.Location.Bearing));
+			}
 		}
 
 		public void StopHeadingUpdates()
