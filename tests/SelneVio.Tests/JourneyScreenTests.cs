@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using System.Linq;
+using SelneVio.Shared;
+using SelneVio.Shared.SignalLogsDatabase;
+using SQLite;
+using Xunit;
+
+namespace SelneVio.Tests
+{
+    /// <summary>Positions, journeys and maps as a user sees them, through the app's start (stubs/Host).</summary>
+    public class JourneyScreenTests
+    {
+        static readonly Coordinate Quay = new Coordinate(57.70, 11.95);
+
+        /// <summary>Journeys logged on earlier days, in the app's database of the run: name, start, minutes, and metres north per point.</summary>
+        static void Logged(HostRun host, string boatId, params (string name, DateTime start, int minutes, int[] north)[] journeys)
+        {
+            var path = Path.Combine(host.Data, "files", "Library", "signal_logs_2.db3");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (var db = new SQLiteConnection(path, storeDateTimeAsTicks: true))
+            {
+                db.CreateTable<SignalLog>();
+                db.CreateTable<PositionLog>();
+                db.CreateTable<Journey>();
+                foreach (var (name, start, minutes, north) in journeys)
+                {
+                    var journey = new Journey { Name = name, StartTime = start, EndTime = start.AddMinutes(minutes), BoatId = boatId };
+                    db.Insert(journey);
+                    for (int i = 0; i < north.Length; i++)
+                    {
+                        var at = Coordinate.AddDistanceToCoordinate(Quay, north[i], 0);
+                        db.Insert(new PositionLog { BoatId = boatId, JourneyId = journey.ID, Latitude = at.Latitude, Longitude = at.Longitude, Time = start.AddMinutes(minutes * i / (north.Length - 1)) });
+                    }
+                }
+            }
+        }
+
+        /// <summary>First use: past the disclaimer, a vessel whose dongle is the app's own mock-up; its engine runs, so a journey starts.</summary>
+        static readonly string[] Vessel =
+        {
+            "tap ok_disclaimer_btn", "type edit_boat_name Alpha", "tap bleWrapper", "row easyconnectdevicelist 0", "menu menu_add_vessel_done", "wait 4000",
+        };
+
+        [Fact]
+        public void JourneysAreListedShownSharedRenamedMergedAndDeleted()
+        {
+            var host = new HostRun();
+            var yesterday = DateTime.Today.AddDays(-1);
+            Logged(host, "boat",
+                ("Morning trip", yesterday.AddHours(9), 40, new[] { 0, 3704, 7408 }),
+                ("Evening trip", yesterday.AddHours(18), 95, new[] { 0, 1000 }),
+                ("Last week", yesterday.AddDays(-6).AddHours(12), 30, new[] { 0, 2000 }));
+            host.Run(Vessel.Concat(new[] { "menu itemHome", "menu navigation_actionbar_journey",
+                "row recyclerview 2", "menu share_journey_detail", "type ed_journey_detail_name Round the islands", "menu save_journey_detail", "back",
+                "longrow recyclerview 1", "row recyclerview 2", "menu action_merge", "dialog Yes", "wait 1500",
+                "longrow recyclerview 2", "menu action_delete", "wait 1500",
+                "longrow recyclerview 0", "menu action_select_all", "menu action_delete", "dialog OK", "wait 1500" }).ToArray());
+
+            Assert.Equal(0, host.ExitCode);
+            // Newest first: the journey the running engine has started, then the logged ones.
+            var list = host.ScreenAfter("menu navigation_actionbar_journey");
+            Assert.Matches("(?s)ongoing.*Evening trip.*" + yesterday.ToLongDateString() + " 18:00 until 19:35.*Morning trip.*Last week", list);
+
+            var details = host.ScreenAfter("row recyclerview 2");
+            Assert.Contains("== JourneyDetailsActivity ==", details);
+            Assert.Contains($"(map) markers [{Coordinate.AddDistanceToCoordinate(Quay, 7408, 0).Latitude:F5},11.95000] polylines [3 points", details);
+            Assert.Contains("ed_journey_detail_name EditText \"Morning trip\"", details);
+            Assert.Contains($"journey_info_detail_date TextView \"{yesterday.ToLongDateString()}\"", details);
+            Assert.Contains("journey_info_detail_distance TextView \"4 Nm\"", details);
+            Assert.Contains("journey_info_detail_start_time TextView \"09:00:00\"", details);
+            Assert.Contains("journey_info_detail_end_time TextView \"09:40:00\"", details);
+            Assert.Contains("journey_info_detail_total_time TextView \"0h 40min\"", details);
+
+            // Share hands the system a PNG with the map and the info.
+            Assert.Contains("system: android.intent.action.SEND type=image/png STREAM=content://", host.ScreenAfter("menu share_journey_detail"));
+            var image = File.ReadAllBytes(Path.Combine(host.Data, "cache", "journey.png"));
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, image.Take(4));
+
+            Assert.Contains("\"Round the islands\"", host.ScreenAfter("back"));
+
+            Assert.Contains("dialog \"Merge the selected journeys?\"", host.ScreenAfter("menu action_merge"));
+            var merged = host.ScreenAfter("wait 1500");
+            Assert.Contains($"\"Evening trip (Merged)\"\n    date TextView \"{yesterday.ToLongDateString()} 09:00 until 19:35\"", merged);
+            Assert.DoesNotContain("Round the islands", merged);
+
+            Assert.DoesNotContain("Last week", host.ScreenAfter("wait 1500", 2));
+
+            // Delete all, confirmed: only the journey still going on stays.
+            Assert.Contains("dialog \"Delete all journeys?\"", host.ScreenAfter("menu action_delete", 2));
+            var left = host.ScreenAfter("wait 1500", 3);
+            Assert.Contains("ongoing", left);
+            Assert.DoesNotContain("Evening trip", left);
+        }
+    }
+}
