@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using Bitmap = Android.Graphics.Bitmap;
 using SelneVio.Shared;
 using SelneVio.Shared.SignalLogsDatabase;
 using SQLite;
@@ -91,6 +93,39 @@ namespace SelneVio.Tests
             var left = host.ScreenAfter("wait 1500", 3);
             Assert.Contains("ongoing", left);
             Assert.DoesNotContain("Evening trip", left);
+        }
+
+        [Fact]
+        public void TheHomeDashboardShowsTheBoatItsLatestJourneyAndWhereItIs()
+        {
+            var host = new HostRun { Tablet = true };
+            var photo = host.Data + "-photo.png";
+            using (var file = File.Create(photo))
+            {
+                Bitmap.CreateBitmap(64, 36, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, file);
+            }
+            host.Run("tap ok_disclaimer_btn", "type edit_boat_name Alpha", "tap bleWrapper", "row easyconnectdevicelist 0",
+                "tap boat_placeholder", $"pick {photo}", "tap btn_apply", "menu menu_add_vessel_done", "wait 4000",
+                "menu itemHome", "tap allJourneys", "menu navigation_actionbar_map");
+
+            Assert.Equal(0, host.ExitCode);
+            var dashboard = host.ScreenAfter("menu itemHome");
+            Assert.Matches(@"userImage ImageView .*files/Documents/.*\.png", dashboard);
+            // The mock-up reports one fuel level and the hours of two engines.
+            Assert.Contains("singleEngineFuelLevel TextView \"83 %\"", dashboard);
+            Assert.DoesNotContain("multipleEngineFuel", dashboard);
+            Assert.Contains("portEngineHours TextView \"100 h\"", dashboard);
+            Assert.Contains("starboardEngineHours TextView \"100 h\"", dashboard);
+            Assert.Contains("journeyName TextView \"Journey ", dashboard);
+            Assert.Contains("journeyDate TextView \"Today\"", dashboard);
+
+            Assert.Contains("navigation_actionbar_journey BottomNavigationItemView \"Journeys\" @drawable/trip_active [checked]", host.ScreenAfter("tap allJourneys"));
+            Assert.Contains(", ongoing\"", host.ScreenAfter("tap allJourneys"));
+
+            // The map is centred on the boat's marker.
+            var map = Regex.Match(host.ScreenAfter("menu navigation_actionbar_map"), @"\(map\) markers \[(\S+)\] polylines \[\] camera (\S+) ");
+            Assert.True(map.Success);
+            Assert.Equal(map.Groups[1].Value, map.Groups[2].Value);
         }
     }
 }
