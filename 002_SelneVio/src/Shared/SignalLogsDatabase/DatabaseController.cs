@@ -677,11 +677,11 @@ namespace SelneVio.Shared.SignalLogsDatabase
                         BoatId = UserSettings.ActiveBoat.ID,
                         StartTime = DateTime.Now
                     };
-                    // Clearing the last position makes the next one count as first, skipping the
-                    // distance check against the previous journey.
-                    lastInsertedPositionLog = null;
-
                     await database.InsertAsync(ongoingJourney);
+                    // Clearing the last position makes the next one count as first, skipping the
+                    // distance check against the previous journey; cleared once the journey is
+                    // stored, as a position logged meanwhile could not be given its ID.
+                    lastInsertedPositionLog = null;
                     JourneysUpdated?.Invoke(this, EventArgs.Empty);
 
                     // The new journey has no EndTime, so this only finds journeys of today that
