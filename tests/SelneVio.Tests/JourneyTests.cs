@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using SelneVio.Android.LocationProvider;
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared;
 using SelneVio.Shared.Settings;
@@ -184,6 +185,19 @@ namespace SelneVio.Tests
             Assert.All(await Db.GetPositionLogAsync(), p => Assert.Equal(running.ID, p.JourneyId));
             Assert.All(await Db.GetSignalLogAsync(), s => Assert.Equal(running.ID, s.JourneyId));
             await Engine(0);
+        }
+
+        [Fact]
+        public async Task TheDonglesRequestForAPositionStartsAndStopsThePhonesGps()
+        {
+            await Start("gps");
+            var port = Singleton<BLECommunication>.Instance.dongles[0];
+
+            // As the dongle does when its position signal has no value, and when it has one again.
+            port.InternalPositionSensorRequested = true;
+            Assert.True(AndroidLocationManager.Current.LocationUpdatesStarted);
+            port.InternalPositionSensorRequested = false;
+            Assert.False(AndroidLocationManager.Current.LocationUpdatesStarted);
         }
     }
 }
