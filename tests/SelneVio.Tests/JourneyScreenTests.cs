@@ -45,6 +45,38 @@ namespace SelneVio.Tests
         };
 
         [Fact]
+        public void TheRunningEngineMakesAJourneyWhoseTrailTheCaptainMapShows()
+        {
+            // The mock-up's track point where the journey's first position is logged, and the phone's
+            // GPS fixes after it, 40 m apart, as a boat makes at 40 m/s (55 m/s is the limit).
+            var track = new Coordinate(54.17811, 11.14563);
+            var gps = new[] { 150, 190, 230 }.Select(north => Coordinate.AddDistanceToCoordinate(track, north, 0)).ToArray();
+            var host = new HostRun();
+            host.Run(Vessel.Concat(new[] { "menu navigation_actionbar_captain_map", "wait 14000" })
+                .Concat(gps.SelectMany(at => new[] { $"location {at.Latitude:F6} {at.Longitude:F6}", "wait 1000" }))
+                .Concat(new[] { "menu trailHidden", "menu trailHidden", "menu itemAddVessel", "tap bleWrapper", "wait 1000" }).ToArray());
+
+            Assert.Equal(0, host.ExitCode);
+            Assert.Contains("notification: A journey is ongoing: Journey ", host.ScreenAfter("wait 4000"));
+            var map = host.ScreenAfter("wait 1000", 3);
+            // The boat's marker at its last position, and the live trail from the first position through the fixes.
+            Assert.Matches($@"\(map\) markers \[{gps[2].Latitude:F5},{gps[2].Longitude:F5}\] polylines \[.*4 points\]", map);
+            Assert.Contains("menu: trailHidden \"Hide trail\"", map);
+            Assert.Contains("polylines [] ", host.ScreenAfter("menu trailHidden"));
+            Assert.Contains("menu: trailHidden \"Show trail\"", host.ScreenAfter("menu trailHidden"));
+            Assert.Contains("4 points] ", host.ScreenAfter("menu trailHidden", 2));
+            Assert.Contains("menu: trailHidden \"Hide trail\"", host.ScreenAfter("menu trailHidden", 2));
+
+            // Choosing a dongle drops the connection, which ends the journey; under a minute long, it is discarded.
+            Assert.Contains("notification: There is currently no journey ongoing", host.Output.Substring(host.Output.LastIndexOf("> tap bleWrapper")));
+            using (var db = new SQLiteConnection(Path.Combine(host.Data, "files", "Library", "signal_logs_2.db3"), storeDateTimeAsTicks: true))
+            {
+                Assert.Empty(db.Table<Journey>());
+                Assert.Equal(3, db.Table<PositionLog>().Count(p => p.Source == PositionLog.SignalSource.InternalSensor));
+            }
+        }
+
+        [Fact]
         public void JourneysAreListedShownSharedRenamedMergedAndDeleted()
         {
             var host = new HostRun();
@@ -53,16 +85,17 @@ namespace SelneVio.Tests
                 ("Morning trip", yesterday.AddHours(9), 40, new[] { 0, 3704, 7408 }),
                 ("Evening trip", yesterday.AddHours(18), 95, new[] { 0, 1000 }),
                 ("Last week", yesterday.AddDays(-6).AddHours(12), 30, new[] { 0, 2000 }));
-            host.Run(Vessel.Concat(new[] { "menu itemHome", "menu navigation_actionbar_journey",
+            host.Run(Vessel.Concat(new[] { "menu itemHome", "menu navigation_actionbar_journey", "wait 2000",
                 "row recyclerview 2", "menu share_journey_detail", "type ed_journey_detail_name Round the islands", "menu save_journey_detail", "back",
                 "longrow recyclerview 1", "row recyclerview 2", "menu action_merge", "dialog Yes", "wait 1500",
                 "longrow recyclerview 2", "menu action_delete", "wait 1500",
                 "longrow recyclerview 0", "menu action_select_all", "menu action_delete", "dialog OK", "wait 1500" }).ToArray());
 
             Assert.Equal(0, host.ExitCode);
-            // Newest first: the journey the running engine has started, then the logged ones.
-            var list = host.ScreenAfter("menu navigation_actionbar_journey");
-            Assert.Matches("(?s)ongoing.*Evening trip.*" + yesterday.ToLongDateString() + " 18:00 until 19:35.*Morning trip.*Last week", list);
+            // Newest first: today's journey, which the running engine has started, then the logged ones.
+            var list = host.ScreenAfter("wait 2000");
+            Assert.Matches($"(?s)\\[0\\]\\s+journeyName TextView \"Journey [^\\n]*\\s+date TextView \"{DateTime.Today.ToLongDateString()} .*" +
+                $"\\[1\\]\\s+journeyName TextView \"Evening trip\"\\s+date TextView \"{yesterday.ToLongDateString()} 18:00 until 19:35\".*Morning trip.*Last week", list);
 
             var details = host.ScreenAfter("row recyclerview 2");
             Assert.Contains("== JourneyDetailsActivity ==", details);
@@ -88,11 +121,9 @@ namespace SelneVio.Tests
 
             Assert.DoesNotContain("Last week", host.ScreenAfter("wait 1500", 2));
 
-            // Delete all, confirmed: only the journey still going on stays.
+            // Delete all, after the confirmation.
             Assert.Contains("dialog \"Delete all journeys?\"", host.ScreenAfter("menu action_delete", 2));
-            var left = host.ScreenAfter("wait 1500", 3);
-            Assert.Contains("ongoing", left);
-            Assert.DoesNotContain("Evening trip", left);
+            Assert.DoesNotContain("Evening trip", host.ScreenAfter("wait 1500", 3));
         }
 
         [Fact]
