@@ -1,7 +1,7 @@
 // Stand-in for the phone's screen, as the host prints it: the top activity's views that show and
-// have an id, list rows indented under their list, then what shows over it (dialogs, popups, action
-// modes), the options menu, and the messages since the last screen (toasts, snackbars,
-// notifications, system).
+// have an id (a turned one with its rotation), list rows indented under their list, then what
+// shows over it (dialogs, popups, action modes), the options menu, and the messages since the
+// last screen (toasts, snackbars, notifications, system).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -212,6 +212,14 @@ namespace AndroidHost
                 case Android.Support.Design.Internal.BottomNavigationItemView item:
                     line += $" \"{item.Text}\"" + (item.Icon.Source != null ? " " + item.Icon.Source : "");
                     break;
+                case View custom when custom.GetType().Assembly != typeof(View).Assembly && custom.DrawnText() is string drawn:
+                    // An app's own view shows what it draws (the compass strip its heading).
+                    line += $" \"{drawn}\"";
+                    break;
+            }
+            if (view.Rotation != 0)
+            {
+                line += FormattableString.Invariant($" rotation {view.Rotation:0.#}");
             }
             return line + State(view);
         }

@@ -260,7 +260,10 @@ namespace SelneVio.Android.LocationProvider
 
 		public void RemoveHeadingListenerIfNotInCaptainView(bool remove)
 		{
-			_androidSensorManager.SetSensorListener(false);
+			if (remove)
+			{
+				_androidSensorManager.SetSensorListener(false);
+			}
 		}
 
 		/// <summary>
