@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using Bitmap = Android.Graphics.Bitmap;
 using SelneVio.Shared;
@@ -15,7 +16,7 @@ namespace SelneVio.Tests
     {
         static readonly Coordinate Quay = new Coordinate(57.70, 11.95);
 
-        /// <summary>Journeys logged on earlier days, in the app's database of the run: name, start, minutes, and metres north per point.</summary>
+        /// <summary>Journeys logged earlier, in place of any in the app's database of the run: name, start, minutes, and metres north per point.</summary>
         static void Logged(HostRun host, string boatId, params (string name, DateTime start, int minutes, int[] north)[] journeys)
         {
             var path = Path.Combine(host.Data, "files", "Library", "signal_logs_2.db3");
@@ -25,6 +26,7 @@ namespace SelneVio.Tests
                 db.CreateTable<SignalLog>();
                 db.CreateTable<PositionLog>();
                 db.CreateTable<Journey>();
+                db.DeleteAll<Journey>();
                 foreach (var (name, start, minutes, north) in journeys)
                 {
                     var journey = new Journey { Name = name, StartTime = start, EndTime = start.AddMinutes(minutes), BoatId = boatId };
@@ -74,6 +76,35 @@ namespace SelneVio.Tests
                 Assert.Empty(db.Table<Journey>());
                 Assert.Equal(3, db.Table<PositionLog>().Count(p => p.Source == PositionLog.SignalSource.InternalSensor));
             }
+        }
+
+        [Fact]
+        public void ANewJourneyOnADayThatHasOneAsksWhetherToContinueTheEarlierOne()
+        {
+            var host = new HostRun();
+            host.Run(Vessel.Take(Vessel.Length - 1).ToArray());
+            var settings = JsonDocument.Parse(File.ReadAllText(Path.Combine(host.Data, "files", "Documents", ".settings", "preferences.json")));
+            Logged(host, settings.RootElement.GetProperty("ActiveBoatId").GetString(), ("Fishing trip", DateTime.Now.AddMinutes(-40), 20, new[] { 0, 500 }));
+            // Each time the connection comes back after choosing a dongle, the engine starts a new journey.
+            var reconnect = new[] { "menu itemAddVessel", "tap bleWrapper", "back", "back", "wait 4000" };
+            host.Run(new[] { "tap ok_disclaimer_btn", "wait 4000", "wait 11000" }.Concat(reconnect)
+                .Concat(new[] { "dialog No", "menu itemHome", "menu navigation_actionbar_journey" }).Concat(reconnect)
+                .Concat(new[] { "dialog Yes", "wait 1000" }).ToArray());
+
+            Assert.Equal(0, host.ExitCode);
+            const string question = "dialog \"Continue previous journey?\"\n  \"A journey from today was found. Continue it instead of starting a new one?\"\n  [No]\n  [Yes]";
+            Assert.Contains(question, host.ScreenAfter("wait 4000"));
+            // Unanswered, it closes itself after its time, and the journeys stay apart.
+            Assert.DoesNotContain("dialog", host.ScreenAfter("wait 11000"));
+            Assert.Contains(question, host.ScreenAfter("wait 4000", 2));
+            // "No" keeps them apart.
+            var apart = host.ScreenAfter("menu navigation_actionbar_journey");
+            Assert.Matches("(?s)\\[0\\]\\s+journeyName TextView \"Journey [^\\n]*\\s+date TextView \"[^\\n]*, ongoing\".*\\[1\\]\\s+journeyName TextView \"Fishing trip\"", apart);
+            // "Yes" goes on with the earlier journey.
+            Assert.Contains(question, host.ScreenAfter("wait 4000", 3));
+            var continued = host.ScreenAfter("wait 1000");
+            Assert.Matches("(?s)\\[0\\]\\s+journeyName TextView \"Fishing trip \\(Merged\\)\"\\s+date TextView \"[^\\n]*, ongoing\"", continued);
+            Assert.DoesNotContain("[1]", continued);
         }
 
         [Fact]
