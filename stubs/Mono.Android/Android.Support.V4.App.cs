@@ -478,14 +478,23 @@ namespace Android.Support.V4.App
 
         internal override void AfterCreate() => SupportFragmentManager.MoveTo(FragmentState.ViewCreated);
 
-        internal override void FragmentsTo(Stage stage) => SupportFragmentManager.MoveTo(stage switch
+        internal override void FragmentsTo(Stage stage)
         {
-            Stage.Started or Stage.Paused => FragmentState.Started,
-            Stage.Resumed => FragmentState.Resumed,
-            Stage.Stopped => FragmentState.ViewCreated,
-            Stage.Destroyed => FragmentState.Initializing,
-            _ => FragmentState.ViewCreated,
-        });
+            // As the support library's activity does when it starts, the transactions committed so
+            // far run before its fragments start, so its OnResume finds them added.
+            if (stage == Stage.Started)
+            {
+                SupportFragmentManager.ExecutePendingTransactions();
+            }
+            SupportFragmentManager.MoveTo(stage switch
+            {
+                Stage.Started or Stage.Paused => FragmentState.Started,
+                Stage.Resumed => FragmentState.Resumed,
+                Stage.Stopped => FragmentState.ViewCreated,
+                Stage.Destroyed => FragmentState.Initializing,
+                _ => FragmentState.ViewCreated,
+            });
+        }
 
         internal override void CreateFragmentsMenu(IMenu menu) => SupportFragmentManager.CreateOptionsMenu(menu, MenuInflater);
 

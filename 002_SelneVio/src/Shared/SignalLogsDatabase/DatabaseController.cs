@@ -136,6 +136,8 @@ namespace SelneVio.Shared.SignalLogsDatabase
                 await database.ExecuteAsync($"DELETE FROM {tableJourney} WHERE NOT ID = {ongoingJourney.ID}");
                 await database.ExecuteAsync($"DELETE FROM {tablePositionLog} WHERE NOT JourneyID = {ongoingJourney.ID}");
                 await database.ExecuteAsync($"DELETE FROM {tableSignalLog} WHERE Not JourneyID = {ongoingJourney.ID}");
+                // NOT JourneyID = id never matches a NULL JourneyID; journeyless rows go here.
+                await DeleteDataNotConnectedToJourneys();
             }
             else
             {
@@ -372,9 +374,11 @@ namespace SelneVio.Shared.SignalLogsDatabase
             }
 
             //save logs
+            // One after the other: two transactions at once on the connection break each other's
+            // savepoints.
             var positionLogsUpdate = database.UpdateAllAsync(positionLogs);
-            var signalLogsUpdate = database.UpdateAllAsync(signalLogs);
             await positionLogsUpdate;
+            var signalLogsUpdate = database.UpdateAllAsync(signalLogs);
             await signalLogsUpdate;
 
             //update start time, to fit the logs
@@ -673,11 +677,11 @@ namespace SelneVio.Shared.SignalLogsDatabase
                         BoatId = UserSettings.ActiveBoat.ID,
                         StartTime = DateTime.Now
                     };
-                    // Clearing the last position makes the next one count as first, skipping the
-                    // distance check against the previous journey.
-                    lastInsertedPositionLog = null;
-
                     await database.InsertAsync(ongoingJourney);
+                    // Clearing the last position makes the next one count as first, skipping the
+                    // distance check against the previous journey; cleared once the journey is
+                    // stored, as a position logged meanwhile could not be given its ID.
+                    lastInsertedPositionLog = null;
                     JourneysUpdated?.Invoke(this, EventArgs.Empty);
 
                     // The new journey has no EndTime, so this only finds journeys of today that
