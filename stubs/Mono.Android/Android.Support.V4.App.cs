@@ -34,10 +34,6 @@ namespace Android.Support.V4.App
         {
         }
 
-        protected Fragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
         public FragmentState State { get; internal set; }
 
         /// <summary>The manager the fragment was added to.</summary>
@@ -467,10 +463,6 @@ namespace Android.Support.V4.App
         FragmentManager supportFragmentManager;
 
         public FragmentActivity()
-        {
-        }
-
-        protected FragmentActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
 

@@ -64,11 +64,6 @@ namespace Java.Lang
 
     public partial class Throwable : System.Exception, IJavaObject
     {
-        public Throwable()
-        {
-            Handle = JNIEnv.NewPeerHandle(this);
-        }
-
         public Throwable(string message) : base(message)
         {
             Handle = JNIEnv.NewPeerHandle(this);

@@ -35,10 +35,6 @@ namespace Android.Views
         public ContextThemeWrapper()
         {
         }
-
-        protected ContextThemeWrapper(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
     }
 }
 
@@ -60,10 +56,6 @@ namespace Android.App
     public partial class Activity : Android.Views.ContextThemeWrapper
     {
         public Activity()
-        {
-        }
-
-        protected Activity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
         }
     }
