@@ -49,20 +49,21 @@ namespace SelneVio.Tests
         [Fact]
         public void TheRunningEngineMakesAJourneyWhoseTrailTheCaptainMapShows()
         {
-            // The mock-up's track point where the journey's first position is logged, and the phone's
-            // GPS fixes after it, 40 m apart, as a boat makes at 40 m/s (55 m/s is the limit).
-            var track = new Coordinate(54.17811, 11.14563);
-            var gps = new[] { 150, 190, 230 }.Select(north => Coordinate.AddDistanceToCoordinate(track, north, 0)).ToArray();
+            // The journey's first position is the mock-up's track point that comes in with the engine's
+            // first reading: its first or its second, 7.8 km on. The phone's GPS fixes follow near each in
+            // turn, 40 m apart, as a boat makes at 40 m/s (55 m/s is the limit); those near the other are refused.
+            var track = new[] { new Coordinate(54.17811, 11.14563), new Coordinate(54.248779, 11.140137) };
+            var gps = new[] { 150, 190, 230 }.SelectMany(north => track.Select(at => Coordinate.AddDistanceToCoordinate(at, north, 0))).ToArray();
             var host = new HostRun();
             host.Run(Vessel.Concat(new[] { "menu navigation_actionbar_captain_map", "wait 14000" })
-                .Concat(gps.SelectMany(at => new[] { $"location {at.Latitude:F6} {at.Longitude:F6}", "wait 1000" }))
+                .Concat(gps.SelectMany(at => new[] { $"location {at.Latitude:F6} {at.Longitude:F6}", "wait 500" }))
                 .Concat(new[] { "menu trailHidden", "menu trailHidden", "menu itemAddVessel", "tap bleWrapper", "wait 1000" }).ToArray());
 
             Assert.Equal(0, host.ExitCode);
             Assert.Contains("notification: A journey is ongoing: Journey ", host.ScreenAfter("wait 4000"));
-            var map = host.ScreenAfter("wait 1000", 3);
+            var map = host.ScreenAfter("wait 500", 6);
             // The boat's marker at its last position, and the live trail from the first position through the fixes.
-            Assert.Matches($@"\(map\) markers \[{gps[2].Latitude:F5},{gps[2].Longitude:F5}\] polylines \[.*4 points\]", map);
+            Assert.Matches($@"\(map\) markers \[({gps[4].Latitude:F5},{gps[4].Longitude:F5}|{gps[5].Latitude:F5},{gps[5].Longitude:F5})\] polylines \[.*4 points\]", map);
             Assert.Contains("menu: trailHidden \"Hide trail\"", map);
             Assert.Contains("polylines [] ", host.ScreenAfter("menu trailHidden"));
             Assert.Contains("menu: trailHidden \"Show trail\"", host.ScreenAfter("menu trailHidden"));

@@ -76,6 +76,8 @@ namespace SelneVio.Tests
             Assert.True(await Position(quay) > 0);
             Assert.Equal(-1, await Position(new Coordinate(95, 11.95)));                          // not a position
             Assert.Equal(-1, await Position(Coordinate.AddDistanceToCoordinate(quay, 5, 0)));     // under 10 m
+            await Task.Delay(1000);
+            Assert.True(await Position(Coordinate.AddDistanceToCoordinate(quay, 20, 0)) > 0);     // 20 m in a second
             Assert.Equal(-1, await Position(Coordinate.AddDistanceToCoordinate(quay, 5000, 0)));  // faster than 55 m/s
 
             // Stopped within a minute and 200 m of the start: discarded.

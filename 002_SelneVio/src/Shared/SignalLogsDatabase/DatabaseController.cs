@@ -100,7 +100,9 @@ namespace SelneVio.Shared.SignalLogsDatabase
             this.dbPath = dbPath;
             // Dates are stored as ticks, so date comparisons in the queries compare the tick
             // values.
-            database = new SQLite.SQLiteAsyncConnection(dbPath, storeDateTimeAsTicks: true);
+            // Opened without FullMutex, which makes sqlite-net skip its own lock: with signals and
+            // positions written at once, an insert could otherwise read another row's new ID.
+            database = new SQLite.SQLiteAsyncConnection(dbPath, SQLite.SQLiteOpenFlags.ReadWrite | SQLite.SQLiteOpenFlags.Create, storeDateTimeAsTicks: true);
 
             //always create these tables in case they doesn't exist
             await database.CreateTableAsync<SignalLog>();
@@ -680,8 +682,12 @@ namespace SelneVio.Shared.SignalLogsDatabase
                     await database.InsertAsync(ongoingJourney);
                     // Clearing the last position makes the next one count as first, skipping the
                     // distance check against the previous journey; cleared once the journey is
-                    // stored, as a position logged meanwhile could not be given its ID.
-                    lastInsertedPositionLog = null;
+                    // stored, as a position logged meanwhile could not be given its ID, and kept
+                    // when one already logged has it.
+                    if (lastInsertedPositionLog?.JourneyId != ongoingJourney.ID)
+                    {
+                        lastInsertedPositionLog = null;
+                    }
                     JourneysUpdated?.Invoke(this, EventArgs.Empty);
 
                     // The new journey has no EndTime, so this only finds journeys of today that
