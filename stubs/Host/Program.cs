@@ -246,6 +246,9 @@ namespace AndroidHost
                 case "pair":
                     Pair(rest);
                     break;
+                case "dongles":
+                    Plugin.BLE.CrossBluetoothLE.SetDonglesInRange(rest);
+                    break;
                 default:
                     throw new CommandException($"unknown command {command}");
             }

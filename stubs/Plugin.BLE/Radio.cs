@@ -1,6 +1,8 @@
 // Replacement for Plugin.BLE's CrossBluetoothLE and adapter: the phone's Bluetooth LE radio, always
 // on. The dongles in range are those named in the environment variable BLE_DONGLES
 // ("GUID=NAME;GUID=NAME"); a scan reports them and ConnectToKnownDeviceAsync connects to them.
+// SetDonglesInRange (the host's dongles command) changes them during a run: a connected dongle
+// that leaves range loses its link (DeviceConnectionLost).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +19,16 @@ namespace Plugin.BLE
     public static class CrossBluetoothLE
     {
         public static IBluetoothLE Current { get; } = new BluetoothLE();
+
+        /// <summary>
+        /// Changes which dongles are in range (BLE_DONGLES' form); a connected one that is no longer
+        /// named loses its link.
+        /// </summary>
+        public static void SetDonglesInRange(string dongles)
+        {
+            Environment.SetEnvironmentVariable("BLE_DONGLES", dongles);
+            ((Adapter)Current.Adapter).LoseLinksOutOfRange();
+        }
     }
 
     class BluetoothLE : IBluetoothLE
@@ -154,6 +166,26 @@ namespace Plugin.BLE
                 }
             }
             return device;
+        }
+
+        internal void LoseLinksOutOfRange()
+        {
+            var inRange = DonglesInRange();
+            List<Device> lost;
+            lock (connected)
+            {
+                lost = connected.OfType<Device>().Where(d => !inRange.ContainsKey(d.Id)).ToList();
+                foreach (var device in lost)
+                {
+                    device.Disconnected();
+                    connected.Remove(device);
+                }
+            }
+            foreach (var device in lost)
+            {
+                Trace.Message("Lost the link to {0}", device.Id);
+                DeviceConnectionLost?.Invoke(this, new DeviceErrorEventArgs { Device = device, ErrorMessage = "The device is out of range." });
+            }
         }
 
         public Task DisconnectDeviceAsync(IDevice device)

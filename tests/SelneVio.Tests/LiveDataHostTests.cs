@@ -19,7 +19,8 @@ namespace SelneVio.Tests
             internal readonly HostRun PhoneRestarted = new HostRun();
             internal readonly HostRun Tablet = new HostRun { Tablet = true };
             internal readonly HostRun TabletRestarted = new HostRun { Tablet = true };
-            internal readonly HostRun Unreachable = new HostRun();
+            internal readonly HostRun NoDataService = new HostRun();
+            internal readonly HostRun Switched = new HostRun();
 
             public Sessions()
             {
@@ -46,7 +47,12 @@ namespace SelneVio.Tests
                     "menu navigation_actionbar_captain_trip");
 
                 // The other dongle answers the radio but has no data service.
-                Unreachable.Run(AddVessel(1, "wait 12000", "dialog Try again", "wait 12000", "dialog Boat Details"));
+                NoDataService.Run(AddVessel(1, "wait 12000", "dialog Try again", "wait 12000", "dialog Boat Details"));
+
+                // A second vessel on the other dongle, which then leaves reach, is chosen.
+                Switched.Run(AddVessel(0, new[] { "wait 4000", "menu itemAddVessel", "type edit_boat_name Far", "tap bleWrapper",
+                    "row easyconnectdevicelist 1", "menu menu_add_vessel_done", "dongles 00000000-0000-0000-0000-000000000000=NMEA2000 EASY CONNECT",
+                    "menu itemMyVessels", "row vessel_list 1", "menu itemCaptain", "wait 2000" }.Concat(Enumerable.Repeat("wait 1000", 14)).ToArray()));
             }
 
             /// <summary>The first run: a vessel named Mock with the dongle in that row of the list, then the commands.</summary>
@@ -164,9 +170,32 @@ namespace SelneVio.Tests
         }
 
         [Fact]
-        public void UnreachableDongleEndsInTheErrorDialogWhichRetriesOrOpensBoatDetails()
+        public void ChoosingAnotherVesselShowsNoneOfTheFirstVesselsValues()
         {
-            var host = sessions.Unreachable;
+            var host = sessions.Switched;
+            Assert.Equal(0, host.ExitCode);
+            Assert.Matches("gauge_left_value_text TextView \"\\d+\"\n(?:.*\n){0,2}    gauge_center_unit_text TextView \"rpm\"", host.ScreenAfter("wait 4000"));
+            foreach (var screen in new[] { host.ScreenAfter("menu itemCaptain"), host.ScreenAfter("wait 2000") })
+            {
+                Assert.Contains("gauge_left_unit_text TextView \"rpm\"\n    gauge_right_value_text TextView \"-\"", screen);
+            }
+        }
+
+        [Fact]
+        public void ADongleOutOfReachIsShownNotAvailableAndTriedAgain()
+        {
+            var host = sessions.Switched;
+            var after = host.Output.Substring(host.Output.IndexOf("> row vessel_list 1"));
+            int notAvailable = after.IndexOf("_popupTitle TextView \"Dongle not available\"");
+            Assert.True(notAvailable > 0, after);
+            Assert.True(after.IndexOf("_popupTitle TextView \"Connecting to\"", notAvailable) > 0, after);
+            Assert.DoesNotContain("dialog \"Connection failed\"", after);
+        }
+
+        [Fact]
+        public void ADongleWithoutTheDataServiceEndsInTheErrorDialogWhichRetriesOrOpensBoatDetails()
+        {
+            var host = sessions.NoDataService;
             Assert.Equal(0, host.ExitCode);
             const string dialog = "dialog \"Connection failed\"\n  \"The connection to the dongle could not be opened.\"\n  [Boat Details]\n  [Try again]";
             Assert.Contains(dialog, host.ScreenAfter("wait 12000"));

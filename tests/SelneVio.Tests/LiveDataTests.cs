@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Plugin.BLE;
 using SelneVio.Platform.Helpers;
 using SelneVio.Shared;
 using SelneVio.Shared.MockupDevices;
@@ -9,7 +10,7 @@ using States = SelneVio.Shared.BLECommunication.BLEHandlerStates;
 
 namespace SelneVio.Tests
 {
-    /// <summary>The rules under the live data: the connection state, a dongle out of reach, last valid values, driveline state.</summary>
+    /// <summary>The rules under the live data: the connection state, a dongle leaving reach, last valid values, driveline state.</summary>
     public class LiveDataTests
     {
         static BLECommunication Ble => Singleton<BLECommunication>.Instance;
@@ -70,25 +71,28 @@ namespace SelneVio.Tests
         }
 
         [Fact]
-        public async Task ADongleTheRadioCannotReachReportsAConnectionErrorAfterItsAttempts()
+        public async Task ADongleThatLeavesReachWhileConnectedLosesItsConnection()
         {
-            ActiveBoat(Boat.InstallationType.EVC, "11111111-2222-3333-4444-555555555555");
+            const string far = "00000000-0000-0000-0000-a0b1c2d3e4f5";
+            ActiveBoat(Boat.InstallationType.EVC, far);
             var dongle = Ble.dongles[0];
-            string error = null;
-            EventHandler<ConnectionErrorEventArgs> handler = (sender, e) => error = e.ErrorMessage;
-            Ble.ConnectionError += handler;
+            var inRange = Environment.GetEnvironmentVariable("BLE_DONGLES");
+            CrossBluetoothLE.SetDonglesInRange(far + "=NMEA2000 EASY CONNECT");
             try
             {
                 await dongle.Connect();
+                Assert.True(dongle.IsConnected);
 
-                Assert.Equal("Could not connect to the dongle.", error);
+                CrossBluetoothLE.SetDonglesInRange("");
+
+                // What the connection status popup shows as "Connection lost".
+                Assert.True(dongle.ConnectionLost);
                 Assert.Equal(States.Disconnected, dongle.stateMachine);
-                // The next round of attempts waits for the user ("Try again").
-                Assert.True(dongle.AwaitUserInteraction);
+                Assert.Null(dongle.ActiveDevice);
             }
             finally
             {
-                Ble.ConnectionError -= handler;
+                CrossBluetoothLE.SetDonglesInRange(inRange);
                 Reset();
             }
         }

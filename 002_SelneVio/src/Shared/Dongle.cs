@@ -432,9 +432,6 @@ namespace SelneVio.Shared
 							log.Debug($"Could not connect after {connectionAttempt} attempts");
 							this.stateMachine = BLECommunication.BLEHandlerStates.Disconnected;
 							this.ActiveDevice = null;
-							// Reported like any connection error, so the user is asked before the
-							// next round of attempts.
-							HandleConnectionError("Could not connect to the dongle.");
 							break;
 						}
 						connectionAttempt++;
@@ -993,6 +990,8 @@ namespace SelneVio.Shared
 			if (this.ActiveDevice.Id == Guid.Parse(MockupBLEDevice.zeroGuid))
 			{
 				((MockupBLEDevice)this.ActiveDevice).SimulateDisconnect();
+				// The adapter's DeviceDisconnected does this for a real dongle.
+				this.stateMachine = BLECommunication.BLEHandlerStates.Disconnected;
 			}
 			else
 			{
@@ -1009,6 +1008,12 @@ namespace SelneVio.Shared
 					log.Debug("Timeout disconnecting from " + this.ActiveDevice.Name);
 				}
 			}
+			// As on a lost connection, the dongle's values are no longer taken.
+			foreach (var characteristic in this.subscribedCharacteristics.Values)
+			{
+				characteristic.ValueUpdated -= Characteristic_ValueUpdated;
+			}
+			this.subscribedCharacteristics.Clear();
 			this.ActiveDevice.Dispose();
 			this.ActiveDevice = null;
 		}
