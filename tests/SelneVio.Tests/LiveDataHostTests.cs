@@ -25,7 +25,7 @@ namespace SelneVio.Tests
             public Sessions()
             {
                 Phone.Run(AddVessel(0, "wait 4000", "screen", "menu itemOverallMeasurementSystem", "dialog Imperial", "wait 1000",
-                    "heading 90.5", "wait 1000", "menu itemCompassVsGpsHeading", "dialog GPS heading", "location 54.3 11.2 120.5", "wait 500",
+                    "heading 90.5", "wait 1000", "location 54.3 11.2 120.5", "menu itemCompassVsGpsHeading", "dialog GPS heading", "wait 500",
                     "row recyclerView 0", "menu gauge_type_fuel", "menu navigation_actionbar_captain_trip", "row listTrip 0", "menu menu_fuelused",
                     "menu itemDebugger", "wait 1000"));
                 Copy(Phone, PhoneRestarted);
@@ -111,11 +111,13 @@ namespace SelneVio.Tests
         }
 
         [Fact]
-        public void CompassFollowsThePhonesHeadingFromTheSourceTheSettingPicks()
+        public void CompassStripFollowsThePhonesHeadingUnderCompassHeadingAndIsHiddenUnderGpsHeading()
         {
-            // The mock-up gives no heading: the phone's compass, then with GPS chosen its bearing.
+            // The mock-up gives no heading: under "Compass heading" the phone's compass, then a fresh
+            // GPS bearing; under "GPS heading" the strip is hidden.
             Assert.Contains("compassview CompassView \"90\"", sessions.Phone.ScreenAfter("wait 1000", 2));
             Assert.Contains("compassview CompassView \"120\"", sessions.Phone.ScreenAfter("location 54.3 11.2 120.5"));
+            Assert.DoesNotContain("compassview", sessions.Phone.ScreenAfter("dialog GPS heading"));
         }
 
         [Fact]

@@ -1324,8 +1324,6 @@ namespace SelneVio.Android
 			
 			public const int EasyConnectDevicetoolbar = 2131624593;
 			
-			public const int NewUpdate = 2131624594;
-			
 			public const int _bleContainer = 2131624595;
 			
 			public const int _bleContainerAlternative = 2131624596;
@@ -1371,10 +1369,6 @@ namespace SelneVio.Android
 			public const int addPhotoText = 2131624616;
 			
 			public const int add_boat_toolbar = 2131624617;
-			
-			public const int add_edit_vessel = 2131624618;
-			
-			public const int addvesselScreen = 2131624619;
 			
 			public const int allJourneys = 2131624620;
 			
@@ -1464,8 +1458,6 @@ namespace SelneVio.Android
 			
 			public const int distanceRemaining = 2131624663;
 			
-			public const int dongleList = 2131624664;
-			
 			public const int donglePinPort = 2131624665;
 			
 			public const int donglePortContainer = 2131624666;
@@ -1506,19 +1498,9 @@ namespace SelneVio.Android
 			
 			public const int findDealerWebView = 2131624684;
 			
-			public const int fragment = 2131624685;
-			
-			public const int fragment_boat_details = 2131624686;
-			
-			public const int fragment_dealers = 2131624687;
-			
 			public const int fragment_faq = 2131624688;
 			
 			public const int fragment_faq_webview = 2131624689;
-			
-			public const int fragment_legal_info = 2131624690;
-			
-			public const int fragment_vessel_list = 2131624691;
 			
 			public const int fuelValue_bottom_tv = 2131624692;
 			
@@ -1636,8 +1618,6 @@ namespace SelneVio.Android
 			
 			public const int horizontal_fuel_view_top = 2131624749;
 			
-			public const int iconView = 2131624750;
-			
 			public const int imageViewPlaceholder = 2131624751;
 			
 			public const int image_crop = 2131624752;
@@ -1742,8 +1722,6 @@ namespace SelneVio.Android
 			
 			public const int map = 2131624802;
 			
-			public const int mapCaptainNavLoc = 2131624803;
-			
 			public const int mapFragment = 2131624804;
 			
 			public const int map_captain_fragment = 2131624805;
@@ -1780,28 +1758,6 @@ namespace SelneVio.Android
 			
 			public const int nav_header_imageButton = 2131624821;
 			
-			public const int nav_map = 2131624822;
-			
-			public const int nav_vessel_details = 2131624823;
-			
-			public const int navbar_item_captain_dashboard = 2131624824;
-			
-			public const int navbar_item_captain_parameter_list = 2131624825;
-			
-			public const int navbar_item_captain_tablet_dashboard = 2131624826;
-			
-			public const int navbar_item_captian_diagnostics = 2131624827;
-			
-			public const int navbar_item_captian_software_info = 2131624828;
-			
-			public const int navbar_item_home = 2131624829;
-			
-			public const int navbar_item_more = 2131624830;
-			
-			public const int navbar_item_my_dealers = 2131624831;
-			
-			public const int navbar_item_my_vessels = 2131624832;
-			
 			public const int navigation = 2131624833;
 			
 			public const int navigation_actionbar_captain_dashboard = 2131624834;
@@ -1821,24 +1777,6 @@ namespace SelneVio.Android
 			public const int navigation_actionbar_map = 2131624841;
 			
 			public const int navigation_actionbar_status = 2131624842;
-			
-			public const int navigation_captain_dashboard = 2131624843;
-			
-			public const int navigation_captain_diagnostics = 2131624844;
-			
-			public const int navigation_captain_parameter_list = 2131624845;
-			
-			public const int navigation_captain_software_info = 2131624846;
-			
-			public const int navigation_home = 2131624847;
-			
-			public const int navigation_journey_list = 2131624848;
-			
-			public const int navigation_more = 2131624849;
-			
-			public const int navigation_my_dealers = 2131624850;
-			
-			public const int navigation_my_vessels = 2131624851;
 			
 			public const int never_show_again_btn = 2131624852;
 			
@@ -1876,8 +1814,6 @@ namespace SelneVio.Android
 			
 			public const int sendFaultCodeEmail = 2131624869;
 			
-			public const int settingsCaptainNavLoc = 2131624870;
-			
 			public const int share_journey_detail = 2131624871;
 			
 			public const int signal_test_tab_linearlayout = 2131624872;
@@ -1906,8 +1842,6 @@ namespace SelneVio.Android
 			
 			public const int status = 2131624884;
 			
-			public const int statusCaptainNavLoc = 2131624885;
-			
 			public const int statusUnavailableView = 2131624886;
 			
 			public const int statusView = 2131624887;
@@ -1932,13 +1866,9 @@ namespace SelneVio.Android
 			
 			public const int toolbarTitleText = 2131624897;
 			
-			public const int toolbar_text_view_title = 2131624898;
-			
 			public const int toolbar_title_only_text_view = 2131624899;
 			
 			public const int trailHidden = 2131624900;
-			
-			public const int tripCaptainNavLoc = 2131624901;
 			
 			public const int tvToolbarTitle = 2131624902;
 			
@@ -1961,18 +1891,6 @@ namespace SelneVio.Android
 			public const int uploadNewVersionArrow = 2131624911;
 			
 			public const int userImage = 2131624912;
-			
-			public const int user_dialog_connect_to_device_view = 2131624913;
-			
-			public const int user_dialog_connection_ok_view = 2131624914;
-			
-			public const int user_dialog_disconnect_view = 2131624915;
-			
-			public const int user_dialog_faulty_view = 2131624916;
-			
-			public const int user_dialog_list_found_devices_view = 2131624917;
-			
-			public const int user_dialog_searching_for_devices_view = 2131624918;
 			
 			public const int versionNumberText = 2131624919;
 			

@@ -1246,8 +1246,6 @@ namespace SelneVio.Android {
 			
 			public const int kpa = 2131427708;
 			
-			public const int legal_information = 2131427709;
-			
 			public const int menu_active = 2131427710;
 			
 			public const int menu_deselect_all = 2131427711;
@@ -1255,8 +1253,6 @@ namespace SelneVio.Android {
 			public const int menu_select_all = 2131427712;
 			
 			public const int meters = 2131427713;
-			
-			public const int nav_drawer_your_settings = 2131427714;
 			
 			public const int navigation_add_another_vessel = 2131427715;
 			
@@ -1299,8 +1295,6 @@ namespace SelneVio.Android {
 			public const int speed_knots = 2131427734;
 			
 			public const int speed_mph = 2131427735;
-			
-			public const int title_myvessels = 2131427736;
 			
 			public const int unknown = 2131427737;
 			

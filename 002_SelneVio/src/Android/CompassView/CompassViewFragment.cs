@@ -33,7 +33,7 @@ namespace SelneVio.Android.CompassView
             // Applies the setting once at creation; later changes arrive through the handler
             // subscribed in OnResume.
             HeadingCompassSettingChanged(null, null);
-            _isEnabled = true;
+            _isEnabled = UserSettings.PreferenceHeadingCompass;
 
             return view;
         }
@@ -71,15 +71,11 @@ namespace SelneVio.Android.CompassView
             LocationProvider.AndroidSensorManager.NoInternalSensorsSupportHeading -= NoInternalSensorsSupportHeading;
         }
 
-        /// <summary>
-        /// The setting picks the phone's heading source (compass or GPS bearing, see
-        /// AndroidLocationManager.LastHeading); either one drives the strip, so it stays enabled.
-        /// </summary>
         private void HeadingCompassSettingChanged(object sender, System.EventArgs e)
         {
             Activity?.RunOnUiThread(() =>
             {
-                _isEnabled = true;
+                _isEnabled = UserSettings.PreferenceHeadingCompass;
                 _compassView.Visibility = _isEnabled ? ViewStates.Visible : ViewStates.Gone;
                 _compassNeedleView.Visibility = _isEnabled ? ViewStates.Visible : ViewStates.Gone;
             });
