@@ -27,7 +27,7 @@ namespace SelneVio.Tests
                 Phone.Run(AddVessel(0, "wait 4000", "screen", "menu itemOverallMeasurementSystem", "dialog Imperial", "wait 1000",
                     "heading 90.5", "wait 1000", "location 54.3 11.2 120.5", "menu itemCompassVsGpsHeading", "dialog GPS heading", "wait 500",
                     "row recyclerView 0", "menu gauge_type_fuel", "menu navigation_actionbar_captain_trip", "row listTrip 0", "menu menu_fuelused",
-                    "menu itemDebugger", "wait 1000"));
+                    "menu itemSpeedMeasurementSystem", "dialog mph", "menu navigation_actionbar_captain_my_view", "menu itemDebugger", "wait 1000"));
                 Copy(Phone, PhoneRestarted);
                 PhoneRestarted.Run("tap ok_disclaimer_btn", "menu navigation_actionbar_captain_trip", "wait 5000");
 
@@ -130,6 +130,14 @@ namespace SelneVio.Tests
             var restarted = sessions.PhoneRestarted.ScreenAfter("wait 5000");
             Assert.Equal(0, sessions.PhoneRestarted.ExitCode);
             Assert.Contains("[0]\n    imgIcon ImageView @drawable/tripcomputer_fuelused\n    textValue TextView \"13\"", restarted);
+        }
+
+        [Fact]
+        public void APageThatComesBackShowsTheLabelsOfUnitsChosenWhileItWasAway()
+        {
+            // Imperial chosen on My view: Trip's fuel used in US gallons; mph chosen on Trip: My view's speed.
+            Assert.Matches("imgIcon ImageView @drawable/tripcomputer_fuelused\n    textValue TextView \".*\"\n    textUnit TextView \"g\"", sessions.Phone.ScreenAfter("menu navigation_actionbar_captain_trip"));
+            Assert.Contains("gauge_left_icon ImageView @drawable/Speed_48\n    gauge_left_unit_text TextView \"mph\"", sessions.Phone.ScreenAfter("menu navigation_actionbar_captain_my_view"));
         }
 
         [Fact]

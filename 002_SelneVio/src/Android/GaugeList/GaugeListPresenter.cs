@@ -65,7 +65,7 @@ namespace SelneVio.Android.GaugeList
 					UserSettings.PreferenceSpeedMeasurementSystemChanged += SpeedUnitChanged;
 
 					// Run initial update
-					SignalsUpdated (null, null);
+					SpeedUnitChanged (null, null);
 			}
 
 			/// <summary>

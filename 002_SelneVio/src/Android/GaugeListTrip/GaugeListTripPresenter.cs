@@ -53,7 +53,7 @@ namespace SelneVio.Android.GaugeListTrip
             UserSettings.PreferenceOverallMeasurementSystemChanged += OverallUnitChanged;
             // Null arguments force a refresh of every type, so values are shown at once instead of
             // waiting for the next signal.
-            SignalsUpdated(null, null);
+            DistanceUnitChanged(null, null);
         }
 
         public void OnStop()

@@ -36,7 +36,7 @@ namespace SelneVio.Android.GaugeTextViewTrip
             UserSettings.PreferenceOverallMeasurementSystemChanged += OverallUnitChanged;
 
             // Shows the current values immediately instead of waiting for the next BLE update.
-            SignalsUpdated(null, null);
+            DistanceUnitChanged(null, null);
             
         }
 
