@@ -410,7 +410,7 @@ namespace Android.App
             }
         }
 
-        /// <summary>The Back key: a shown dialog or popup is closed first, else OnBackPressed.</summary>
+        /// <summary>The Back key: a shown dialog or popup is closed first, then an open drawer (as DrawerLayout does), else OnBackPressed.</summary>
         public static void PressBack()
         {
             foreach (var overlay in Enumerable.Reverse(Overlays.Over(Top)))
@@ -419,6 +419,11 @@ namespace Android.App
                 {
                     return;
                 }
+            }
+            if (Top?.Window.DecorView.AllViews().OfType<Android.Support.V4.Widget.DrawerLayout>().FirstOrDefault(d => d.IsOpen) is Android.Support.V4.Widget.DrawerLayout drawer)
+            {
+                drawer.CloseDrawers();
+                return;
             }
             Top?.OnBackPressed();
         }

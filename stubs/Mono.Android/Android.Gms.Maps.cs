@@ -1,6 +1,7 @@
 // Stand-in for Google Maps: a SupportMapFragment whose view holds a GoogleMap that keeps the
-// markers, polylines and camera it is given (the host prints them). Camera moves end at once
-// (move started, then idle, on the UI queue). A snapshot is a blank (white) bitmap of the map's size.
+// markers, polylines and camera it is given (the host prints them); a tap on it clicks the point it
+// shows. Camera moves end at once (move started, then idle, on the UI queue). A snapshot is a blank
+// (white) bitmap of the map's size.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -123,6 +124,9 @@ namespace Android.Gms.Maps
 
         public void SetMaxZoomPreference(float maxZoomPreference) => maxZoom = maxZoomPreference;
 
+        /// <summary>A tap on the map: it clicks the point the map shows (its camera's target).</summary>
+        internal void Click() => MapClick?.Invoke(this, new MapClickEventArgs(CameraPosition.Target));
+
         public Marker AddMarker(MarkerOptions options)
         {
             var marker = new Marker(this, options);
@@ -212,6 +216,16 @@ namespace Android.Gms.Maps
         }
 
         public GoogleMap Map { get; }
+
+        /// <summary>The map takes every touch; a press ending on it clicks it, clickable or not.</summary>
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Up)
+            {
+                Map.Click();
+            }
+            return true;
+        }
     }
 
     public partial class SupportMapFragment : Android.Support.V4.App.Fragment

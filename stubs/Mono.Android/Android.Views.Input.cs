@@ -10,6 +10,11 @@ namespace Android.Views
         /// <summary>Presses and releases the view.</summary>
         public static void Tap(View view)
         {
+            // A map fills the container it is put in, so a tap on that container lands on the map.
+            if (view is ViewGroup group && group.ChildCount == 1 && group.GetChildAt(0) is Android.Gms.Maps.MapView map)
+            {
+                view = map;
+            }
             Dispatch(new MotionEvent(MotionEventActions.Down, view.Left, view.Top) { Target = view });
             Dispatch(new MotionEvent(MotionEventActions.Up, view.Left, view.Top) { Target = view });
         }

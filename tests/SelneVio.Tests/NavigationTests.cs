@@ -74,7 +74,7 @@ namespace SelneVio.Tests
                 "menu itemMyVessels", "menu itemBoatDetails", "menu itemDealer", "menu itemLegalInfo", "menu fragment_faq",
                 "menu itemDebugger", "back", "menu itemAddVessel", "back",
                 "menu itemCaptain",
-                "menu itemSpeedMeasurementSystem", "dialog km/h", "menu itemSpeedMeasurementSystem", "back", "menu itemEVCGatewayEnabled");
+                "menu itemSpeedMeasurementSystem", "dialog km/h", "menu itemSpeedMeasurementSystem", "back", "menu itemEVCGatewayEnabled", "back", "back");
 
             Assert.Equal(0, phone.ExitCode);
             Shows(phone, "back", "Captain", "navigation_actionbar_captain_my_view", "gaugeListView");
@@ -98,12 +98,16 @@ namespace SelneVio.Tests
             // The settings popups: the choice is stored and disabled the next time; the gateways say what they switch.
             Assert.Contains("0 \"km/h\" [disabled]", phone.ScreenAfter("menu itemSpeedMeasurementSystem", 2));
             Assert.Contains("0 \"Enabled\"", phone.ScreenAfter("menu itemEVCGatewayEnabled"));
+            // Back closes the popup, then the drawer that stayed open behind it.
+            Assert.Contains("drawer_layout DrawerLayout [open]", phone.ScreenAfter("back", 5));
+            Assert.Contains("== MainActivity ==\ndrawer_layout DrawerLayout\n", phone.ScreenAfter("back", 6));
 
             var tablet = new HostRun { Tablet = true };
-            tablet.Run("tap ok_disclaimer_btn", "back", "tap captain_trip", "menu navigation_actionbar_captain_my_view", "menu itemHome", "tap allJourneys");
+            tablet.Run("tap ok_disclaimer_btn", "back", "tap map", "menu navigation_actionbar_captain_dashboard", "tap captain_trip", "menu navigation_actionbar_captain_my_view", "menu itemHome", "tap allJourneys");
 
             Assert.Equal(0, tablet.ExitCode);
             Shows(tablet, "back", "Captain", "navigation_actionbar_captain_dashboard", "captain_rpm");
+            Shows(tablet, "tap map", "Captain", "navigation_actionbar_captain_map", "map_captain_fragment");
             Shows(tablet, "tap captain_trip", "Captain", "navigation_actionbar_captain_trip");
             Shows(tablet, "menu navigation_actionbar_captain_my_view", "Captain", "navigation_actionbar_captain_my_view", "largeGauge0");
             Shows(tablet, "tap allJourneys", "Home", "navigation_actionbar_journey", "recyclerview RecyclerView");
