@@ -61,10 +61,15 @@ namespace ObvirenExample
             ((IAsyncResult)task).AsyncWaitHandle.WaitOne();
         }
 
+        /// <summary>The pool thread that ran the task may hold it a moment longer, so this collects a few times.</summary>
         static void CollectGarbage()
         {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            for (int i = 0; i < 5; i++)
+            {
+                Thread.Sleep(50);
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
         }
     }
 }

@@ -22,12 +22,7 @@ namespace SelneVio.Tests
 
         static App Start()
         {
-            var root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "002_SelneVio", "Resources")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            ResourceTable.Configure(typeof(App).Assembly, Path.Combine(root, "002_SelneVio", "Resources"), false);
+            ResourceTable.Configure(typeof(App).Assembly, HostRun.Resources, false);
             global::Android.Content.Context.DataDirectory = Path.Combine(TestSetup.Home, "data");
 
             App started = null;

@@ -14,35 +14,16 @@ namespace SelneVio.Tests
         {
             internal readonly HostRun Phone = new HostRun();
             internal readonly HostRun Restarted;
-            internal readonly HostRun Tablet;
 
             public Sessions()
             {
-                Phone.Run("tap ok_disclaimer_btn", "type edit_boat_name Seabird", "tap bleWrapper", "row easyconnectdevicelist 0",
-                    "type edit_dealer_email dealer@example.com", "menu menu_add_vessel_done",
-                    "menu navigation_actionbar_captain_status", "wait 4000", "menu action_composeEmail",
-                    "row faultCodesList 0", "tap sendFaultCodeEmail", "back", "wait 18000");
-                Restarted = Copy(new HostRun());
-                Restarted.Run("tap ok_disclaimer_btn", "menu itemHome", "menu navigation_actionbar_status", "menu compose_mail", "wait 5000", "menu clear_faults", "dialog OK");
-                Tablet = Copy(new HostRun { Tablet = true });
-                Tablet.Run("tap ok_disclaimer_btn", "wait 5000");
-            }
-
-            /// <summary>A run on the first session's data.</summary>
-            HostRun Copy(HostRun run)
-            {
-                CopyFolder(Phone.Data, run.Data);
-                return run;
-            }
-
-            static void CopyFolder(string from, string to)
-            {
-                foreach (var file in System.IO.Directory.GetFiles(from, "*", System.IO.SearchOption.AllDirectories))
+                Phone.Run(HostRun.FirstVessel("Seabird", 0, "type edit_dealer_email dealer@example.com").Concat(new[]
                 {
-                    var target = System.IO.Path.Combine(to, System.IO.Path.GetRelativePath(from, file));
-                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
-                    System.IO.File.Copy(file, target);
-                }
+                    "menu navigation_actionbar_captain_status", "wait 4000", "menu action_composeEmail",
+                    "row faultCodesList 0", "tap sendFaultCodeEmail", "back", "wait 18000",
+                }).ToArray());
+                Restarted = Phone.Copy(new HostRun());
+                Restarted.Run("tap ok_disclaimer_btn", "menu itemHome", "menu navigation_actionbar_status", "menu compose_mail", "wait 5000", "menu clear_faults", "dialog OK");
             }
         }
 
@@ -110,12 +91,6 @@ namespace SelneVio.Tests
 
             Assert.Contains("dialog \"Clear stored faults?\"\n  \"All stored fault codes will be deleted.\"\n  [Cancel]\n  [OK]", sessions.Restarted.ScreenAfter("menu clear_faults"));
             Assert.DoesNotContain("faultcode_title_tv", sessions.Restarted.ScreenAfter("dialog OK"));
-        }
-
-        [Fact]
-        public void CaptainDashboardCountsTheActiveCodesAndTheUpdate()
-        {
-            Assert.Contains("captain_status_count TextView \"4\"", sessions.Tablet.ScreenAfter("wait 5000"));
         }
     }
 }

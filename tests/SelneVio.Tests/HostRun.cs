@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Bitmap = Android.Graphics.Bitmap;
 
 namespace SelneVio.Tests
 {
@@ -14,6 +16,47 @@ namespace SelneVio.Tests
         {
             ["BLE_DONGLES"] = "00000000-0000-0000-0000-000000000000=NMEA2000 EASY CONNECT;00000000-0000-0000-0000-a0b1c2d3e4f5=NMEA2000 EASY CONNECT",
         };
+
+        /// <summary>The app's resources (002_SelneVio/Resources), found above the tests' folder.</summary>
+        public static string Resources { get; } = FindResources();
+
+        static string FindResources()
+        {
+            var root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "002_SelneVio", "Resources")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            return Path.Combine(root, "002_SelneVio", "Resources");
+        }
+
+        /// <summary>First use: past the disclaimer, a vessel with that name, the dongle of that list row and the given entries, then Done.</summary>
+        public static string[] FirstVessel(string name, int dongleRow, params string[] entries) =>
+            new[] { "tap ok_disclaimer_btn", $"type edit_boat_name {name}", "tap bleWrapper", $"row easyconnectdevicelist {dongleRow}" }
+                .Concat(entries).Append("menu menu_add_vessel_done").ToArray();
+
+        /// <summary>The given run, on a copy of this run's data.</summary>
+        public HostRun Copy(HostRun run)
+        {
+            foreach (var file in Directory.GetFiles(Data, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(run.Data, Path.GetRelativePath(Data, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            return run;
+        }
+
+        /// <summary>A PNG picture beside the data folder, for the system picker to answer with.</summary>
+        public string Photo()
+        {
+            var path = Data + "-photo.png";
+            using (var file = File.Create(path))
+            {
+                Bitmap.CreateBitmap(64, 36, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, file);
+            }
+            return path;
+        }
 
         public int ExitCode { get; private set; }
         public string Output { get; private set; }

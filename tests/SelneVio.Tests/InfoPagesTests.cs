@@ -2,7 +2,7 @@ using Xunit;
 
 namespace SelneVio.Tests
 {
-    /// <summary>The drawer's Dealer, FAQ and Legal info pages, run through the app's start.</summary>
+    /// <summary>The drawer's Dealer and FAQ pages, run through the app's start (Legal info: NavigationTests).</summary>
     public class InfoPagesTests
     {
         const string DealerLocator = "http://www.marine-dealers.example/brand/en-en/contact/dealers.html";
@@ -43,18 +43,6 @@ namespace SelneVio.Tests
             Assert.Contains("fragment_faq_webview WebView " + Faq, host.ScreenAfter("menu fragment_faq"));
             Assert.Contains("fragment_faq_webview WebView " + Faq, host.ScreenAfter("menu menuReload"));
             Assert.Contains("system: android.intent.action.VIEW data=" + Faq, host.ScreenAfter("menu menuOpenExternal"));
-        }
-
-        [Fact]
-        public void LegalInfoShowsTheBundledPage()
-        {
-            var host = new HostRun();
-            host.Run("tap ok_disclaimer_btn", "back", "menu itemLegalInfo");
-
-            Assert.Equal(0, host.ExitCode);
-            Assert.Contains("webView_legal WebView file:///android_asset/legal.html", host.ScreenAfter("menu itemLegalInfo"));
-            // A missing asset would show the WebView's load error after the URL.
-            Assert.DoesNotContain("ERR_FILE_NOT_FOUND", host.ScreenAfter("menu itemLegalInfo"));
         }
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using Bitmap = Android.Graphics.Bitmap;
 using SelneVio.Shared;
 using SelneVio.Shared.SignalLogsDatabase;
 using SQLite;
@@ -41,10 +40,7 @@ namespace SelneVio.Tests
         }
 
         /// <summary>First use: past the disclaimer, a vessel whose dongle is the app's own mock-up; its engine runs, so a journey starts.</summary>
-        static readonly string[] Vessel =
-        {
-            "tap ok_disclaimer_btn", "type edit_boat_name Alpha", "tap bleWrapper", "row easyconnectdevicelist 0", "menu menu_add_vessel_done", "wait 4000",
-        };
+        static readonly string[] Vessel = HostRun.FirstVessel("Alpha", 0).Append("wait 4000").ToArray();
 
         [Fact]
         public void TheRunningEngineMakesAJourneyWhoseTrailTheCaptainMapShows()
@@ -162,14 +158,10 @@ namespace SelneVio.Tests
         public void TheHomeDashboardShowsTheBoatItsLatestJourneyAndWhereItIs()
         {
             var host = new HostRun { Tablet = true };
-            var photo = host.Data + "-photo.png";
-            using (var file = File.Create(photo))
+            host.Run(HostRun.FirstVessel("Alpha", 0, "tap boat_placeholder", $"pick {host.Photo()}", "tap btn_apply").Concat(new[]
             {
-                Bitmap.CreateBitmap(64, 36, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, file);
-            }
-            host.Run("tap ok_disclaimer_btn", "type edit_boat_name Alpha", "tap bleWrapper", "row easyconnectdevicelist 0",
-                "tap boat_placeholder", $"pick {photo}", "tap btn_apply", "menu menu_add_vessel_done", "wait 4000",
-                "menu itemHome", "tap allJourneys", "menu navigation_actionbar_map");
+                "wait 4000", "menu itemHome", "tap allJourneys", "menu navigation_actionbar_map",
+            }).ToArray());
 
             Assert.Equal(0, host.ExitCode);
             var dashboard = host.ScreenAfter("menu itemHome");

@@ -28,13 +28,13 @@ namespace SelneVio.Tests
                     "heading 90.5", "wait 1000", "location 54.3 11.2 120.5", "menu itemCompassVsGpsHeading", "dialog GPS heading", "wait 500",
                     "row recyclerView 0", "menu gauge_type_fuel", "menu navigation_actionbar_captain_trip", "row listTrip 0", "menu menu_fuelused",
                     "menu itemSpeedMeasurementSystem", "dialog mph", "menu navigation_actionbar_captain_my_view", "menu itemDebugger", "wait 1000"));
-                Copy(Phone, PhoneRestarted);
+                Phone.Copy(PhoneRestarted);
                 PhoneRestarted.Run("tap ok_disclaimer_btn", "menu navigation_actionbar_captain_trip", "wait 5000");
 
                 Tablet.Run(AddVessel(0, "wait 4000", "screen", "menu navigation_actionbar_captain_my_view", "wait 1500",
                     "tap bg", "menu gauge_popup_engine_speed", "tap gauge_background", "menu action_gauge_type_batery",
                     "menu navigation_actionbar_captain_trip", "wait 1000", "tap gauge_textview_content", "menu gauge_type_menu_trip"));
-                Copy(Tablet, TabletRestarted);
+                Tablet.Copy(TabletRestarted);
                 // Stored choices the popups did not make: a rudder in a small gauge, engine speed in a text tile.
                 var preferences = Path.Combine(TabletRestarted.Data, "files", "Documents", ".settings", "preferences.json");
                 var settings = JObject.Parse(File.ReadAllText(preferences));
@@ -56,20 +56,7 @@ namespace SelneVio.Tests
             }
 
             /// <summary>The first run: a vessel named Mock with the dongle in that row of the list, then the commands.</summary>
-            static string[] AddVessel(int dongleRow, params string[] then) => new[]
-            {
-                "tap ok_disclaimer_btn", "type edit_boat_name Mock", "tap bleWrapper", $"row easyconnectdevicelist {dongleRow}", "menu menu_add_vessel_done",
-            }.Concat(then).ToArray();
-
-            static void Copy(HostRun from, HostRun to)
-            {
-                foreach (var file in Directory.GetFiles(from.Data, "*", SearchOption.AllDirectories))
-                {
-                    var target = Path.Combine(to.Data, Path.GetRelativePath(from.Data, file));
-                    Directory.CreateDirectory(Path.GetDirectoryName(target));
-                    File.Copy(file, target);
-                }
-            }
+            static string[] AddVessel(int dongleRow, params string[] then) => HostRun.FirstVessel("Mock", dongleRow).Concat(then).ToArray();
         }
 
         readonly Sessions sessions;

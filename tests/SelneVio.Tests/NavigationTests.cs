@@ -14,12 +14,7 @@ namespace SelneVio.Tests
 
         static XDocument Menu(string name)
         {
-            var root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "002_SelneVio", "Resources")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            return XDocument.Load(Path.Combine(root, "002_SelneVio", "Resources", "menu", name + ".xml"));
+            return XDocument.Load(Path.Combine(HostRun.Resources, "menu", name + ".xml"));
         }
 
         static string[] ItemIds(XDocument menu) =>
@@ -90,7 +85,9 @@ namespace SelneVio.Tests
             Shows(phone, "menu itemMyVessels", "My vessels", "vessel_list");
             Shows(phone, "menu itemBoatDetails", "Vessel details", "boatDetailsListlinearLayout");
             Shows(phone, "menu itemDealer", "Dealer", "input_dealer_email");
-            Shows(phone, "menu itemLegalInfo", "Legal", "webView_legal");
+            Shows(phone, "menu itemLegalInfo", "Legal", "webView_legal WebView file:///android_asset/legal.html");
+            // A missing asset would show the WebView's load error after the URL.
+            Assert.DoesNotContain("ERR_FILE_NOT_FOUND", phone.ScreenAfter("menu itemLegalInfo"));
             Shows(phone, "menu fragment_faq", "FAQ", "fragment_faq_webview");
             Assert.Contains("== DebugActivity ==", phone.ScreenAfter("menu itemDebugger"));
             Assert.Contains("== AddVesselActivity ==", phone.ScreenAfter("menu itemAddVessel"));

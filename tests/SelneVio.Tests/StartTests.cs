@@ -30,6 +30,7 @@ namespace SelneVio.Tests
             host.Run("tap never_show_again_btn");
             host.Run("screen", "wait 2000", "screen");
 
+            Assert.Equal(0, host.ExitCode);
             Assert.DoesNotContain("ok_disclaimer_btn", host.ScreenAfter("screen"));
             Assert.DoesNotContain("SplashActivity", host.ScreenAfter("wait 2000"));
         }

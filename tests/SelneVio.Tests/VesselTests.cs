@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using Android.Graphics;
 using Xunit;
 
 namespace SelneVio.Tests
@@ -13,24 +12,9 @@ namespace SelneVio.Tests
     public class VesselTests
     {
         /// <summary>First use: past the disclaimer, a vessel with a name, the dongle of that list row and a PIN.</summary>
-        static string[] FirstVessel(string name, int dongleRow, string pin) => new[]
-        {
-            "tap ok_disclaimer_btn", $"type edit_boat_name {name}", "tap bleWrapper",
-            $"row easyconnectdevicelist {dongleRow}", $"type edit_dongle_pin {pin}", "menu menu_add_vessel_done",
-        };
+        static string[] FirstVessel(string name, int dongleRow, string pin) => HostRun.FirstVessel(name, dongleRow, $"type edit_dongle_pin {pin}");
 
-        /// <summary>A PNG picture for the system picker to answer with.</summary>
-        static string Photo(HostRun host)
-        {
-            var path = host.Data + "-photo.png";
-            using (var file = File.Create(path))
-            {
-                Bitmap.CreateBitmap(64, 36, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, file);
-            }
-            return path;
-        }
-
-        static string[] Photos(HostRun host) => Directory.GetFiles(System.IO.Path.Combine(host.Data, "files", "Documents"), "*.png");
+        static string[] Photos(HostRun host) => Directory.GetFiles(Path.Combine(host.Data, "files", "Documents"), "*.png");
 
         [Fact]
         public void AddVesselOnFirstUseIsStoredMadeActiveAndConnected()
@@ -38,7 +22,7 @@ namespace SelneVio.Tests
             var host = new HostRun();
             host.Run("tap ok_disclaimer_btn", "menu menu_add_vessel_done", "type edit_boat_name Seabird", "tap bleWrapper",
                 "swipe EasyConnectDevicelistRefresher down", "row easyconnectdevicelist 0", "type edit_dongle_pin 123456",
-                "tap installationTypeWrapper", "row listview 1", "tap boat_placeholder", $"pick {Photo(host)}", "tap btn_apply",
+                "tap installationTypeWrapper", "row listview 1", "tap boat_placeholder", $"pick {host.Photo()}", "tap btn_apply",
                 "type edit_dealer_email dealer@example.com", "menu menu_add_vessel_done", "wait 3000", "menu home");
 
             Assert.Equal(0, host.ExitCode);
@@ -68,7 +52,7 @@ namespace SelneVio.Tests
             host.Run(FirstVessel("Far", 1, "111111").Concat(new[]
             {
                 "menu itemAddVessel", "back", "menu itemMyVessels", "tap fab_add_vessel", "type edit_boat_name Near", "tap bleWrapper",
-                "row easyconnectdevicelist 0", "tap boat_placeholder", $"pick {Photo(host)}", "tap btn_apply", "menu menu_add_vessel_done",
+                "row easyconnectdevicelist 0", "tap boat_placeholder", $"pick {host.Photo()}", "tap btn_apply", "menu menu_add_vessel_done",
                 "row vessel_list 1", "wait 3000", "menu itemBoatDetails", "menu itemMyVessels", "longrow vessel_list 0", "menu action_delete",
                 "longrow vessel_list 0", "menu action_select_all", "menu action_delete", "menu itemBoatDetails",
             }).ToArray());
@@ -134,7 +118,7 @@ namespace SelneVio.Tests
             {
                 "menu itemBoatDetails", "type boatName Seagull", "tap donglePortContainer", "row easyconnectdevicelist 1",
                 "type donglePinPort 999999", "tap installationTypeContainer", "row listview 1", "tap imageViewPlaceholder",
-                $"pick {Photo(host)}", "tap btn_apply", "menu boat_details_save",
+                $"pick {host.Photo()}", "tap btn_apply", "menu boat_details_save",
             }).ToArray());
             host.Run("tap ok_disclaimer_btn", "menu itemBoatDetails", "menu itemMyVessels");
 
