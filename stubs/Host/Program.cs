@@ -249,6 +249,13 @@ namespace AndroidHost
                 case "dongles":
                     Plugin.BLE.CrossBluetoothLE.SetDonglesInRange(rest);
                     break;
+                case "bluetooth":
+                    if (rest != "on" && rest != "off")
+                    {
+                        throw new CommandException("bluetooth on or off");
+                    }
+                    Plugin.BLE.CrossBluetoothLE.SetOn(rest == "on");
+                    break;
                 default:
                     throw new CommandException($"unknown command {command}");
             }

@@ -1,8 +1,10 @@
-// Replacement for Plugin.BLE's CrossBluetoothLE and adapter: the phone's Bluetooth LE radio, always
-// on. The dongles in range are those named in the environment variable BLE_DONGLES
-// ("GUID=NAME;GUID=NAME"); a scan reports them and ConnectToKnownDeviceAsync connects to them.
-// SetDonglesInRange (the host's dongles command) changes them during a run: a connected dongle
-// that leaves range loses its link (DeviceConnectionLost).
+// Replacement for Plugin.BLE's CrossBluetoothLE and adapter: the phone's Bluetooth LE radio, on or
+// off (SetOn, the host's bluetooth command; each change raises StateChanged, and while it is off no
+// dongle is in range, so turning it off drops every link and scans and connects fail). The dongles
+// in range are those named in the environment variable BLE_DONGLES ("GUID=NAME;GUID=NAME"); a scan
+// reports them and ConnectToKnownDeviceAsync connects to them. SetDonglesInRange (the host's dongles
+// command) changes them during a run: a connected dongle that leaves range loses its link
+// (DeviceConnectionLost).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,16 +31,30 @@ namespace Plugin.BLE
             Environment.SetEnvironmentVariable("BLE_DONGLES", dongles);
             ((Adapter)Current.Adapter).LoseLinksOutOfRange();
         }
+
+        /// <summary>Turns the radio on or off; off, every link it holds is lost.</summary>
+        public static void SetOn(bool on) => ((BluetoothLE)Current).SetOn(on);
     }
 
     class BluetoothLE : IBluetoothLE
     {
         public event EventHandler<BluetoothStateChangedArgs> StateChanged;
 
-        public BluetoothState State => BluetoothState.On;
+        public BluetoothState State { get; private set; } = BluetoothState.On;
         public bool IsAvailable => true;
         public bool IsOn => State == BluetoothState.On;
         public IAdapter Adapter { get; } = new Adapter();
+
+        internal void SetOn(bool on)
+        {
+            var oldState = State;
+            State = on ? BluetoothState.On : BluetoothState.Off;
+            if (State != oldState)
+            {
+                ((Adapter)Adapter).LoseLinksOutOfRange();
+                StateChanged?.Invoke(this, new BluetoothStateChangedArgs(oldState, State));
+            }
+        }
     }
 
     class Adapter : IAdapter
@@ -66,11 +82,11 @@ namespace Plugin.BLE
             get { lock (connected) return connected.ToList(); }
         }
 
-        /// <summary>The dongles in range, by id, from BLE_DONGLES.</summary>
+        /// <summary>The dongles in range, by id, from BLE_DONGLES; none while the radio is off.</summary>
         static Dictionary<Guid, string> DonglesInRange()
         {
             var dongles = new Dictionary<Guid, string>();
-            foreach (var entry in (Environment.GetEnvironmentVariable("BLE_DONGLES") ?? "").Split(';'))
+            foreach (var entry in (CrossBluetoothLE.Current.IsOn ? Environment.GetEnvironmentVariable("BLE_DONGLES") ?? "" : "").Split(';'))
             {
                 var parts = entry.Split('=', 2);
                 if (parts.Length == 2 && Guid.TryParse(parts[0].Trim(), out var id))

@@ -21,6 +21,7 @@ namespace SelneVio.Tests
             internal readonly HostRun TabletRestarted = new HostRun { Tablet = true };
             internal readonly HostRun NoDataService = new HostRun();
             internal readonly HostRun Switched = new HostRun();
+            internal readonly HostRun BluetoothOff = new HostRun();
 
             public Sessions()
             {
@@ -53,6 +54,8 @@ namespace SelneVio.Tests
                 Switched.Run(AddVessel(0, new[] { "wait 4000", "menu itemAddVessel", "type edit_boat_name Far", "tap bleWrapper",
                     "row easyconnectdevicelist 1", "menu menu_add_vessel_done", "dongles 00000000-0000-0000-0000-000000000000=NMEA2000 EASY CONNECT",
                     "menu itemMyVessels", "row vessel_list 1", "menu itemCaptain", "wait 2000" }.Concat(Enumerable.Repeat("wait 1000", 14)).ToArray()));
+
+                BluetoothOff.Run(AddVessel(0, "wait 6000", "bluetooth off", "wait 3000", "bluetooth on", "wait 5000"));
             }
 
             /// <summary>The first run: a vessel named Mock with the dongle in that row of the list, then the commands.</summary>
@@ -201,6 +204,24 @@ namespace SelneVio.Tests
             var details = host.ScreenAfter("dialog Boat Details");
             Assert.Contains("toolBarTitle TextView \"Vessel details\"", details);
             Assert.Contains("boatName EditText \"Mock\"", details);
+        }
+
+        [Fact]
+        public void BluetoothTurnedOffLosesTheConnectionAndEndsTheJourneyUntilItIsOnAgain()
+        {
+            var host = sessions.BluetoothOff;
+            Assert.Equal(0, host.ExitCode);
+            Assert.Contains("notification: A journey is ongoing: Journey ", host.ScreenAfter("wait 6000"));
+            var off = host.ScreenAfter("bluetooth off");
+            Assert.Contains("_popupTitle TextView \"Connection lost\"", off);
+            Assert.Contains("notification: There is currently no journey ongoing", off);
+            Assert.Contains("_popupTitle TextView \"Connection lost\"", host.ScreenAfter("wait 3000"));
+            int from = host.Output.IndexOf("> bluetooth off"), to = host.Output.IndexOf("> bluetooth on");
+            Assert.DoesNotContain("Connecting to", host.Output[from..to]);
+            // On again, the mock-up connects and its values come back.
+            var on = host.ScreenAfter("wait 5000");
+            Assert.DoesNotContain("_popupTitle", on);
+            Assert.Matches("gauge_center_unit_text TextView \"rpm\"\n    gauge_right_value_text TextView \"\\d+\"", on);
         }
     }
 }

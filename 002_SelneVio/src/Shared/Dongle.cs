@@ -1084,7 +1084,7 @@ namespace SelneVio.Shared
 
 			if (availableSignalCharacteristics != null)
 			{
-				availableSignalCharacteristics.Clear();
+				availableSignalCharacteristics = null; // The list may be the service's own (the mock-up hands out its live one), so it is dropped, not emptied.
 				availableSignalCharacteristicsUuidMap.Clear();
 			}
 			subscribedCharacteristics.Clear();
