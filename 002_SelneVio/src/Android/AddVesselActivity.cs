@@ -204,11 +204,11 @@ namespace SelneVio.Android
                 // will no longer prompt.
                 bool shouldShowExplain = !ShouldShowRequestPermissionRationale(Manifest.Permission.AccessFineLocation);
 
-                // grantResults[0] is the coarse location result, the first entry of
-                // _permissionsLocation.
-                if (grantResults[0] == global::Android.Content.PM.Permission.Granted)
+                // Fine location is re-checked directly, as OnSelectBleDevice requires it. An
+                // empty result means the request was interrupted.
+                if (CheckLocationPermissions())
                     OnSelectBleDevice(null, null);
-                else if (shouldShowExplain)
+                else if (grantResults.Length > 0 && shouldShowExplain)
                     ShowPermissionRationaleMessage();
             }
         }
