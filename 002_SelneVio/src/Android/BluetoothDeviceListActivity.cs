@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -29,6 +30,7 @@ namespace SelneVio.Android
         ListView listView;
         BluetoothDeviceListAdapter mAdapter;
         SwipeRefreshLayout refresher;
+        NotifyCollectionChangedEventHandler devicesChangedHandler;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -62,9 +64,9 @@ namespace SelneVio.Android
             Singleton<BLECommunication>.Instance.ConnectionWanted = false;
 
             var allEasyConnectDevices = Singleton<BLECommunication>.Instance.allEasyConnectDevices;
-            // Subscribes to a shared singleton collection on each create and never unsubscribes,
-            // so the handler outlives this activity.
-            allEasyConnectDevices.CollectionChanged += (sender, e) =>
+            // Subscribes to a shared singleton collection on each create and unsubscribes in
+            // OnDestroy.
+            devicesChangedHandler = (sender, e) =>
             {
                 // update listview when new device is found
                 if (e.NewItems == null)
@@ -77,6 +79,7 @@ namespace SelneVio.Android
                     mAdapter.NotifyDataSetChanged();
                 }
             };
+            allEasyConnectDevices.CollectionChanged += devicesChangedHandler;
             // Shows the spinner and starts the first scan at once, without waiting for a pull.
             refresher.Refreshing = true;
             HandleRefresh(this, EventArgs.Empty);
@@ -118,6 +121,16 @@ namespace SelneVio.Android
         public override void OnBackPressed()
         {
             Finish();
+        }
+
+        protected override void OnDestroy()
+        {
+            if (devicesChangedHandler != null)
+            {
+                Singleton<BLECommunication>.Instance.allEasyConnectDevices.CollectionChanged -= devicesChangedHandler;
+                devicesChangedHandler = null;
+            }
+            base.OnDestroy();
         }
 
         /// <summary>
