@@ -19,6 +19,8 @@ namespace Android.OS
 
         public ICollection<string> KeySet() => values.Keys.ToList();
 
+        public bool ContainsKey(string key) => values.ContainsKey(key);
+
         public void PutString(string key, string value) => Put(key, value);
         public void PutInt(string key, int value) => Put(key, value);
         public void PutBoolean(string key, bool value) => Put(key, value);

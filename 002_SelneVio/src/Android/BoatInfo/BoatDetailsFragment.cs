@@ -111,10 +111,13 @@ namespace SelneVio.Android.BoatInfo
 
             if (savedInstanceState != null)
             {
-                // GetInt returns 0 when the key is missing, which happens when no type was chosen
-                // before the save. The value is then cast as if a type had been picked.
-                _selectedInstallationType = (InstallationType)savedInstanceState.GetInt(InstallationTypeKey);
-                IsTwin = _selectedInstallationType == InstallationType.TwinNonEVC ? true : false;
+                // The key is missing when no type was chosen before the save; the type then stays
+                // unset and the stored boat's default is kept.
+                if (savedInstanceState.ContainsKey(InstallationTypeKey))
+                {
+                    _selectedInstallationType = (InstallationType)savedInstanceState.GetInt(InstallationTypeKey);
+                    IsTwin = _selectedInstallationType == InstallationType.TwinNonEVC ? true : false;
+                }
                 _selectedBoatName = savedInstanceState.GetString(BoatNameKey);
                 _selectedDongleIdPort = savedInstanceState.GetString(DongleIdPortKey);
                 _selectedDonglePinPort = savedInstanceState.GetString(DonglePinPortKey);
@@ -297,8 +300,8 @@ namespace SelneVio.Android.BoatInfo
         }
         private bool CheckLocationPermissions()
         {
-            // Below API 24 (Android 7.0) no runtime check is done here.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt < 24)
+            // Below API 23 (Android 6.0) no runtime check is done here.
+            if ((int)global::Android.OS.Build.VERSION.SdkInt < 23)
             {
                 return true;
             }
@@ -307,14 +310,13 @@ namespace SelneVio.Android.BoatInfo
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, global::Android.Content.PM.Permission[] grantResults)
         {
-            if (requestCode == RequestLocationId)
+            if (requestCode == RequestLocationId && grantResults.Length > 0)
             {
                 // The name is inverted: this is true when Android will not show the rationale any
                 // more, which after a denial means "don't ask again" was chosen. Only then does
                 // the dialog pointing to app settings appear.
                 bool showRationale = !ShouldShowRequestPermissionRationale(global::Android.Manifest.Permission.AccessFineLocation);
-                // grantResults can be empty if the request was cancelled, and index 0 would then
-                // throw.
+                // grantResults is empty if the request was cancelled; that case is skipped above.
                 if (grantResults[0] == global::Android.Content.PM.Permission.Granted) {
                     // Runs the click again, which now passes the permission check and opens the
                     // picker.
