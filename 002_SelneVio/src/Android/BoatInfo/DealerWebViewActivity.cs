@@ -7,7 +7,6 @@ using Android.Webkit;
 using Android.Widget;
 using Plugin.Settings.Abstractions;
 using Uri = Android.Net.Uri;
-using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 
 namespace SelneVio.Android.BoatInfo
@@ -24,7 +23,7 @@ namespace SelneVio.Android.BoatInfo
             SetContentView(Resource.Layout.activityWebView);
 
             // Support T3 Toolbar Config.
-            var t3Toolbar = FindViewById<Toolbar>(Resource.Id.t3Toolbar);
+            var t3Toolbar = FindViewById<global::Android.Support.V7.Widget.Toolbar>(Resource.Id.t3Toolbar);
             SetSupportActionBar(t3Toolbar);
             SupportActionBar.SetDisplayShowTitleEnabled(false);
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
