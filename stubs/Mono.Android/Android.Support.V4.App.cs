@@ -63,6 +63,8 @@ namespace Android.Support.V4.App
 
         public bool IsDetached { get; internal set; }
 
+        public bool IsResumed => State == FragmentState.Resumed;
+
         public bool IsVisible => IsAdded && View != null && View.IsShown;
 
         public bool HasOptionsMenu { get; set; }

@@ -69,7 +69,10 @@ namespace SelneVio.Android.CaptainView.CaptainDashboard
             set
             {
                 base.UserVisibleHint = value;
-                StartPresenter(value);
+                if (IsResumed)
+                {
+                    StartPresenter(value);
+                }
             }
         }
 
@@ -107,9 +110,9 @@ namespace SelneVio.Android.CaptainView.CaptainDashboard
             {
                 if (!fragment.IsAddedToActivity())
                 {
-                    // This returns from the whole method. Children after the first unattached one
-                    // are neither resumed nor paused.
-                    return;
+                    // An unattached child is skipped; the children after it are still resumed or
+                    // paused.
+                    continue;
                 }
                 if (start)
                 {
