@@ -123,31 +123,34 @@ namespace SelneVio.Android.CaptainView.CaptainMap
                 _presenter?.OnStop();
             }
 
+            PopupMessageActivity.ReloadMapFragmentForActiveJourneyHasChanged -= ReloadMapFragmentForActiveJourneyHasChanged;
+
             // Child fragments can only be reached once this fragment is attached; the presenter
             // call above still runs either way.
             if (!IsAdded)
             {
                 return;
             }
+
+            if (start)
+            {
+                PopupMessageActivity.ReloadMapFragmentForActiveJourneyHasChanged += ReloadMapFragmentForActiveJourneyHasChanged;
+            }
             
             foreach (var fragment in ChildFragmentManager.Fragments.OfType<IChildFragment>())
             {
                 if (!fragment.IsAddedToActivity())
                 {
-                    // This leaves the whole loop, so any child after the first unattached one is
-                    // neither resumed nor paused.
-                    return;
+                    // An unattached child is skipped; the children after it are still resumed or
+                    // paused.
+                    continue;
                 }
                 if (start)
                 {
-                    // The reload handler is attached once per attached child, so with several
-                    // children it fires several times.
-                    PopupMessageActivity.ReloadMapFragmentForActiveJourneyHasChanged += ReloadMapFragmentForActiveJourneyHasChanged;
                     fragment.OnResumeFromParent();
                 }
                 else
                 {
-                    PopupMessageActivity.ReloadMapFragmentForActiveJourneyHasChanged -= ReloadMapFragmentForActiveJourneyHasChanged;
                     fragment.OnPauseFromParent();
                 }
             }
