@@ -276,6 +276,8 @@ namespace Android.Support.V7.Widget
     /// <summary>A list whose rows are the view holders its adapter creates and binds.</summary>
     public partial class RecyclerView : Android.Views.ViewGroup
     {
+        public const int NoPosition = -1;
+
         Adapter adapter;
         readonly List<ViewHolder> holders = new List<ViewHolder>();
 

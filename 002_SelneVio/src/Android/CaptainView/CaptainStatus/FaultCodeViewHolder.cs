@@ -70,12 +70,17 @@ namespace SelneVio.Android.CaptainView.CaptainStatus
         }
 
         /// <summary>
-        /// AdapterPosition can be NO_POSITION (-1) while the row is being removed or rebound, which
-        /// the presenter then uses as a list index.
+        /// AdapterPosition can be NO_POSITION (-1) while the row is being removed or rebound; such
+        /// clicks are not passed to the presenter.
         /// </summary>
         private void OnRowClick()
         {
-            _presenter?.OnFaultCodeClick(AdapterPosition);
+            var position = AdapterPosition;
+            if (position == RecyclerView.NoPosition)
+            {
+                return;
+            }
+            _presenter?.OnFaultCodeClick(position);
         }
     }
 }
