@@ -29,10 +29,16 @@ namespace Android.Animation
             IsStarted = true;
             Looper.MainLooper.Enqueue(() =>
             {
-                Run();
+                if (IsStarted)
+                {
+                    Run();
+                }
                 IsStarted = false;
             });
         }
+
+        /// <summary>Stops an animation that has not run yet.</summary>
+        public virtual void Cancel() => IsStarted = false;
 
         protected virtual void Run()
         {

@@ -41,6 +41,8 @@ namespace SelneVio.Android.CompassView
 
         private int _realPosition;
 
+        private ValueAnimator _animation;
+
         public CompassView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
@@ -260,7 +262,14 @@ namespace SelneVio.Android.CompassView
 
             // The animation runs from 0 to the increment; for example, an increment of -10 scrolls
             // ten one-degree slots to the left over one second.
+            if (_animation != null)
+            {
+                _animation.Update -= Animator_Update;
+                _animation.Cancel();
+            }
+
             var animation = ValueAnimator.OfFloat(0, increment);
+            _animation = animation;
             animation.SetDuration(1000);
             animation.SetInterpolator(new DecelerateInterpolator());
             animation.Update += Animator_Update;
