@@ -58,7 +58,8 @@ namespace SelneVio.Android.CompassView
             {
                 // Only the compass dial is hidden here; the needle keeps the visibility set by the
                 // heading setting.
-                _compassView.Visibility = _viewShouldBeInvisible ? ViewStates.Invisible : ViewStates.Visible;
+                _compassView.Visibility = !_isEnabled ? ViewStates.Gone
+                    : _viewShouldBeInvisible ? ViewStates.Invisible : ViewStates.Visible;
             });
         }
 
