@@ -60,8 +60,8 @@ namespace SelneVio.Android
         }
 
         /// <summary>
-        /// Handlers are removed in OnStop but added in OnCreate. After the activity returns from
-        /// the background it no longer receives updates until it is recreated.
+        /// Handlers are removed in OnStop and added again in OnRestart, so updates resume when
+        /// the activity returns from the background.
         /// </summary>
         protected override void OnStop()
         {
@@ -70,6 +70,13 @@ namespace SelneVio.Android
             // updating a view that is no longer shown.
             Singleton<BLECommunication>.Instance.SignalsWereUpdated -= Instance_UuidCharacteristicValueWasUpdated;
             Singleton<BLECommunication>.Instance.StateMachineChanged -= Instance_BLECommunicationStatusChanged;
+        }
+
+        protected override void OnRestart()
+        {
+            base.OnRestart();
+            Singleton<BLECommunication>.Instance.SignalsWereUpdated += Instance_UuidCharacteristicValueWasUpdated;
+            Singleton<BLECommunication>.Instance.StateMachineChanged += Instance_BLECommunicationStatusChanged;
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)
