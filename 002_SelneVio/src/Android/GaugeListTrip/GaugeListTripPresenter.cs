@@ -15,6 +15,7 @@ namespace SelneVio.Android.GaugeListTrip
     {
         IView view;
         private Dictionary<TripComputerContentType, List<int>> _indexForType = new Dictionary<TripComputerContentType, List<int>>();
+        private readonly object _indexLock = new object();
 
         public GaugeListTripPresenter(IView view)
         {
@@ -65,25 +66,28 @@ namespace SelneVio.Android.GaugeListTrip
 
         public void SetGaugeType(int listPosition, TripComputerContentType type)
         {
-            // A slot is in at most one type's list; it is removed from its old type before being
-            // added to the new one.
-            foreach (var key in _indexForType.Keys)
+            lock (_indexLock)
             {
-                if (_indexForType[key].Contains(listPosition))
+                // A slot is in at most one type's list; it is removed from its old type before being
+                // added to the new one.
+                foreach (var key in _indexForType.Keys)
                 {
-                    _indexForType[key].Remove(listPosition);
+                    if (_indexForType[key].Contains(listPosition))
+                    {
+                        _indexForType[key].Remove(listPosition);
+                    }
                 }
-            }
 
-            // Empty lists are left in the dictionary, so later loops still visit types no slot
-            // shows.
-            if (_indexForType.ContainsKey(type))
-            {
-                _indexForType[type].Add(listPosition);
-            }
-            else
-            {
-                _indexForType.Add(type, new List<int>() { listPosition });
+                // Empty lists are left in the dictionary, so later loops still visit types no slot
+                // shows.
+                if (_indexForType.ContainsKey(type))
+                {
+                    _indexForType[type].Add(listPosition);
+                }
+                else
+                {
+                    _indexForType.Add(type, new List<int>() { listPosition });
+                }
             }
 
             // Saved first so the menu, which reads the setting, shows the new choice as disabled
@@ -180,8 +184,13 @@ namespace SelneVio.Android.GaugeListTrip
             var valueString = UnitsRepresentation.GetTripComputerValueFor(type, portVal, starboardVal);
             // The value string is built even for types no slot shows; nothing is sent to the view
             // in that case.
-            if (!_indexForType.ContainsKey(type)) return;
-            foreach (var position in _indexForType[type])
+            int[] positions;
+            lock (_indexLock)
+            {
+                if (!_indexForType.ContainsKey(type)) return;
+                positions = _indexForType[type].ToArray();
+            }
+            foreach (var position in positions)
             {
                 view.SetTextValue(position, valueString);
             }
