@@ -130,6 +130,7 @@ namespace SelneVio.Android.GaugeTextView
             // Saved before the presenter switches, so a recreated tile comes back with the new
             // type.
             UserSettings.SetGaugeContentTypeForGaugePosition(type, _gaugePosition);
+            _gaugeType = type;
             _presenter.SetGaugeType(type);
         }
         public override void OnStart()
