@@ -92,7 +92,7 @@ namespace SelneVio.Android.GaugeTextView
             // redrawn.
             if (e.UpdatedSignals==null)
             {
-                updateTextValue(_monitoredSignal, _needlePos);
+                if (_monitoredSignal != null) updateTextValue(_monitoredSignal, _needlePos);
                 if (_monitoredSignalStarboard != null) updateTextValue(_monitoredSignalStarboard, NeedlePosition.Starboard);
                 return;
             }
