@@ -48,8 +48,8 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
         }
 
         /// <summary>
-        /// async void: exceptions are not returned to the caller. The view is checked before the
-        /// await but not after it.
+        /// async void: exceptions are not returned to the caller. The view is checked both before
+        /// and after the await.
         /// </summary>
         private async void PopulateJourney() {
             if (!_view.IsAddedToActivity()) {
@@ -58,7 +58,7 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
             else {
                 _journey = await Singleton<DatabaseController>.Instance.GetLatestJourneyWithPositionLogAsync(UserSettings.ActiveBoat?.ID);
 
-                if (_journey == null) {
+                if (_journey == null || !_view.IsAddedToActivity()) {
                     return;
                 }
                 else {
