@@ -97,6 +97,7 @@ namespace SelneVio.Android.HomeView.HomeJourney
                 // so the selection list keeps matching the rows on screen.
                 if (_editingMode || _merging)
                 {
+                    _updateDelayHasPassed = true;
                     return;
                 }
 
