@@ -129,9 +129,18 @@ namespace Android.Provider
         {
             public static partial class Media
             {
-                /// <summary>The image file the URI names, as a bitmap of its size.</summary>
-                public static Android.Graphics.Bitmap GetBitmap(Android.Content.ContentResolver cr, Android.Net.Uri url) =>
-                    Android.Graphics.BitmapFactory.DecodeFile(url.LocalPath);
+                /// <summary>The image file the URI names, as a bitmap of its size; Java's IOException when it can't be read.</summary>
+                public static Android.Graphics.Bitmap GetBitmap(Android.Content.ContentResolver cr, Android.Net.Uri url)
+                {
+                    try
+                    {
+                        return Android.Graphics.BitmapFactory.DecodeFile(url.LocalPath);
+                    }
+                    catch (System.IO.IOException e)
+                    {
+                        throw new Java.IO.IOException(e.Message);
+                    }
+                }
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Java.IO.File: a path on this machine's file system.
+// Stand-in for Mono.Android's Java.IO: File, a path on this machine's file system, and IOException.
 using System;
 using System.IO;
 
@@ -50,5 +50,12 @@ namespace Java.IO
         }
 
         public override string ToString() => Path;
+    }
+
+    public partial class IOException : Java.Lang.Throwable
+    {
+        public IOException(string message) : base(message)
+        {
+        }
     }
 }

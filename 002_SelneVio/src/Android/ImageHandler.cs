@@ -39,6 +39,8 @@ namespace SelneVio.Android
             }
             catch (System.IO.IOException) {
             }
+            catch (Java.IO.IOException) {
+            }
             if (bytes == null)
             {
                 return;
