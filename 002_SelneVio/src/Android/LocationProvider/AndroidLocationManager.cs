@@ -138,7 +138,7 @@ namespace SelneVio.Android.LocationProvider
 		/// <returns><c>true</c>, if location permissions is granted, <c>false</c> otherwise.</returns>
 		private bool CheckLocationPermissions(LocationPermissionEventArgs.Request request)
 		{
-			if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.N) // only ask what is necessary
+			if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.M) // only ask what is necessary
 			{
 				return true;
 			}
@@ -207,7 +207,7 @@ namespace SelneVio.Android.LocationProvider
 			}
 
 			// Stop the service
-			if (AndroidLocationManager.Current.LocationService != null)
+			if (LocationServiceConnection?.Binder != null && AndroidLocationManager.Current.LocationService != null)
 			{
 				log.Debug("Stopping the LocationService");
 				AndroidLocationManager.Current.LocationService.StopSelf();
