@@ -388,7 +388,7 @@ namespace SelneVio.Android.MapView
                     .Tilt(0)
                     .Build();
 
-                _map.MoveCamera(CameraUpdateFactory.NewCameraPosition(cameraPosition));
+                _map?.MoveCamera(CameraUpdateFactory.NewCameraPosition(cameraPosition));
             });
         }
         public void CenterOnCoordinateAnimated(LatLng coordinate)
@@ -402,7 +402,7 @@ namespace SelneVio.Android.MapView
                     .Tilt(0)
                     .Build();
 
-                _map.AnimateCamera(CameraUpdateFactory.NewCameraPosition(cameraPosition));
+                _map?.AnimateCamera(CameraUpdateFactory.NewCameraPosition(cameraPosition));
             });
         }
         public void HideMap(bool hide)
