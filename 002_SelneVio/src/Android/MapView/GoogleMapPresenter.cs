@@ -116,6 +116,10 @@ namespace SelneVio.Android.MapView
             }
 
             _latLngCoordinatesActiveJourney = await CreateLatLngCoordinates(activeJourneyCoordinates);
+            if (_latLngCoordinatesActiveJourney.Count < 1)
+            {
+                return;
+            }
             // Separate copy, because the live list is appended to by realtime updates while the
             // active list must stay as loaded.
             _latLngCoordinatesLiveJourney = _latLngCoordinatesActiveJourney.ToList();
@@ -135,7 +139,8 @@ namespace SelneVio.Android.MapView
                 if ((_mapMode == GoogleMapFragment.MapMode.InteractiveWithMarker || _mapMode == GoogleMapFragment.MapMode.CaptainDashboard) &&
                     Singleton<DatabaseController>.Instance.GetOngoingJourney == null)
                 {
-                    _googleMapFragment.SetBoatPosition(_lastCoordinate, false);
+                    await UpdateLastCoordinate();
+                    _googleMapFragment.SetBoatPosition(_lastCoordinate ?? _latLngCoordinatesActiveJourney.Last(), false);
                 }
                 else
                 {
@@ -162,7 +167,11 @@ namespace SelneVio.Android.MapView
             _journey = await Singleton<DatabaseController>.Instance.GetLatestJourneyWithPositionLogAsync(UserSettings.ActiveBoat.ID);
             if (_journey == null)
             {
-                ShowBoatPositionOnMap();
+                await UpdateLastCoordinate();
+                if (_lastCoordinate != null)
+                {
+                    SetMarkerPosition();
+                }
                 return;
             }
 
@@ -213,10 +222,7 @@ namespace SelneVio.Android.MapView
                 }
             });
 
-            // Set here as well as in PopulateSingleJourney, so OnMapLoaded may draw as soon as
-            // conversion finishes.
-            _dataSetReady = true;
-
+            // The ready flag is set by PopulateSingleJourney once the list and polyline are assigned.
             return latLngCoordinates;
         }
 
