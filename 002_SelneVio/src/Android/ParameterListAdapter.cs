@@ -95,9 +95,9 @@ namespace SelneVio.Android
 
         public void Clear()
         {
-            // The header positions in sectionHeader are kept, so sections added after Clear can
-            // make old positions still render as headers.
+            // The header positions in sectionHeader are cleared along with the data.
             data = new List<Parameter>();
+            sectionHeader.Clear();
         }
 
         public void AddItem(Parameter parameter)
