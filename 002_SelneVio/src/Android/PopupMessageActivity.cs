@@ -191,7 +191,7 @@ namespace SelneVio.Android
                 ShowPopUp(connectionStatus.Title, connectionStatus.Message, false);
             }
 
-            if (!connectionStatus.NeedsOnTouchListener)
+            if (!connectionStatus.NeedsOnTouchListener || _popupWindow == null)
             {
                 return;
             }
