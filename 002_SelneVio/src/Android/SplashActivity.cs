@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -49,6 +50,7 @@ namespace SelneVio.Android
             // itself. Otherwise it waits for a button press.
             if (UserSettings.DontShowDisclaimer)
             {
+                _startupCts = new CancellationTokenSource();
                 var task = new Task(SimulateStartup);
                 task.Start();
             }
@@ -82,18 +84,44 @@ namespace SelneVio.Android
         protected override void OnResume()
         {
             base.OnResume();
+            if (_startupCts != null && _startupCts.IsCancellationRequested)
+            {
+                _startupCts = new CancellationTokenSource();
+                new Task(SimulateStartup).Start();
+            }
+        }
 
+        protected override void OnPause()
+        {
+            _startupCts?.Cancel();
+            base.OnPause();
         }
 
         /// <summary>
-        /// Holds the splash for 1.5 seconds. It runs on a worker task, so StartMainActivity is
-        /// called off the UI thread.
+        /// Holds the splash for 1.5 seconds. It runs on a worker task, and StartMainActivity is
+        /// posted to the UI thread unless the screen was paused meanwhile.
         /// </summary>
         async void SimulateStartup()
         {
-            await Task.Delay(1500);
-            StartMainActivity();
+            var cts = _startupCts;
+            try
+            {
+                await Task.Delay(1500, cts.Token);
+            }
+            catch (OperationCanceledException)
+            {
+                return;
+            }
+            RunOnUiThread(() =>
+            {
+                if (!cts.IsCancellationRequested)
+                {
+                    StartMainActivity();
+                }
+            });
         }
+
+        private CancellationTokenSource _startupCts;
 
         private Button _okDisclaimerBtn;
         private Button _neverShowButton;
