@@ -283,11 +283,13 @@ namespace SelneVio.Platform.OAD
 
             var oadControlResponse = await SendSetImageCountToOADControl();
             log.Debug($"oadControlResponse: {oadControlResponse}");
+            if (oadControlResponse != OADReturnValue.OAD_SUCCESS)
+                throw new Exception($"oadControlResponse: {oadControlResponse}");
 
             var startOadResponse = await SendStartOADToImageControl();
             log.Debug($"startOadResponse: {startOadResponse}");
             // The block loop only runs when the device accepts the start request and asks for
-            // block 0. Otherwise the code goes straight to the enable step.
+            // block 0. Otherwise the download fails.
             if (startOadResponse.OADBlockWriteSuccess && startOadResponse.BlockNumber == 0)
             {
                 // The device decides which block comes next. The index is taken from each
@@ -353,9 +355,15 @@ namespace SelneVio.Platform.OAD
                     }
                 }
             }
-            // Sent even when the block loop was skipped. Its return value is only logged.
+            else
+            {
+                throw new Exception($"startOadResponse: {startOadResponse}");
+            }
+            // Sent only after the block loop has finished. A failing return value ends the download.
             var imageControlResponse = await SendEnableOADImageToImageControl();
             log.Debug($"imageControlResponse: {imageControlResponse}");
+            if (imageControlResponse != OADReturnValue.OAD_SUCCESS)
+                throw new Exception($"imageControlResponse: {imageControlResponse}");
             OADProgress = 1.0f;
         }
 
