@@ -50,8 +50,8 @@ namespace SelneVio.Shared
 
         }
         /// <summary>
-        /// Returns false for a null characteristic or a lost connection. Otherwise it returns true
-        /// even when the write threw, because the exception is only logged.
+        /// Returns false for a null characteristic, a lost connection or a write that threw.
+        /// Otherwise it returns true.
         /// </summary>
         public async Task<bool> WriteCharacteristicWithTimeout(ICharacteristic characteristic, byte[] request, int timeout = 2000)
         {
@@ -67,6 +67,7 @@ namespace SelneVio.Shared
             }
 
             bool isWorking = true;
+            bool writeSucceeded = true;
 
             // The write is posted to the Android main looper, and this method polls a flag every
             // 50 ms until the posted lambda has finished, keeping the lock held for the whole
@@ -77,6 +78,7 @@ namespace SelneVio.Shared
                     await characteristic.WriteAsync(request);
                 } catch (Exception ex) {
                     log.Debug(ex.StackTrace);
+                    writeSucceeded = false;
                 }
 
                 isWorking = false;
@@ -87,7 +89,7 @@ namespace SelneVio.Shared
                 await Task.Delay(50);
             }
             MutexLock.Release();
-            return true;
+            return writeSucceeded;
 
         }
         public async Task StartUpdates(ICharacteristic characteristic)
