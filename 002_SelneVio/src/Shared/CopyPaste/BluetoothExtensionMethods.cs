@@ -52,8 +52,8 @@ namespace SelneVio.Shared.CopyPaste
         }
 
         /// <summary>
-        /// Returns true once the write attempt has finished, even when the write threw; only a null
-        /// characteristic gives false.
+        /// Returns true once the write attempt has finished without throwing; a null characteristic
+        /// or a failed write gives false.
         /// </summary>
         public async Task<bool> WriteCharacteristicWithTimeout(ICharacteristic characteristic, byte[] request, int timeout = 2000)
         {
@@ -63,6 +63,7 @@ namespace SelneVio.Shared.CopyPaste
             }
             await MutexLock.WaitAsync().ConfigureAwait(false);            
             bool isWorking = true;
+            bool succeeded = true;
             var handler = new Handler(Looper.MainLooper);
             // The write is started on the Android main looper, and this method polls every 50 ms
             // until that posted work clears the flag.
@@ -74,6 +75,7 @@ namespace SelneVio.Shared.CopyPaste
                 }
                 catch (Exception e)
                 {
+                    succeeded = false;
                     log.Debug(e.StackTrace);
                 }                
                 // Must run on every path, since the polling loop and the held lock wait for it.
@@ -85,7 +87,7 @@ namespace SelneVio.Shared.CopyPaste
                 await Task.Delay(50);
             }
             MutexLock.Release();
-            return true;
+            return succeeded;
         }
 
         /// <summary>
