@@ -116,9 +116,8 @@ namespace SelneVio.Shared
                     if (currentState == DrivelineState.None)
                         return DrivelineState.TwinNone;
 
-                    // A current state of Twin keeps the previous variant, so TwinPort does not
-                    // return to Twin here.
-                    return previousState;
+                    // A current state of Twin returns to plain Twin, whichever variant came before.
+                    return currentState;
 
             }
             return currentState;
