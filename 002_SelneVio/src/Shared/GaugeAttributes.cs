@@ -308,9 +308,21 @@ namespace SelneVio.Shared
 
         public override int GetHashCode()
         {
-            // The arrays contribute reference hashes while == compares their contents, so two
-            // equal instances can hash differently.
-            return this._type.GetHashCode() ^ this._contentType.GetHashCode() ^ this._style.GetHashCode() ^ this._index.GetHashCode() ^ this._needleStyles.GetHashCode() ^ this._values.GetHashCode() ^ this._unit.GetHashCode() ^ this._drivelineState.GetHashCode();
+            // The arrays contribute hashes of their contents, matching how == compares them.
+            return this._type.GetHashCode() ^ this._contentType.GetHashCode() ^ this._style.GetHashCode() ^ this._index.GetHashCode() ^ SequenceHash(this._needleStyles) ^ SequenceHash(this._values) ^ this._unit.GetHashCode() ^ this._drivelineState.GetHashCode();
+        }
+
+        private static int SequenceHash<T>(T[] items)
+        {
+            unchecked
+            {
+                int hash = 17;
+                foreach (var item in items)
+                {
+                    hash = hash * 31 + (item == null ? 0 : item.GetHashCode());
+                }
+                return hash;
+            }
         }
 
         public static bool operator ==(GaugeAttributes lhs, GaugeAttributes rhs)
