@@ -40,6 +40,11 @@ namespace SelneVio.Shared.Parameters
 				// Also catches an index past the end of the stored bytes.
 				return null;
 			}
+			catch (ArgumentOutOfRangeException)
+			{
+				// StringLength exceeds the number of stored bytes.
+				return null;
+			}
 		}
 	}
 }
