@@ -37,6 +37,7 @@ namespace SelneVio.Shared.Parameters
 
 		private FaultCodeParameterMessage lastReceivedOfflineFaultCode;
 		private int lastMultiframeIndex;
+		private ParameterGroup lastRequestedParameterGroup;
 
 		private int _retryCount;
 
@@ -307,14 +308,21 @@ namespace SelneVio.Shared.Parameters
 							}
 							_retryCount++;
 
+							if (lastRequestedParameterGroup != null)
+							{
+								lastRequestedParameterGroup.SetUpdateRequested(dongle.drivelineSide, true);
+								shouldGetUpdatedEVCAbout = true;
+							}
+
 							stateMachine = ParameterHandlerStateMachine.SyncingParameters;
 						}
 					}
 					else if (characteristicRequest != null && characteristicResponse != null)
 					{
-                        // On leaving the ready wait, the "then sync" variant starts a sync; any
-                        // other state settles into waiting for a request.
-                        if (stateMachine == ParameterHandlerStateMachine.WaitingForDongleParametersToBeReadyAndThenGotoWaitingForSyncRequest)
+                        // Leaving either ready wait starts a sync of what is flagged; any other
+                        // state settles into waiting for a request.
+                        if (stateMachine == ParameterHandlerStateMachine.WaitingForDongleParametersToBeReadyAndThenGotoWaitingForSyncRequest ||
+                            stateMachine == ParameterHandlerStateMachine.WaitingForDongleParametersToBeReadyAndThenGotoSyncingParameters)
                         {
                             stateMachine = ParameterHandlerStateMachine.SyncingParameters;
                         }
@@ -353,6 +361,7 @@ namespace SelneVio.Shared.Parameters
 			// SyncingParameters so the loop sends the next request on its next pass.
 			stateMachine = ParameterHandlerStateMachine.SyncingParameters;
 			_retryCount = 0;
+			lastRequestedParameterGroup = null;
 
 			byte[] data = e.Characteristic.Value;
 			log.Debug("Characteristic_ValueUpdated: " + BitConverter.ToString(data));
@@ -418,7 +427,7 @@ namespace SelneVio.Shared.Parameters
 				}
 				lastReceivedOfflineFaultCode = new FaultCodeParameterMessage(b, drivelineSource);
 			}
-			else if (b[1] == 1)
+			else if (b[1] == 1 && lastReceivedOfflineFaultCode != null)
 			{
 				// Frame 1 completes the message built from frame 0. The event is raised only if
 				// the joined message reports itself valid.
@@ -447,6 +456,7 @@ namespace SelneVio.Shared.Parameters
 				{
 					paramGroup = Singleton<ParametersDatabase>.Instance.ParameterGroups[nextParameterGroupListIndex];
 					paramGroup.SetUpdateRequested(dongle.drivelineSide, false);
+					lastRequestedParameterGroup = paramGroup;
 					// Group request layout: family, then group index. The group's flag is cleared
 					// as soon as the request is built, not when its response arrives.
 					byte[] paramRequest = new byte[2] { (byte)paramGroup.Family, (byte)paramGroup.GroupIndex };
