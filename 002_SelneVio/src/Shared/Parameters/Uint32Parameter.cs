@@ -33,6 +33,10 @@ namespace SelneVio.Shared.Parameters
             {
                 return null;
             }
+            catch (ArgumentException)
+            {
+                return null;
+            }
         }
     }
 }
