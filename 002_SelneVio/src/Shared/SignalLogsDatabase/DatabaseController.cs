@@ -814,9 +814,8 @@ namespace SelneVio.Shared.SignalLogsDatabase
 
             journey.PositionLogs = positionLog;
 
-            // The list is never null here, so a journey with no positions is still returned, with
-            // an empty list.
-            return journey.PositionLogs == null ? null : journey;
+            // A journey with no positions is not returned.
+            return journey.PositionLogs == null || journey.PositionLogs.Count == 0 ? null : journey;
         }
         public async System.Threading.Tasks.Task<PositionLog> GetLatestPositionLogOfVesselAsync(string boatId)
         {
