@@ -31,13 +31,14 @@ namespace SelneVio.Shared
                     return;
                 }
 
-                // Throws KeyNotFoundException for an unknown UUID, which the catch below does not
-                // handle.
+                // Throws KeyNotFoundException for an unknown UUID, which the catch below handles,
+                // leaving the list null.
                 UpdatedSignals = Singleton<SignalDatabase>.Instance.SignalUuidDictionary[uuid];
             }
 
             // hide an occasional index out of range exception
             catch (IndexOutOfRangeException) { }
+            catch (KeyNotFoundException) { }
         }
     }
 }
