@@ -77,9 +77,14 @@ namespace SelneVio.Android.HomeView.HomeStatus
 
         private void OnRowClick()
         {
-            // AdapterPosition is NoPosition (-1) while the row is being removed, and indexing the
-            // list with it throws.
-            _presenter?.OnFaultCodeClick(AdapterPosition);
+            // AdapterPosition is NoPosition (-1) while the row is being removed; such clicks are
+            // not passed to the presenter.
+            var position = AdapterPosition;
+            if (position == RecyclerView.NoPosition)
+            {
+                return;
+            }
+            _presenter?.OnFaultCodeClick(position);
         }
     }
 }
