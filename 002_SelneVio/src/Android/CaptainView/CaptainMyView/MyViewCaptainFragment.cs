@@ -67,9 +67,8 @@ namespace SelneVio.Android.CaptainView.CaptainMyView
 
             foreach (var childFragment in ChildFragmentManager.Fragments.OfType<IChildFragment>())
             {
-                // Stops at the first child not yet attached, so later children are not notified
-                // either.
-                if (!childFragment.IsAddedToActivity()) return;
+                // A child not yet attached is skipped; later children are still notified.
+                if (!childFragment.IsAddedToActivity()) continue;
                 if (start)
                     childFragment.OnResumeFromParent();
                 else
