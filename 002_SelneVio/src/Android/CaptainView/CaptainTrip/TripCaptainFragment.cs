@@ -81,9 +81,8 @@ namespace SelneVio.Android.CaptainView.CaptainTrip
             if ( !IsAdded ) return;
             foreach (var fragments in ChildFragmentManager.Fragments.OfType<IChildFragment>())
             {
-                // Returns instead of continuing, so one detached child stops the remaining
-                // children from being updated.
-                if ( !fragments.IsAddedToActivity() ) return;
+                // A detached child is skipped; the remaining children are still updated.
+                if ( !fragments.IsAddedToActivity() ) continue;
 
                 if (start)
                 {
