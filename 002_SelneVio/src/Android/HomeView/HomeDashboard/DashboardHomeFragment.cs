@@ -125,9 +125,8 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
                 return;
 
             foreach (var childFragment in ChildFragmentManager.Fragments.OfType<IChildFragment>()) {
-                // Stops at the first child that is not attached, so the children after it are
-                // skipped.
-                if (!childFragment.IsAddedToActivity()) return;
+                // A child that is not attached is skipped; the children after it are still reached.
+                if (!childFragment.IsAddedToActivity()) continue;
                 if (start)
                     childFragment.OnResumeFromParent();
                 else
