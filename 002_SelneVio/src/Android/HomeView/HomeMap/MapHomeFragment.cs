@@ -50,7 +50,7 @@ namespace SelneVio.Android.HomeView.HomeMap {
             // The presenter is started once for each attached IChildFragment, so it does not run
             // at all if there is no such child.
             foreach (var childFragment in ChildFragmentManager.Fragments.OfType<IChildFragment>()) {
-                if (!childFragment.IsAddedToActivity()) return;
+                if (!childFragment.IsAddedToActivity()) continue;
                 if (start) {
                     _presenter?.OnStart();
                     childFragment.OnResumeFromParent();
