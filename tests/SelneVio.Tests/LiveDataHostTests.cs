@@ -28,13 +28,14 @@ namespace SelneVio.Tests
                 Phone.Run(AddVessel(0, "wait 4000", "screen", "menu itemOverallMeasurementSystem", "dialog Imperial", "wait 1000",
                     "heading 90.5", "wait 1000", "location 54.3 11.2 120.5", "menu itemCompassVsGpsHeading", "dialog GPS heading", "wait 500",
                     "row recyclerView 0", "menu gauge_type_fuel", "menu navigation_actionbar_captain_trip", "row listTrip 0", "menu menu_fuelused",
-                    "menu itemSpeedMeasurementSystem", "dialog mph", "menu navigation_actionbar_captain_my_view", "menu itemDebugger", "wait 1000"));
+                    "menu itemSpeedMeasurementSystem", "dialog mph", "menu navigation_actionbar_captain_my_view", "menu itemDebugger", "wait 1000",
+                    "start DealerWebViewActivity", "back", "wait 1000"));
                 Phone.Copy(PhoneRestarted);
                 PhoneRestarted.Run("tap ok_disclaimer_btn", "menu navigation_actionbar_captain_trip", "wait 5000");
 
                 Tablet.Run(AddVessel(0, "wait 4000", "screen", "menu navigation_actionbar_captain_my_view", "wait 1500",
                     "tap bg", "menu gauge_popup_engine_speed", "tap gauge_background", "menu action_gauge_type_batery",
-                    "menu navigation_actionbar_captain_trip", "wait 1000", "tap gauge_textview_content", "menu gauge_type_menu_trip"));
+                    "menu itemDebugger", "back", "menu navigation_actionbar_captain_trip", "wait 1000", "tap gauge_textview_content", "menu gauge_type_menu_trip"));
                 Tablet.Copy(TabletRestarted);
                 // Stored choices the popups did not make: a rudder in a small gauge, engine speed in a text tile.
                 var preferences = Path.Combine(TabletRestarted.Data, "files", "Documents", ".settings", "preferences.json");
@@ -98,6 +99,11 @@ namespace SelneVio.Tests
             Assert.Contains("stateMachine: Connected", debug);
             Assert.Contains("OilPressure: 232 kPa", debug);
             Assert.Contains("CurrentDepth: 15.00 m", debug);
+            // Back from a screen that covered it, the debug screen follows the values again.
+            string DebugRpm(string screen) => Regex.Match(screen, "EngineSpeed: (\\d+) rpm").Groups[1].Value;
+            var returned = DebugRpm(phone.ScreenAfter("back"));
+            Assert.NotEqual("", returned);
+            Assert.NotEqual(returned, DebugRpm(phone.ScreenAfter("wait 1000", 4)));
         }
 
         [Fact]
@@ -153,6 +159,8 @@ namespace SelneVio.Tests
 
             Assert.Contains("largeGauge0 FrameLayout\nbg ImageView", sessions.Tablet.ScreenAfter("menu gauge_popup_engine_speed"));
             Assert.Contains("gauge_unit_text TextView \"Voltage\"", sessions.Tablet.ScreenAfter("menu action_gauge_type_batery"));
+            // Back from another screen, the tile keeps the type just chosen.
+            Assert.Contains("gauge_unit_text TextView \"Voltage\"", sessions.Tablet.ScreenAfter("back"));
             Assert.Contains("gauge_textview_header TextView \"Trip distance\"\ngauge_textview_text TextView \"540\"", sessions.Tablet.ScreenAfter("menu gauge_type_menu_trip"));
         }
 
