@@ -113,21 +113,21 @@ namespace AndroidHost
             Activity.Launch(new Intent(application, launcher));
         }
 
-        /// <summary>The app's project folder (002_SelneVio), found above the host's own folder or the current one.</summary>
+        /// <summary>The app's project folder (SelneVio), found above the host's own folder or the current one.</summary>
         static string FindProject()
         {
             foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
             {
                 for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
                 {
-                    var project = Path.Combine(dir.FullName, "002_SelneVio");
+                    var project = Path.Combine(dir.FullName, "SelneVio");
                     if (Directory.Exists(Path.Combine(project, "Resources")))
                     {
                         return project;
                     }
                 }
             }
-            throw new DirectoryNotFoundException("002_SelneVio/Resources not found above " + AppContext.BaseDirectory);
+            throw new DirectoryNotFoundException("SelneVio/Resources not found above " + AppContext.BaseDirectory);
         }
 
         /// <summary>Runs the UI queue for a while, then until it is empty.</summary>

@@ -17,17 +17,17 @@ namespace SelneVio.Tests
             ["BLE_DONGLES"] = "00000000-0000-0000-0000-000000000000=NMEA2000 EASY CONNECT;00000000-0000-0000-0000-a0b1c2d3e4f5=NMEA2000 EASY CONNECT",
         };
 
-        /// <summary>The app's resources (002_SelneVio/Resources), found above the tests' folder.</summary>
+        /// <summary>The app's resources (SelneVio/Resources), found above the tests' folder.</summary>
         public static string Resources { get; } = FindResources();
 
         static string FindResources()
         {
             var root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "002_SelneVio", "Resources")))
+            while (!Directory.Exists(Path.Combine(root, "SelneVio", "Resources")))
             {
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             }
-            return Path.Combine(root, "002_SelneVio", "Resources");
+            return Path.Combine(root, "SelneVio", "Resources");
         }
 
         /// <summary>First use: past the disclaimer, a vessel with that name, the dongle of that list row and the given entries, then Done.</summary>
