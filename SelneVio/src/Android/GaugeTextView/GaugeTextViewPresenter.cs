@@ -103,7 +103,7 @@ namespace SelneVio.Android.GaugeTextView
                 // the field shows "--" instead.
                 if (_monitoredSignalStarboard.SignalValue != null)
                 {
-                    //NWE-460: force update to draw twin
+                    //force update to draw twin
 
                     _installation = EngineInstallation.Twin;
                     _view.SetGaugeType(_contentType, _installation);

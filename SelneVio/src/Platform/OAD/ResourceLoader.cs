@@ -1,4 +1,4 @@
-// The project's loader of embedded resources (missing from the first commit; OADBinaryReader calls it):
+// The project's loader of embedded resources, which OADBinaryReader calls:
 // the bytes of the resource of an assembly whose name is, or ends with, the file name asked for.
 using System;
 using System.IO;
