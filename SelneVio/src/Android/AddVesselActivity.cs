@@ -452,7 +452,7 @@ namespace SelneVio.Android
             // Focus is cleared first, so the field does not bring the keyboard back.
             view.ClearFocus();
             var imm = (InputMethodManager)GetSystemService(InputMethodService);
-            imm.HideSoftInputFromWindow(view.WindowToken, 0);
+            imm.HideSoftInputFromWindow(view.WindowToken, HideSoftInputFlags.None);
         }
     }
 }

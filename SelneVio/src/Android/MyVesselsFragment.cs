@@ -161,7 +161,7 @@ namespace SelneVio.Android
 
         private void OnAddVesselClick(object sender, EventArgs args)
         {
-            ((MainActivity)Activity).NavigateToView(Resource.Id.itemAddVessel, 5);
+            ((MainActivity)Activity).NavigateToView(Resource.Id.itemAddVessel, MainActivity.AddVesselRequest);
         }
 
         /// <summary>

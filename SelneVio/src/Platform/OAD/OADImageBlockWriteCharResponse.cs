@@ -62,7 +62,7 @@ namespace SelneVio.Platform.OAD
             get
             {
                 // A return value of 0 counts as success.
-                if (ValidResponse && (int)ReturnValue == 0)
+                if (ValidResponse && ReturnValue == OADReturnValue.OAD_SUCCESS)
                 {
                     return true;
                 }

@@ -37,8 +37,8 @@ namespace SelneVio.Android.BoatInfo.EVCAbout
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			// Falls back to 1 when the argument is missing.
-			index = (ParameterDatabaseHelper.ParameterIndex)(Arguments.GetInt(INDEX, 1));
+			// Falls back to Port when the argument is missing.
+			index = (ParameterDatabaseHelper.ParameterIndex)(Arguments.GetInt(INDEX, (int)ParameterDatabaseHelper.ParameterIndex.Port));
 			var view = inflater.Inflate(Resource.Layout.fragment_parameter_list, container, false);
 
 			List<ParameterData> parametersNameList = ParameterDatabaseHelper.FetchParametersFor(index);

@@ -166,7 +166,7 @@ namespace SelneVio.Android.CaptainView.CaptainStatus
                 var serializedFault = JsonConvert.SerializeObject(faultCode);
                 var bundle = new Bundle();
                 // DetailedStatusActivity reads the fault back from this key as JSON.
-                bundle.PutString("key_fault", serializedFault);
+                bundle.PutString(DetailedStatusActivity.KeyFaultCode, serializedFault);
                 intent.PutExtras(bundle);
                 StartActivity(intent);
             });

@@ -126,7 +126,7 @@ namespace SelneVio.Android.HomeView.HomeStatus
 
             var serializedFaultCode = Newtonsoft.Json.JsonConvert.SerializeObject(faultCode);
             var bundle = new Bundle();
-            bundle.PutString("key_fault", serializedFaultCode);
+            bundle.PutString(DetailedStatusActivity.KeyFaultCode, serializedFaultCode);
             intent.PutExtras(bundle);
 
             // Posted to the UI thread because this can be called from presenter code.

@@ -51,7 +51,7 @@ namespace SelneVio.Android.HomeView.HomeJourney.JourneyDetails
             
             // The journey arrives as a JSON string; the presenter deserializes it and the map
             // fragment receives the same string.
-            _journeySerialized = Intent.GetStringExtra("journey_details_key");
+            _journeySerialized = Intent.GetStringExtra(JourneyHomeFragment.JourneyDetailsKey);
 
             _toolbar = FindViewById<Toolbar>(Resource.Id.journey_details_toolbar);
             SetSupportActionBar(_toolbar);
@@ -295,7 +295,7 @@ namespace SelneVio.Android.HomeView.HomeJourney.JourneyDetails
         public override void OnBackPressed()
         {
             Intent returnIntent = new Intent();
-            returnIntent.PutExtra("saved_journey_name_key", _savedJourneyName);
+            returnIntent.PutExtra(JourneyHomeFragment.SavedJourneyNameKey, _savedJourneyName);
             SetResult(_nameHasBeenSaved ? Result.Ok : Result.Canceled, returnIntent);
             Finish();
         }
