@@ -36,8 +36,7 @@ namespace SelneVio.Android
         /// </summary>
         public static NavigationType GetNavigationType(int viewId)
         {
-            var resourceId = viewId;
-            switch (resourceId)
+            switch (viewId)
             {
                 // The drawer item and the pages of its bottom bar; a page is named by its bar item.
                 case Resource.Id.itemCaptain:
@@ -112,9 +111,7 @@ namespace SelneVio.Android
         /// </summary>
         private static int GetHomeNavigationBottomBarNavItem(int fragmentId)
         {
-            var resourceId = fragmentId;
-
-            switch (resourceId)
+            switch (fragmentId)
             {
                 // The drawer item opens the first page.
                 case Resource.Id.itemHome:
@@ -124,7 +121,7 @@ namespace SelneVio.Android
                 case Resource.Id.navigation_actionbar_map:
                 case Resource.Id.navigation_actionbar_journey:
                 case Resource.Id.navigation_actionbar_status:
-                    return resourceId;
+                    return fragmentId;
                 default:
                     throw new NotImplementedException();
             }
@@ -135,9 +132,7 @@ namespace SelneVio.Android
         /// </summary>
         private static int GetCaptainNavigationBottomBarNavItem(int fragmentId)
         {
-            var resourceId = fragmentId;
-
-            switch (resourceId)
+            switch (fragmentId)
             {
                 // The drawer item opens the first page: the dashboard on a tablet, My view on a phone.
                 case Resource.Id.itemCaptain:
@@ -147,7 +142,7 @@ namespace SelneVio.Android
                 case Resource.Id.navigation_actionbar_captain_map:
                 case Resource.Id.navigation_actionbar_captain_trip:
                 case Resource.Id.navigation_actionbar_captain_status:
-                    return resourceId;
+                    return fragmentId;
                 default:
                     throw new NotImplementedException();
             }
@@ -171,14 +166,13 @@ namespace SelneVio.Android
 
         private static int GetHomeFragmentId(int navigationBarId)
         {
-            var resourceId = navigationBarId;
-            switch (resourceId)
+            switch (navigationBarId)
             {
                 case Resource.Id.navigation_actionbar_dashboard:
                 case Resource.Id.navigation_actionbar_map:
                 case Resource.Id.navigation_actionbar_journey:
                 case Resource.Id.navigation_actionbar_status:
-                    return resourceId;
+                    return navigationBarId;
                 default:
                     throw new NotImplementedException();
             }
@@ -186,15 +180,14 @@ namespace SelneVio.Android
 
         private static int GetCaptainFragmentId(int navigationBarId)
         {
-            var resourceId = navigationBarId;
-            switch (resourceId)
+            switch (navigationBarId)
             {
                 case Resource.Id.navigation_actionbar_captain_dashboard:
                 case Resource.Id.navigation_actionbar_captain_my_view:
                 case Resource.Id.navigation_actionbar_captain_map:
                 case Resource.Id.navigation_actionbar_captain_trip:
                 case Resource.Id.navigation_actionbar_captain_status:
-                    return resourceId;
+                    return navigationBarId;
                 default:
                     throw new NotImplementedException();
             }

@@ -55,7 +55,7 @@ namespace SelneVio.Shared
                 }
                 else
                 {
-                    previousState = (DrivelineState?)null;
+                    previousState = null;
                 }
             }
             // With no history the raw state is used as is.

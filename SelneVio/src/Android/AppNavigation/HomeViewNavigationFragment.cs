@@ -22,7 +22,7 @@ namespace SelneVio.Android.AppNavigation
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{	
 			var view = inflater.Inflate(Resource.Layout.frame_layout_dashboard_home, container, false);
-			var title = ((global::Android.App.Activity)Activity).FindViewById<TextView>(Resource.Id.toolBarTitle);
+			var title = Activity.FindViewById<TextView>(Resource.Id.toolBarTitle);
 			title.Text = GetString(Resource.String.home_view);
 
 			var pagerAdapter = new NavigationPagerAdapter(ChildFragmentManager, Navigator.NavigationType.Home);

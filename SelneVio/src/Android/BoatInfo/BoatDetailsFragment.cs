@@ -586,7 +586,7 @@ namespace SelneVio.Android.BoatInfo
 
                 // Rows are inflated without a parent, so layout parameters on the row's root are
                 // not applied.
-                View paramView = ((global::Android.App.Activity)Activity).LayoutInflater.Inflate(Resource.Layout.BoatDetailsListItem, null);
+                View paramView = Activity.LayoutInflater.Inflate(Resource.Layout.BoatDetailsListItem, null);
                 paramView.FindViewById<TextView>(Resource.Id.paramDescriptionBoatDetails).Text = paramName;
                 paramView.FindViewById<TextView>(Resource.Id.paramValueBoatDetails).Text = paramValue;
                 _boatDetailsListLinearLayout.AddView(paramView);

@@ -112,9 +112,8 @@ namespace SelneVio.Android.GaugeList
 					// A null event, as in OnStart, SetGaugeType and unit changes, forces every
 					// gauge to refresh. Otherwise only gauges whose signals changed are updated.
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.EngineSpeedPort) || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.EngineSpeedStarboard)) {
-							int type = (int)GaugeContentType.EngineSpeed;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.EngineSpeed,
 								ConvertValue (GaugeContentType.EngineSpeed, Singleton<SignalDatabase>.Instance.EngineSpeedPort.SignalValue),
 								ConvertValue (GaugeContentType.EngineSpeed, Singleton<SignalDatabase>.Instance.EngineSpeedStarboard.SignalValue)
 							);
@@ -123,36 +122,32 @@ namespace SelneVio.Android.GaugeList
 					// The check uses the BoatSpeedVessel signal, but the value is read from
 					// SignalAbstractionsNative.
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.BoatSpeedVessel)) {
-						int type = (int)GaugeContentType.Speed;
 						DelegateValue (
-							(GaugeContentType) type,
+							GaugeContentType.Speed,
 							ConvertValue (GaugeContentType.Speed, Singleton<SignalAbstractionsNative>.Instance.BoatSpeedVesselSignalValue),
 							null
 						);
 					}
 
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.EngineCoolantTemperaturePort) || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.EngineCoolantTemperatureStarboard)) {
-							int type = (int)GaugeContentType.CoolantTemperature;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.CoolantTemperature,
 								ConvertValue (GaugeContentType.CoolantTemperature, Singleton<SignalDatabase>.Instance.EngineCoolantTemperaturePort.SignalValue),
 								ConvertValue (GaugeContentType.CoolantTemperature, Singleton<SignalDatabase>.Instance.EngineCoolantTemperatureStarboard.SignalValue)
 							);
 					}
 
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.FuelLevelPort) || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.FuelLevelStarboard)) {
-							int type = (int)GaugeContentType.Fuel;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.Fuel,
 								ConvertValue (GaugeContentType.Fuel, Singleton<SignalDatabase>.Instance.FuelLevelPort.SignalValue),
 								ConvertValue (GaugeContentType.Fuel, Singleton<SignalDatabase>.Instance.FuelLevelStarboard.SignalValue)
 							);
 					}
 
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.EngineOilPressurePort) || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.EngineOilPressureStarboard)) {
-							int type = (int)GaugeContentType.OilPressure;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.OilPressure,
 								ConvertValue (GaugeContentType.OilPressure, Singleton<SignalDatabase>.Instance.EngineOilPressurePort.SignalValue),
 								ConvertValue (GaugeContentType.OilPressure, Singleton<SignalDatabase>.Instance.EngineOilPressureStarboard.SignalValue)
 							);
@@ -161,45 +156,40 @@ namespace SelneVio.Android.GaugeList
 					// Single-value gauges pass null as starboard, which the row shows as one
 					// centred value.
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.RudderAngleAbsCombined)) {
-							int type = (int) GaugeContentType.RudderAngle;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.RudderAngle,
 								ConvertValue (GaugeContentType.RudderAngle, Singleton<SignalDatabase>.Instance.RudderAngleAbsCombined.SignalValue),
 								null
 							);
 					}
 
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.BatteryVoltagePort) || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.BatteryVoltageStarboard)) {
-							int type = (int) GaugeContentType.Voltage;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.Voltage,
 								ConvertValue (GaugeContentType.Voltage, Singleton<SignalDatabase>.Instance.BatteryVoltagePort.SignalValue),
 								ConvertValue (GaugeContentType.Voltage, Singleton<SignalDatabase>.Instance.BatteryVoltageStarboard.SignalValue)
 							);
 					}
 
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.PowerTrimAnglePort) || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.PowerTrimAngleStarboard)) {
-							int type = (int) GaugeContentType.PowerTrim;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.PowerTrim,
 								ConvertValue (GaugeContentType.PowerTrim, Singleton<SignalDatabase>.Instance.PowerTrimAnglePort.SignalValue),
 								ConvertValue (GaugeContentType.PowerTrim, Singleton<SignalDatabase>.Instance.PowerTrimAngleStarboard.SignalValue)
 							);
 					}
 
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.PowerTrimRelPort) || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.PowerTrimRelStarboard)) {
-							int type = (int) GaugeContentType.PowerTrimRelative;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.PowerTrimRelative,
 								ConvertValue (GaugeContentType.PowerTrimRelative, Singleton<SignalDatabase>.Instance.PowerTrimRelPort.SignalValue),
 								ConvertValue (GaugeContentType.PowerTrimRelative, Singleton<SignalDatabase>.Instance.PowerTrimRelStarboard.SignalValue)
 							);
 					}
 
 					if (e?.UpdatedSignals == null || e.UpdatedSignals.Contains (Singleton<SignalDatabase>.Instance.CurrentDepthVessel)) {
-							int type = (int) GaugeContentType.Depth;
 							DelegateValue (
-								(GaugeContentType) type,
+								GaugeContentType.Depth,
 								ConvertValue (GaugeContentType.Depth, Singleton<SignalDatabase>.Instance.CurrentDepthVessel.SignalValue),
 								null
 							);

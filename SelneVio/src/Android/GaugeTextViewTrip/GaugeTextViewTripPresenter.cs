@@ -125,10 +125,9 @@ namespace SelneVio.Android.GaugeTextViewTrip
         {
             if ( !_view.IsAddedToActivity() ) return;
 
-            TripComputerContentType type = _contentType;
             // Both engines' values are always passed; the formatter decides how to combine them
             // for a Single readout.
-            String text = UnitsRepresentation.GetTripComputerValueFor(type, (float?)_monitoredSignal?.SignalValue, (float?)_monitoredSignalStarboard?.SignalValue );
+            String text = UnitsRepresentation.GetTripComputerValueFor(_contentType, (float?)_monitoredSignal?.SignalValue, (float?)_monitoredSignalStarboard?.SignalValue );
             
             _view.SetTextValue(_needlePos, text);
         }

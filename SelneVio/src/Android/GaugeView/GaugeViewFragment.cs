@@ -153,19 +153,18 @@ namespace SelneVio.Android.GaugeView
 
 		public void RestartFragment(GaugeContentType type)
 		{
-			var gaugeViewFragment = this;
 			var bundle = new Bundle();
 			bundle.PutInt("segments", (int)_segments);
 			bundle.PutInt("position", (int)_gaugePosition);
 			bundle.PutBoolean("isStatic", _isStatic);
 			bundle.PutInt("type", (int) type);
-			gaugeViewFragment.Arguments = bundle;
+			Arguments = bundle;
 			_presenter?.OnStop();
 			_presenter = null;
 			
 			FragmentManager.BeginTransaction()
-				.Detach(gaugeViewFragment)
-				.Attach(gaugeViewFragment)
+				.Detach(this)
+				.Attach(this)
 				.Commit();
 			
 			_gaugeTypeChanged = true;
@@ -345,7 +344,6 @@ namespace SelneVio.Android.GaugeView
 
     	private void ClearDictionaries()
 		{
-			var gaugeViewFragment = this;
 			_previousNeedleValueUpdated = new Dictionary<NeedlePosition, bool>(new Dictionary<NeedlePosition, bool>
 			{
 				{
@@ -362,7 +360,7 @@ namespace SelneVio.Android.GaugeView
 				}
 			});
 
-			gaugeViewFragment._lastNeedlevalueDict = new Dictionary<NeedlePosition, float>();
+			_lastNeedlevalueDict = new Dictionary<NeedlePosition, float>();
 			_lastTextValueDict = new Dictionary<NeedlePosition, string>();
 		}
 
@@ -685,7 +683,7 @@ namespace SelneVio.Android.GaugeView
 			
 			foreach (var value in values)
 			{
-				ShowTextValue(value.Key, value.Value ?? value.Value);
+				ShowTextValue(value.Key, value.Value);
 			}
 		}
 		
@@ -791,7 +789,7 @@ namespace SelneVio.Android.GaugeView
 			string valueText = string.Empty;
 			if (IsAdded)
 			{
-				valueText = value == null ? GetString(Resource.String.placeholder_no_value) : value.ToString();
+				valueText = value == null ? GetString(Resource.String.placeholder_no_value) : value;
 			}
 
 			switch (engine)

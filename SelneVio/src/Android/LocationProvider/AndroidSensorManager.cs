@@ -127,7 +127,7 @@ namespace SelneVio.Android.LocationProvider
 
 		private static double RadianToDegree(double angle)
 		{
-			return (double)(angle * (180.0 / System.Math.PI));
+			return angle * (180.0 / System.Math.PI);
 		}
 
 		/// <summary>

@@ -272,8 +272,7 @@ namespace SelneVio.Platform.OAD
 
             // The device reports the block size, and every GetBlock call below slices the image
             // with it.
-            var blockSize = await GetOADBlockSize();
-            BlockSize = blockSize;
+            BlockSize = await GetOADBlockSize();
             log.Debug($"blockSize: {BlockSize}");
 
             var imgIdentityResponse = await SendImageIdentity(image.imageIdentityPayload);
@@ -341,7 +340,7 @@ namespace SelneVio.Platform.OAD
                         triesOnCurrentBlock = 0;
                         // Called once per acknowledged block, so the interval it measures covers
                         // one block round trip.
-                        UpdateTimeExpectation(CurrentBlockIndex, (int)image.NumberOfBlocks, (int)BlockSize);
+                        UpdateTimeExpectation(CurrentBlockIndex, image.NumberOfBlocks, (int)BlockSize);
                     }
                     else
                     {
@@ -382,9 +381,7 @@ namespace SelneVio.Platform.OAD
                 throw new Exception("characteristic == null, GetServicesAndCharacteristics was not successfull.");
             }
             var val = await Singleton<BluetoothExtensionMethods>.Instance.ReadCharacteristicWithTimeout(characteristic, 2000);
-            byte[] bytes = val;
-            var result = Encoding.ASCII.GetString(bytes);
-            return result;
+            return Encoding.ASCII.GetString(val);
         }
 
         /// <summary>

@@ -815,30 +815,30 @@ namespace SelneVio.Shared.MockupDevices
         /// </summary>
         private async Task RunSimulation()
         {
-            Task t0 = AverageFuelEconomySimulation();
-            Task t1 = AverageFuelRateSimulation();
-            Task t2 = BatteryVoltageSimulation();
-            Task t3 = BoatSpeedSimulation();
-            Task t4 = CurrentDepthSimulation();
-            Task t5 = DistanceToEmptySimulation();
-            Task t6 = DongleStatusSimulation();
-            Task t7 = EngineCoolantTemperatureSimulation();
-            Task t8 = EngineHoursSimulation();
-            Task t9 = EngineOilPressureSimulation();
-            Task t10 = EngineSpeedSimulation();
-            Task t11 = FuelEconomySimulation();
-            Task t12 = FuelLevelSimulation();
-            Task t13 = FuelRateSimulation();
-            Task t14 = FuelUsedSimulation();
-            Task t15 = HeadingSimulation();
-            Task t16 = PositionWGS84Simulation();
-            Task t17 = PowerTrimAngleSimulation();
-            Task t18 = PowerTrimRelSimulation();
-            Task t19 = RudderAngleAbsSimulation();
-            Task t20 = RudderAngleRelSimulation();
-            Task t21 = StdDevResolutionSimulation();
-            Task t22 = TimeToEmptyFuelSimulation();
-            Task t23 = TripDistanceSimulation();
+            _ = AverageFuelEconomySimulation();
+            _ = AverageFuelRateSimulation();
+            _ = BatteryVoltageSimulation();
+            _ = BoatSpeedSimulation();
+            _ = CurrentDepthSimulation();
+            _ = DistanceToEmptySimulation();
+            _ = DongleStatusSimulation();
+            _ = EngineCoolantTemperatureSimulation();
+            _ = EngineHoursSimulation();
+            _ = EngineOilPressureSimulation();
+            _ = EngineSpeedSimulation();
+            _ = FuelEconomySimulation();
+            _ = FuelLevelSimulation();
+            _ = FuelRateSimulation();
+            _ = FuelUsedSimulation();
+            _ = HeadingSimulation();
+            _ = PositionWGS84Simulation();
+            _ = PowerTrimAngleSimulation();
+            _ = PowerTrimRelSimulation();
+            _ = RudderAngleAbsSimulation();
+            _ = RudderAngleRelSimulation();
+            _ = StdDevResolutionSimulation();
+            _ = TimeToEmptyFuelSimulation();
+            _ = TripDistanceSimulation();
         }
     }
 }

@@ -198,8 +198,7 @@ namespace SelneVio.Shared.Parameters
 				{
 					DateTime now = DateTime.Now;
 					DateTime? timeOfConnection = Singleton<BLECommunication>.Instance.TimeOfConnection;
-					var timespan = (now - timeOfConnection);
-					timeSpanSinceConnection = timespan;
+					timeSpanSinceConnection = now - timeOfConnection;
 				}
 
 				if (dongle.stateMachine != BLECommunication.BLEHandlerStates.Connected)

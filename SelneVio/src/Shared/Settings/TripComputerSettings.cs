@@ -41,30 +41,28 @@ namespace SelneVio.Shared.Settings {
 				switch (TripComputerContentType)
 				{
 					case TripComputerContentType.AverageFuelEconomy:
-						// The cast is a no-op since the loop variable is already a
-						// TripComputerContentType.
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.AverageFuelEconomy] = (TripComputerContentType)TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.AverageFuelEconomy] = TripComputerContentType;
 						break;
 					case TripComputerContentType.DistanceToEmpty:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.DistanceToEmpty] = (TripComputerContentType)TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.DistanceToEmpty] = TripComputerContentType;
 						break;
 					case TripComputerContentType.FuelEconomy:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelEconomy] = (TripComputerContentType)TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelEconomy] = TripComputerContentType;
 						break;
 					case TripComputerContentType.TimeToEmpty:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.TimeToEmpty] = (TripComputerContentType)TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.TimeToEmpty] = TripComputerContentType;
 						break;
 					case TripComputerContentType.TripDistance:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.TripDistance] = (TripComputerContentType)TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.TripDistance] = TripComputerContentType;
 						break;
 					case TripComputerContentType.FuelUsed:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelUsed] = (TripComputerContentType)TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelUsed] = TripComputerContentType;
 						break;
 					case TripComputerContentType.FuelRate:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelRate] = (TripComputerContentType)TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelRate] = TripComputerContentType;
 						break;
 					case TripComputerContentType.AverageFuelRate:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.AverageFuelRate] = (TripComputerContentType)TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.AverageFuelRate] = TripComputerContentType;
 						break;
 				}
 			};

@@ -804,8 +804,7 @@ namespace SelneVio.Shared.Settings
         {
             get
             {
-                var preferenceOverallMeasurementSystem = PreferenceOverallMeasurementSystem;
-                switch (preferenceOverallMeasurementSystem)
+                switch (PreferenceOverallMeasurementSystem)
                 {
                     case OverallMeasurementSystem.Imperial:
                         return SelneVio.Shared.Units.UnitsRepresentation.Unit.GallonsPerHour;
@@ -841,8 +840,7 @@ namespace SelneVio.Shared.Settings
         {
             get
             {
-                var preferenceOverallMeasurementSystem = PreferenceOverallMeasurementSystem;
-                switch (preferenceOverallMeasurementSystem)
+                switch (PreferenceOverallMeasurementSystem)
                 {
                     case OverallMeasurementSystem.Imperial:
                         return SelneVio.Shared.Units.UnitsRepresentation.Unit.Feet;
@@ -859,8 +857,7 @@ namespace SelneVio.Shared.Settings
         {
             get
             {
-                var preferenceOverallMeasurementSystem = PreferenceOverallMeasurementSystem;
-                switch (preferenceOverallMeasurementSystem)
+                switch (PreferenceOverallMeasurementSystem)
                 {
                     case OverallMeasurementSystem.Imperial:
                         return SelneVio.Shared.Units.UnitsRepresentation.Unit.Gallons;

@@ -295,7 +295,7 @@ namespace SelneVio.Shared.SignalLogsDatabase
 
             try
             {
-                lastInsertedPositionLog = logEntry as PositionLog;
+                lastInsertedPositionLog = logEntry;
                 int result = await database.InsertAsync(logEntry);
                 if (result != -1)
                 {
@@ -378,10 +378,8 @@ namespace SelneVio.Shared.SignalLogsDatabase
             //save logs
             // One after the other: two transactions at once on the connection break each other's
             // savepoints.
-            var positionLogsUpdate = database.UpdateAllAsync(positionLogs);
-            await positionLogsUpdate;
-            var signalLogsUpdate = database.UpdateAllAsync(signalLogs);
-            await signalLogsUpdate;
+            await database.UpdateAllAsync(positionLogs);
+            await database.UpdateAllAsync(signalLogs);
 
             //update start time, to fit the logs
             if (mergingFrom.StartTime < mergingInto.StartTime)

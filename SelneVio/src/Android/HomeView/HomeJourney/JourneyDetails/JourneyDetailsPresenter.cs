@@ -43,13 +43,12 @@ namespace SelneVio.Android.HomeView.HomeJourney.JourneyDetails
             var journeyCoordinates = await Singleton<DatabaseController>.Instance.GetCoordinatesToJourney(_journey.ID);
             
             //Business logic
-            var coordinateList = journeyCoordinates;
             // A journey with no end is treated as ongoing, so its total time is measured up to
             // now.
             var endOrNow = _journey.EndTime ?? DateTime.Now;
 
             var totalTime = GetElapsedTime(_journey.StartTime, endOrNow);
-            var distanceInKm = Coordinate.CalculateDistance(coordinateList.ToArray());
+            var distanceInKm = Coordinate.CalculateDistance(journeyCoordinates.ToArray());
             var convertedDistanceToSetting = UnitsRepresentation.GetConvertedDistance(distanceInKm, UserSettings.PreferenceDistanceUnit);
             // F0 rounds to a whole number, so 12.6 is shown as "13" followed by the unit.
             var formattedDistanceString = $"{convertedDistanceToSetting:F0} {UserSettings.PreferenceDistanceUnit}";
