@@ -45,22 +45,22 @@ namespace SelneVio.Platform.FaultCodes
             {
                 case DTC_Format.ISO_15031:
                     {
-                        faultCodeInfo = FaultCodeTexts.GetISO15031FaultCodeInfoAsync((Node)ISO_ECU_id, ISO_DTC);
+                        faultCodeInfo = FaultCodeTexts.GetISO15031FaultCodeInfo((Node)ISO_ECU_id, ISO_DTC);
                         break;
                     }
                 case DTC_Format.J1587_CPAC:
                     {
-                        faultCodeInfo = FaultCodeTexts.GetJ1587FaultCodeInfoAsync(J1587_MID, J1587_DiagCodeNr, J1587_FMI);
+                        faultCodeInfo = FaultCodeTexts.GetJ1587FaultCodeInfo(J1587_MID, J1587_DiagCodeNr, J1587_FMI);
                         break;
                     }
                 case DTC_Format.J1939:
                     {
-                        faultCodeInfo = FaultCodeTexts.GetJ1939FaultCodeInfoAsync(J1939_SPN, J1939_FMI);
+                        faultCodeInfo = FaultCodeTexts.GetJ1939FaultCodeInfo(J1939_SPN, J1939_FMI);
                         break;
                     }
                 case DTC_Format.DM1:
                     {
-                        faultCodeInfo = FaultCodeTexts.GetDM1FaultCodeInfoAsync(DM1_SPN, DM1_FMI);
+                        faultCodeInfo = FaultCodeTexts.GetDM1FaultCodeInfo(DM1_SPN, DM1_FMI);
                         break;
                     }
                 default:

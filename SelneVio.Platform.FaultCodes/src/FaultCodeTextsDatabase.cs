@@ -64,10 +64,10 @@ namespace SelneVio.Platform.FaultCodes
         /// </summary>
         public System.Threading.Tasks.Task<int> DeleteAllAsync<T>()
         {
-            var sqlAlterColumn =
+            var sqlDeleteAll =
                         string.Format("delete from \"{0}\"",
                                     nameof(FaultCodeInfo));
-            return database.ExecuteAsync(sqlAlterColumn);
+            return database.ExecuteAsync(sqlDeleteAll);
 
         }
 

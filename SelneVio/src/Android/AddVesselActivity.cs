@@ -246,10 +246,9 @@ namespace SelneVio.Android
         {
             if (dialog is AlertDialog alertDialog)
             {
-                // The positive (open settings) button is fetched, despite the variable name, and
-                // coloured green.
-                Button buttonNeutral = alertDialog.GetButton((int)DialogButtonType.Positive);
-                buttonNeutral.SetTextColor(Color.Rgb(0, 136, 0));
+                // The positive (open settings) button is coloured green.
+                Button positiveButton = alertDialog.GetButton((int)DialogButtonType.Positive);
+                positiveButton.SetTextColor(Color.Rgb(0, 136, 0));
             }
         }
 

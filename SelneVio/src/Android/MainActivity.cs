@@ -696,8 +696,8 @@ namespace SelneVio.Android
                 menu.Menu.Add(1, i, i, UserSettings.AvailableOverallMeasurementSystems[i].ToString());
             }
 
-            var activeSpeedMeasureSystem = UserSettings.PreferenceOverallMeasurementSystem;            
-            menu.Menu.GetItem(UserSettings.AvailableOverallMeasurementSystems.IndexOf(activeSpeedMeasureSystem)).SetEnabled(false);
+            var activeOverallMeasurementSystem = UserSettings.PreferenceOverallMeasurementSystem;            
+            menu.Menu.GetItem(UserSettings.AvailableOverallMeasurementSystems.IndexOf(activeOverallMeasurementSystem)).SetEnabled(false);
 
             menu.MenuItemClick += (s1, arg1) =>
             {

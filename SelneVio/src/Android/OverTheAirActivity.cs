@@ -268,7 +268,7 @@ namespace SelneVio.Android
         /// <summary>
         /// Asks before leaving during an update; confirming disconnects first and then leaves.
         /// </summary>
-        private void ShowBackPressedWarningWhileUpdatingDongleAsync()
+        private void ShowBackPressedWarningWhileUpdatingDongle()
         {
             RunOnUiThread(() =>
             {
@@ -313,7 +313,7 @@ namespace SelneVio.Android
             // first.
             if (_currentOtaState == OADState.Updating)
             {
-                ShowBackPressedWarningWhileUpdatingDongleAsync();
+                ShowBackPressedWarningWhileUpdatingDongle();
             }
             else
             {

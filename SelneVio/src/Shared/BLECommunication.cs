@@ -145,10 +145,10 @@ namespace SelneVio.Shared
             {
                 // The build fingerprint is used to detect an emulator. A null fingerprint counts
                 // as real hardware.
-                String abi = Build.Fingerprint;
-                if (abi != null)
+                String fingerprint = Build.Fingerprint;
+                if (fingerprint != null)
                 {
-                    return abi.Contains("vbox") || abi.Contains("generic");
+                    return fingerprint.Contains("vbox") || fingerprint.Contains("generic");
                 }
                 else
                     return false;

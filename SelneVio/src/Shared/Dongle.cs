@@ -454,8 +454,8 @@ namespace SelneVio.Shared
 				// For a real dongle the method returns right after setting BondState; reading
 				// services is started by the BondState setter on Bonded, or later by the bond
 				// broadcast receiver once pairing finishes.
-				var ActiveBonded = (BluetoothDevice)this.ActiveDevice.NativeDevice;
-					switch (ActiveBonded.BondState)
+				var nativeDevice = (BluetoothDevice)this.ActiveDevice.NativeDevice;
+					switch (nativeDevice.BondState)
 					{
 						case Bond.Bonded:
 						    this.BondState = DeviceBondState.Bonded;
@@ -470,7 +470,7 @@ namespace SelneVio.Shared
 						case Bond.None:
 						    this.BondState = DeviceBondState.NotBonded;
                             log.Error("CREATE BOND");                            
-                            ActiveBonded.CreateBond();
+                            nativeDevice.CreateBond();
                             break;
 					}
                     return;
@@ -617,8 +617,8 @@ namespace SelneVio.Shared
 			this.availableSignalCharacteristicsUuidMap.Clear();
 			this.subscribedCharacteristics.Clear();
 			var availableSignalCharacteristicsTask = this.signalReaderService.GetCharacteristicsAsync();
-			var delayTask = await Task.WhenAny(new Task[] { availableSignalCharacteristicsTask, Task.Delay(5000) });
-			if (delayTask == availableSignalCharacteristicsTask)
+			var finishedTask = await Task.WhenAny(new Task[] { availableSignalCharacteristicsTask, Task.Delay(5000) });
+			if (finishedTask == availableSignalCharacteristicsTask)
 			{
 				try
 				{
@@ -696,8 +696,8 @@ namespace SelneVio.Shared
 		{
 			log.Debug("UpdateDongleSoftwareVersion");
             var getServiceTask = this.ActiveDevice.GetServiceAsync(Guid.Parse(OverTheAirDownloader.DeviceInfoServiceUuid));
-            var delayTask = await Task.WhenAny(new Task[] { getServiceTask, Task.Delay(5000) });
-            if (delayTask == getServiceTask)
+            var finishedTask = await Task.WhenAny(new Task[] { getServiceTask, Task.Delay(5000) });
+            if (finishedTask == getServiceTask)
 			{
                 var service = await getServiceTask;
                 var getCharacteristicTask = service.GetCharacteristicAsync(Guid.Parse(OverTheAirDownloader.SoftwareRevisionStringUuid));
@@ -854,22 +854,22 @@ namespace SelneVio.Shared
                     }
                 }
 
-                var signalIDs = Singleton<SignalDatabase>.Instance.SignalUuidDictionary[uuid];
+                var uuidSignals = Singleton<SignalDatabase>.Instance.SignalUuidDictionary[uuid];
 
-                foreach (var signalID in signalIDs)
+                foreach (var signal in uuidSignals)
                 {
-                    if (Singleton<DatabaseController>.Instance.CharacteristicUuidsToLog.Contains(signalID.characteristicUuid) == false)
+                    if (Singleton<DatabaseController>.Instance.CharacteristicUuidsToLog.Contains(signal.characteristicUuid) == false)
                         continue;
 
                     // Engine speed signals on this characteristic are never written to the signal
                     // log.
-                    if (signalID.name == "EngineSpeedPortCenter" || signalID.name == "EngineSpeedStarboardCenter")
+                    if (signal.name == "EngineSpeedPortCenter" || signal.name == "EngineSpeedStarboardCenter")
                     {
                         continue;
                     }
 
                     // THIS SHOULD NOT BE AWAITED
-                    _ = Singleton<DatabaseController>.Instance.SaveSignalLog(signalID);
+                    _ = Singleton<DatabaseController>.Instance.SaveSignalLog(signal);
                 }
 
                 if (uuid == "fb3d80b0-605e-408c-95d9-3cfdad60d82f")

@@ -15,20 +15,18 @@ namespace SelneVio.Shared
         public static double KilometresToLatitudeDegrees(double kms)
         {
             double earthRadius = 6371; //in kms
-            // Despite its name, this value converts radians to degrees, which is what the formula
-            // needs.
-            double degreesToRadians = (180 / Math.PI);
-            return (kms / earthRadius) * degreesToRadians;
+            double radiansToDegrees = (180 / Math.PI);
+            return (kms / earthRadius) * radiansToDegrees;
         }
 
         public static double KilometresToLongitudeDegrees(double kms, double atLatitude)
         {
             double earthRadius = 6371; //in kms
             double degreesToRadians = (Math.PI / 180);
-            double radiansToDegress = (180 / Math.PI);
+            double radiansToDegrees = (180 / Math.PI);
             // derive the earth's radius at that point in latitude:
             double radiusAtLatitude = earthRadius * Math.Cos(atLatitude * degreesToRadians);
-            return (kms / radiusAtLatitude) * radiansToDegress;
+            return (kms / radiusAtLatitude) * radiansToDegrees;
         }
     }
 }

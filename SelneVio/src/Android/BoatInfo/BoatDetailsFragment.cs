@@ -312,10 +312,10 @@ namespace SelneVio.Android.BoatInfo
         {
             if (requestCode == RequestLocationId && grantResults.Length > 0)
             {
-                // The name is inverted: this is true when Android will not show the rationale any
-                // more, which after a denial means "don't ask again" was chosen. Only then does
-                // the dialog pointing to app settings appear.
-                bool showRationale = !ShouldShowRequestPermissionRationale(global::Android.Manifest.Permission.AccessFineLocation);
+                // This is true when Android will not show the rationale any more, which after a
+                // denial means "don't ask again" was chosen. Only then does the dialog pointing to
+                // app settings appear.
+                bool dontAskAgain = !ShouldShowRequestPermissionRationale(global::Android.Manifest.Permission.AccessFineLocation);
                 // grantResults is empty if the request was cancelled; that case is skipped above.
                 if (grantResults[0] == global::Android.Content.PM.Permission.Granted) {
                     // Runs the click again, which now passes the permission check and opens the
@@ -324,7 +324,7 @@ namespace SelneVio.Android.BoatInfo
                 }
                 else
                 {
-                    if (showRationale)
+                    if (dontAskAgain)
                     {
                         ShowPermissionRationaleMessage();
                     }

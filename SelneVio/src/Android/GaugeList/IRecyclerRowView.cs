@@ -19,7 +19,7 @@ namespace SelneVio.Android.GaugeList
         /// Sets the unit to the given string
         /// </summary>
         /// <param name="endTime">The value of the unit</param>
-        void SetUnit(string endTime);
+        void SetUnit(string unit);
 
         /// <summary>
         /// Sets the icon which is used with the given {GaugeContentType}

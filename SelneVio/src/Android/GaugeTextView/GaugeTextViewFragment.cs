@@ -178,12 +178,12 @@ namespace SelneVio.Android.GaugeTextView
             int iconDiameter = _bgWidht / 6;
             int centerTextSize = actualDpWidth / 12;
             int portStarTextSize = actualDpWidth / 13;
-            int unitText = actualDpWidth / 19;
+            int unitTextSize = actualDpWidth / 19;
 
             _gaugeIcon.LayoutParameters.Height = iconDiameter;
             _gaugeIcon.LayoutParameters.Width = iconDiameter;
             _valueTextCenter.TextSize = centerTextSize;
-            _unitText.TextSize = unitText;
+            _unitText.TextSize = unitTextSize;
             _valueTextPort.TextSize = portStarTextSize;
             _valueTextStarboard.TextSize = portStarTextSize;
             // Applies the stored type only now, once the views are sized, so the first values

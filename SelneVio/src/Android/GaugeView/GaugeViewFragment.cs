@@ -435,16 +435,16 @@ namespace SelneVio.Android.GaugeView
 
 			_bgHeight = _bg.Height;
 			_bgWidht = _bg.Width;
-			var d = (float) _bgWidht / Resources.DisplayMetrics.Density;
-			var num = (int) Math.Round(d);
+			var dpWidth = (float) _bgWidht / Resources.DisplayMetrics.Density;
+			var roundedDpWidth = (int) Math.Round(dpWidth);
 			
 		
 			var centerNeedleWidht= _bgWidht / 11;
 			var icongWidht = _bgWidht / 9;
-			var rpmTextSizePort = (float) (num / 10);
-			var rpmTextSizeStarboard = num / 17;
-			var unitSize = num / 24;
-			var valueSizePortStarboard = num / 15;
+			var centerTextSize = (float) (roundedDpWidth / 10);
+			var portStarboardTextSize = roundedDpWidth / 17;
+			var unitSize = roundedDpWidth / 24;
+			var scaleTextSize = roundedDpWidth / 15;
 			var dotHeight = _bgWidht / 34;
 
 			_needleCenter.LayoutParameters.Width = centerNeedleWidht;
@@ -452,7 +452,7 @@ namespace SelneVio.Android.GaugeView
 			
 			_gaugeIcon.LayoutParameters.Height = icongWidht;
 			_gaugeIcon.LayoutParameters.Width = icongWidht;
-			_rpmText.TextSize = rpmTextSizePort;
+			_rpmText.TextSize = centerTextSize;
 			_unitText.TextSize = unitSize;
 			
 			if (_x100Text != null)
@@ -462,13 +462,13 @@ namespace SelneVio.Android.GaugeView
 			
 			foreach (var item in _gaugeValues)
 			{
-				item.TextSize = valueSizePortStarboard;	
+				item.TextSize = scaleTextSize;	
 			}
 
 			if (_rpmTextPort != null && _rpmTextStarboard != null)
 			{
-				_rpmTextPort.TextSize = rpmTextSizeStarboard;
-				_rpmTextStarboard.TextSize = rpmTextSizeStarboard;
+				_rpmTextPort.TextSize = portStarboardTextSize;
+				_rpmTextStarboard.TextSize = portStarboardTextSize;
 				_dotPort.LayoutParameters.Height = dotHeight;
 				_dotPort.LayoutParameters.Width = dotHeight;
 				_dotStarboard.LayoutParameters.Height = dotHeight;
@@ -480,21 +480,21 @@ namespace SelneVio.Android.GaugeView
 
 		private float NeedleAngle(GaugeContentType type, float pct)
 		{
-			float num;
+			float angle;
 			if (type == GaugeContentType.RudderAngle)
 			{
-				num = pct * 0.9f;
+				angle = pct * 0.9f;
 			}
 			else if (_segments == GaugeSegments.Five)
 			{
-				num = pct * 2.4f + 60f;
+				angle = pct * 2.4f + 60f;
 			}
 			else
 			{
-				num = pct * 2.34f + 63f;
+				angle = pct * 2.34f + 63f;
 			}
 
-			return num;
+			return angle;
 		}
 
 		private void InitNeedle(ImageView needle)
@@ -505,12 +505,12 @@ namespace SelneVio.Android.GaugeView
 				return;
 			}
 
-			var num = _bgWidht / 2 - 10;
+			var needleLength = _bgWidht / 2 - 10;
 
-			needle.LayoutParameters.Height = num;
+			needle.LayoutParameters.Height = needleLength;
 			var displayMetrics = Resources.DisplayMetrics;
-			var num2 = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 28f, displayMetrics);
-			needle.PivotX = num2;
+			var pivotX = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 28f, displayMetrics);
+			needle.PivotX = pivotX;
 			needle.PivotY = 0f;
 		}
 

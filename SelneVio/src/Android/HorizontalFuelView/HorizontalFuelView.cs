@@ -107,12 +107,12 @@ namespace SelneVio.Android.HorizontalFuelView {
         /// and every frame redraws the view.
         /// </summary>
         public void SetProgress(int value, int previousValue) {
-            var ritterEffect = ValueAnimator.OfFloat(previousValue, value);
-            ritterEffect.SetDuration(1000);
-            ritterEffect.SetInterpolator(new DecelerateInterpolator());
-            ritterEffect.Update += BarAnimator_Update;
-            if (!ritterEffect.IsStarted) {
-                ritterEffect.Start();
+            var barAnimator = ValueAnimator.OfFloat(previousValue, value);
+            barAnimator.SetDuration(1000);
+            barAnimator.SetInterpolator(new DecelerateInterpolator());
+            barAnimator.Update += BarAnimator_Update;
+            if (!barAnimator.IsStarted) {
+                barAnimator.Start();
             }
         }
 

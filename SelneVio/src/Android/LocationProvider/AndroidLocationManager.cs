@@ -225,7 +225,7 @@ namespace SelneVio.Android.LocationProvider
 		{
 			get
 			{
-				if ((DateTime.Now - _timeSinceLastLocationUpdate).TotalSeconds > 10)
+				if ((DateTime.Now - _timeOfLastLocationUpdate).TotalSeconds > 10)
 				{
 					// No new data from GPS
 					LastLocation?.Reset();
@@ -284,7 +284,7 @@ namespace SelneVio.Android.LocationProvider
 			}
 		}
 
-		private DateTime _timeSinceLastLocationUpdate = new DateTime();
+		private DateTime _timeOfLastLocationUpdate = new DateTime();
 
 		DateTime? _locationUpdatesStartedAtTime = null;
 
@@ -463,7 +463,7 @@ namespace SelneVio.Android.LocationProvider
 		private void HandleLocationChanged(object sender, global::Android.Locations.LocationChangedEventArgs e)
 		{
 			// We reset the timer. If no location updates for 10 seconds, assume we have taken the cable out.
-			_timeSinceLastLocationUpdate = DateTime.Now;
+			_timeOfLastLocationUpdate = DateTime.Now;
 
 			log.Debug(string.Format("OnLocationChanged: longitude: {0} latitude: {1}", e.Location.Longitude, e.Location.Latitude));
 			HandleLocationUpdates(this, new LocationUpdatedEventArgs(e.Location));

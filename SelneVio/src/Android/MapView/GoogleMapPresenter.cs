@@ -497,10 +497,10 @@ namespace SelneVio.Android.MapView
 
             // The first position log of the ongoing journey seeds the realtime list so the live
             // segment starts there.
-            List<PositionLog> coordinatesValuesFromJourneyWithNoCoordinates = await Singleton<DatabaseController>.Instance.GetInitialPositionLogFromActiveJourneyAsync();
-            if (coordinatesValuesFromJourneyWithNoCoordinates.Count != 0)
+            List<PositionLog> activeJourneyPositionLogs = await Singleton<DatabaseController>.Instance.GetInitialPositionLogFromActiveJourneyAsync();
+            if (activeJourneyPositionLogs.Count != 0)
             {
-                PositionLog coordinateToAdd = coordinatesValuesFromJourneyWithNoCoordinates[0];
+                PositionLog coordinateToAdd = activeJourneyPositionLogs[0];
                 _realtimeUpdatedPositionLog.Add(coordinateToAdd);
             }
 
@@ -565,9 +565,9 @@ namespace SelneVio.Android.MapView
         {
             // Iterates a copy so additions to the list during drawing do not break the loop.
             var polylinesToDraw = new List<PreviousJourneySnailtrail>(_previousJourneysSnailtrails);
-            foreach (PreviousJourneySnailtrail _ in polylinesToDraw)
+            foreach (PreviousJourneySnailtrail snailtrail in polylinesToDraw)
             {
-                _googleMapFragment.DrawPolyLines(_.PolylineOptions, _.LatLngs);
+                _googleMapFragment.DrawPolyLines(snailtrail.PolylineOptions, snailtrail.LatLngs);
             }
 
             _initialSnailtrailsDrawn = true;

@@ -21,7 +21,7 @@ namespace SelneVio.Android.MapView
 		void CenterOnCoordinate(LatLng coordinate);
 		void CenterOnCoordinateAnimated(LatLng lastCoordinate);
 		void SetBoatPosition(LatLng coordinate, bool animated = false);
-		void SetBoatPositionAnimated(LatLng convertPositionLogToLatLng);
+		void SetBoatPositionAnimated(LatLng coordinate);
 		/// <summary>
 		/// Drawing or camera calls should wait until this is true, since the Google map loads
 		/// asynchronously.

@@ -34,7 +34,7 @@ namespace SelneVio.Android.Utilities
             {
                 case FaultCodeMail.Historic:
                 case FaultCodeMail.Active:
-                    return GetFaultCodeType(faultCodeMail);
+                    return GetListSubject(faultCodeMail);
                 case FaultCodeMail.Single:
                     // This uses the culture's short date format, unlike the fixed yyyy-MM-dd used
                     // in the Active subject.
@@ -148,7 +148,7 @@ namespace SelneVio.Android.Utilities
             throw new ArgumentOutOfRangeException();
         }
 
-        private static string GetFaultCodeType(FaultCodeMail faultCodeMail)
+        private static string GetListSubject(FaultCodeMail faultCodeMail)
         {
             // A fixed ISO-style date keeps the subject the same whatever the device culture.
             var date = DateTime.Now.ToString("yyyy-MM-dd");

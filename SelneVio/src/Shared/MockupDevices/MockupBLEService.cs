@@ -147,11 +147,10 @@ namespace SelneVio.Shared.MockupDevices
             // mode; moving any of those values means editing both places.
             if (simulationType == SimulationType.Stable)
             {
-                // This local shadows the sinTime field; the field is not touched by this sweep.
-                int sinTime = 1;
-                double spd = 0.0;
-                double flRt = 0.0;
-                double fe = 0.0;
+                int sweepStep = 1;
+                double engineSpeed = 0.0;
+                double boatSpeed = 0.0;
+                double fuelRate = 0.0;
                 double rudderAngle = 0.0;
                 double pwrTrim = 0.0;
                 double pwrTrimRel = 0.0;
@@ -159,47 +158,47 @@ namespace SelneVio.Shared.MockupDevices
                 bool up = true;
                 while (true)
                 {
-                    // sinTime sweeps 1 up to 400 and back down to 1, so every value below stays
+                    // sweepStep sweeps 1 up to 400 and back down to 1, so every value below stays
                     // inside its range. At 50 ms a step, one pass takes about 399 × 50 ms ≈ 20 s,
                     // and a full round about 40 s.
-                    if (sinTime >= 400)
+                    if (sweepStep >= 400)
                         up = false;
-                    else if (sinTime <= 1)
+                    else if (sweepStep <= 1)
                     {
                         // Resetting to 1 on the way down keeps the lower bound at exactly 1 before
                         // the next climb.
                         up = true;
-                        sinTime = 1;
+                        sweepStep = 1;
                     }
                     
-                    // Linear in sinTime: 600 at the bottom, 5000 at sinTime 400. For example,
-                    // sinTime 200 gives 600 + 4400 × 0.5 = 2800.
-                    spd = 600 + 4400 * (sinTime / 400.0);
-                    // From 0 up to 27. At sinTime 200 this is 13.5, and it is sent on the boat
+                    // Linear in sweepStep: 600 at the bottom, 5000 at sweepStep 400. For example,
+                    // sweepStep 200 gives 600 + 4400 × 0.5 = 2800.
+                    engineSpeed = 600 + 4400 * (sweepStep / 400.0);
+                    // From 0 up to 27. At sweepStep 200 this is 13.5, and it is sent on the boat
                     // speed channel.
-                    flRt = 0f + 27 * (sinTime / 400f);
-                    // From 4.15 up to 94.15. At sinTime 200 this is 4.15 + 45 = 49.15, and it is
+                    boatSpeed = 0f + 27 * (sweepStep / 400f);
+                    // From 4.15 up to 94.15. At sweepStep 200 this is 4.15 + 45 = 49.15, and it is
                     // sent on the fuel rate channel.
-                    fe = 4.15 + 90 * (sinTime / 400.0);
-                    // From -20 to +20, so it is 0 at sinTime 200 and the rudder swings side to
+                    fuelRate = 4.15 + 90 * (sweepStep / 400.0);
+                    // From -20 to +20, so it is 0 at sweepStep 200 and the rudder swings side to
                     // side with the sweep.
-                    rudderAngle = -20f + 40 * (sinTime / 400.0);
-                    // From -5 up to +4. At sinTime 200 this is -0.5.
-                    pwrTrim = -5 + 9 * (sinTime / 400.0);
+                    rudderAngle = -20f + 40 * (sweepStep / 400.0);
+                    // From -5 up to +4. At sweepStep 200 this is -0.5.
+                    pwrTrim = -5 + 9 * (sweepStep / 400.0);
                     pwrTrimRel = 0f;
 
                     // Both slots carry the same value, so two-slot readings stay consistent in
                     // Stable mode.
-                    EngineSpeedCharacteristic.SetSimulatedValue(new double?[] { spd, spd });
-                    BoatSpeedCharacteristic.SetSimulatedValue(new double?[] { flRt });
-                    FuelRateCharacteristic.SetSimulatedValue(new double?[] { fe });
+                    EngineSpeedCharacteristic.SetSimulatedValue(new double?[] { engineSpeed, engineSpeed });
+                    BoatSpeedCharacteristic.SetSimulatedValue(new double?[] { boatSpeed });
+                    FuelRateCharacteristic.SetSimulatedValue(new double?[] { fuelRate });
                     RudderAngleAbsCharacteristic.SetSimulatedValue(new double?[] { rudderAngle });
                     PowerTrimAngleCharacteristic.SetSimulatedValue(new double?[] { pwrTrim, pwrTrim });
                     PowerTrimRelCharacteristic.SetSimulatedValue(new double?[] { pwrTrimRel, pwrTrimRel });
 
                     // Step after publishing, so the values at the turning points (1 and 400) are
                     // also sent.
-                    sinTime = sinTime + (up ? 1 : -1);
+                    sweepStep = sweepStep + (up ? 1 : -1);
                     await Task.Delay(50);
                    
                 }

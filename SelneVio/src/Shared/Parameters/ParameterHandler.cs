@@ -467,14 +467,14 @@ namespace SelneVio.Shared.Parameters
             // Fault codes are fetched only after every parameter group has been requested.
             if (!shouldGetUpdatedEVCAbout && shouldGetUpdatedOfflineFaultCodeList)
 			{
-				int? fcOrValue = null;
-				int fcIndex = 0;
+				int? faultCodeIndex = null;
+				int frameIndex = 0;
 
 				// With no message yet, or a count of -1, the list is requested again from index 0,
 				// frame 0.
 				if (lastReceivedOfflineFaultCode == null || lastReceivedOfflineFaultCode.FaultCodesCount == -1)
 				{
-					fcOrValue = 0;
+					faultCodeIndex = 0;
 				}
 				else
 				{
@@ -484,16 +484,16 @@ namespace SelneVio.Shared.Parameters
 					// (3,0).
 					if (lastMultiframeIndex == 1)
 					{
-						fcOrValue = lastReceivedOfflineFaultCode.FaultCodesIndex + 1;
-						fcIndex = 0;
+						faultCodeIndex = lastReceivedOfflineFaultCode.FaultCodesIndex + 1;
+						frameIndex = 0;
 					}
 					else
 					{
-						fcOrValue = lastReceivedOfflineFaultCode.FaultCodesIndex;
-						fcIndex = 1;
+						faultCodeIndex = lastReceivedOfflineFaultCode.FaultCodesIndex;
+						frameIndex = 1;
 					}
 
-					// A count of 0 stops the sync without sending a clear command. fcOrValue is
+					// A count of 0 stops the sync without sending a clear command. faultCodeIndex is
 					// still set, so one more request for the current code goes out.
 					if (lastReceivedOfflineFaultCode.FaultCodesCount == 0)
 					{
@@ -509,22 +509,22 @@ namespace SelneVio.Shared.Parameters
 						// 0xFFFF is the index that asks the dongle to clear its offline fault code
 						// buffer. It is sent once, after the last frame of the last code has
 						// arrived, and this request also ends the fault code sync.
-						fcOrValue = 0xFFFF;
+						faultCodeIndex = 0xFFFF;
 
 						shouldGetUpdatedOfflineFaultCodeList = false;
 					}
 				}
 
-				if (fcOrValue != null)
+				if (faultCodeIndex != null)
 				{
 					// BitConverter gives the int little-endian here, so Take(2) keeps the low 16
 					// bits with the low byte first. For example, 3 becomes 03 00 and 0xFFFF
 					// becomes FF FF; anything above 65535 loses its upper bytes.
-					byte[] index = (BitConverter.GetBytes((int)fcOrValue)).Take(2).ToArray();
+					byte[] index = (BitConverter.GetBytes((int)faultCodeIndex)).Take(2).ToArray();
 					paramGroup = Singleton<ParametersDatabase>.Instance.Param_FaultcodeBuffer;
 					// Fault code request layout: family, frame index, then the code index as two
 					// bytes, low byte first.
-					byte[] paramRequest = new byte[4] { (byte)paramGroup.Family, (byte)fcIndex, index[0], index[1] };
+					byte[] paramRequest = new byte[4] { (byte)paramGroup.Family, (byte)frameIndex, index[0], index[1] };
 
 					return paramRequest;
 				}

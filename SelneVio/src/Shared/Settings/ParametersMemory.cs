@@ -56,8 +56,8 @@ namespace SelneVio.Shared.Settings
 			string key = GetKey(dongleGuid, parametergroup);
 
 			// The bytes of the side this dongle serves are stored.
-			var TheString = JsonConvert.SerializeObject(parametergroup.GetBytes(drivelineSide));
-			AppSettings.AddOrUpdateValue(key, TheString);
+			var json = JsonConvert.SerializeObject(parametergroup.GetBytes(drivelineSide));
+			AppSettings.AddOrUpdateValue(key, json);
 		}
 
 	}

@@ -33,36 +33,36 @@ namespace SelneVio.Shared.Settings {
 			TripComputerContentTypeForPositionDict = new Dictionary<int, TripComputerContentType>();
 
 			// Add default TripComputerContentType for each TripComputerContentType
-			foreach (TripComputerContentType TripComputerContentType in Enum.GetValues(typeof(TripComputerContentType)))
+			foreach (TripComputerContentType contentType in Enum.GetValues(typeof(TripComputerContentType)))
 			{
 				// Only the eight listed content types get a slot; any other value of
 				// TripComputerContentType is skipped, so the compact layout holds at most eight
 				// entries, keyed 0 to 7.
-				switch (TripComputerContentType)
+				switch (contentType)
 				{
 					case TripComputerContentType.AverageFuelEconomy:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.AverageFuelEconomy] = TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.AverageFuelEconomy] = contentType;
 						break;
 					case TripComputerContentType.DistanceToEmpty:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.DistanceToEmpty] = TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.DistanceToEmpty] = contentType;
 						break;
 					case TripComputerContentType.FuelEconomy:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelEconomy] = TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelEconomy] = contentType;
 						break;
 					case TripComputerContentType.TimeToEmpty:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.TimeToEmpty] = TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.TimeToEmpty] = contentType;
 						break;
 					case TripComputerContentType.TripDistance:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.TripDistance] = TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.TripDistance] = contentType;
 						break;
 					case TripComputerContentType.FuelUsed:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelUsed] = TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelUsed] = contentType;
 						break;
 					case TripComputerContentType.FuelRate:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelRate] = TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.FuelRate] = contentType;
 						break;
 					case TripComputerContentType.AverageFuelRate:
-						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.AverageFuelRate] = TripComputerContentType;
+						TripComputerContentTypeForPositionDict[(int)TripComputerCompactDefaultPosition.AverageFuelRate] = contentType;
 						break;
 				}
 			};
@@ -114,21 +114,21 @@ namespace SelneVio.Shared.Settings {
 			TripComputerContentTypeForTripComputerPositionDict      = new Dictionary<TripComputerPosition, TripComputerContentType>();
 
 			// Add default TripComputerContentType for each TripComputerPosition
-			foreach (TripComputerPosition TripComputerPosition in Enum.GetValues(typeof(TripComputerPosition)))
+			foreach (TripComputerPosition position in Enum.GetValues(typeof(TripComputerPosition)))
 			{
-				switch (TripComputerPosition)
+				switch (position)
 				{
 					case TripComputerPosition.Left:
-						TripComputerContentTypeForTripComputerPositionDict[TripComputerPosition] = TripComputerContentType.AverageFuelEconomy;
+						TripComputerContentTypeForTripComputerPositionDict[position] = TripComputerContentType.AverageFuelEconomy;
 						break;
 					case TripComputerPosition.Right:
-						TripComputerContentTypeForTripComputerPositionDict[TripComputerPosition] = TripComputerContentType.DistanceToEmpty;
+						TripComputerContentTypeForTripComputerPositionDict[position] = TripComputerContentType.DistanceToEmpty;
 						break;
 					case TripComputerPosition.BottomLeft:
-						TripComputerContentTypeForTripComputerPositionDict[TripComputerPosition] = TripComputerContentType.FuelEconomy;
+						TripComputerContentTypeForTripComputerPositionDict[position] = TripComputerContentType.FuelEconomy;
 						break;
 					case TripComputerPosition.BottomRight:
-						TripComputerContentTypeForTripComputerPositionDict[TripComputerPosition] = TripComputerContentType.TimeToEmpty;
+						TripComputerContentTypeForTripComputerPositionDict[position] = TripComputerContentType.TimeToEmpty;
 						break;
 					default:
 						// Reached only if a new position is added to the enum without a default.

@@ -969,10 +969,10 @@ namespace SelneVio.Shared.Settings
                     return DontShowDisclaimerCachedValue;
                 }
 
-                var firstTimeUse = AppSettings.GetValueOrDefault(DontShowDisclaimerKey, DontShowDisclaimerDefault);
+                var dontShowDisclaimer = AppSettings.GetValueOrDefault(DontShowDisclaimerKey, DontShowDisclaimerDefault);
                 DontShowDisclaimerCacheUpdated = true;
-                DontShowDisclaimerCachedValue = firstTimeUse;
-                return firstTimeUse;
+                DontShowDisclaimerCachedValue = dontShowDisclaimer;
+                return dontShowDisclaimer;
             }
             set
             {

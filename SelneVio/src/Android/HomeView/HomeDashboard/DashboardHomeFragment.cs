@@ -268,28 +268,28 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
             });
         }
 
-        public void SetJourneyDate(DateType dateTime, string date) {
+        public void SetJourneyDate(DateType dateType, string date) {
             // GetString needs an attached fragment, so the check comes first.
             if (!IsAddedToActivity()) {
                 return;
             }
-            var isJourneyDate = string.Empty;
-            switch (dateTime) {
+            var journeyDateText = string.Empty;
+            switch (dateType) {
                 case DateType.Today:
-                    isJourneyDate = GetString(Resource.String.dashboardDownloadToday);
+                    journeyDateText = GetString(Resource.String.dashboardDownloadToday);
                     break;
                 case DateType.Yesterday:
-                    isJourneyDate = GetString(Resource.String.dashboardDownloadYesterday);
+                    journeyDateText = GetString(Resource.String.dashboardDownloadYesterday);
                     break;
                 case DateType.DateTime:
-                    isJourneyDate = date;
+                    journeyDateText = date;
                     break;
                 default:
-                    throw new ArgumentOutOfRangeException(nameof(dateTime), dateTime, null);
+                    throw new ArgumentOutOfRangeException(nameof(dateType), dateType, null);
             }
 
             Activity?.RunOnUiThread(() => {
-                _journeyDate.Text = isJourneyDate;
+                _journeyDate.Text = journeyDateText;
             });
         }
 

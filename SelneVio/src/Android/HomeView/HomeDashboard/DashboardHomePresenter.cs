@@ -156,8 +156,8 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
                 case VesselStatusContentType.Fuel:
                     _view.SetSingleFuelTank(isSingleFuelOrEngine);
                     if (isSingleFuelOrEngine) {
-                        var resultSingleFuelValue = starboardValue == null ? sPortValue : sStarboardValue;
-                        _view.SetFuelLevel(resultSingleFuelValue, EnginePosition.Single);
+                        var resultSingleValue = starboardValue == null ? sPortValue : sStarboardValue;
+                        _view.SetFuelLevel(resultSingleValue, EnginePosition.Single);
                     }
                     else {
                         _view.SetFuelLevel(sPortValue, EnginePosition.Port);
@@ -168,8 +168,8 @@ namespace SelneVio.Android.HomeView.HomeDashboard {
                 case VesselStatusContentType.EngineHours:
                     _view.SetSingleEngineHours(isSingleFuelOrEngine);
                     if (isSingleFuelOrEngine) {
-                        var resultSingleFuelValue = starboardValue == null ? sPortValue : sStarboardValue;
-                        _view.SetEngineHours(resultSingleFuelValue, EnginePosition.Single);
+                        var resultSingleValue = starboardValue == null ? sPortValue : sStarboardValue;
+                        _view.SetEngineHours(resultSingleValue, EnginePosition.Single);
                     }
                     else {
                         _view.SetEngineHours(sPortValue, EnginePosition.Port);

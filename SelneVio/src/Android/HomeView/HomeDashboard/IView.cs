@@ -35,9 +35,9 @@ namespace SelneVio.Android.HomeView.HomeDashboard
 		void SetFuelLevel(string fuelLevel, EnginePosition enginePosition);
 		void SetJourneyName(string name);
 		/// <summary>
-		/// date may be left null unless dateTime is DateType.DateTime.
+		/// date may be left null unless dateType is DateType.DateTime.
 		/// </summary>
-		void SetJourneyDate(DateType dateTime, string date = null);
+		void SetJourneyDate(DateType dateType, string date = null);
 		bool IsAddedToActivity();
 	}
 }

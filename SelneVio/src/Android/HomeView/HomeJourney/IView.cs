@@ -22,7 +22,7 @@ namespace SelneVio.Android.HomeView.HomeJourney
 
 	public interface IRecyclerRowView
 	{
-		void SetStartTime(string startTime);
-		void SetDate(string endTime);
+		void SetName(string name);
+		void SetDate(string date);
 	}
 }

@@ -127,7 +127,7 @@ namespace SelneVio.Android.HomeView.HomeJourney
         public void OnBindJourneysRowViewAtPosition(IRecyclerRowView rowView, int position)
         {
             var journey = _journeys[position];
-            rowView.SetStartTime(journey.Name);
+            rowView.SetName(journey.Name);
             rowView.SetDate(GetDateLable(journey));
         }
 

@@ -27,18 +27,14 @@ namespace SelneVio.Android.HomeView.HomeJourney
 
         public TextView JourneyDateTextView { get; }
 
-        /// <summary>
-        /// Despite its name, this fills the journey name field; the presenter passes the journey
-        /// name here.
-        /// </summary>
-        public void SetStartTime(string startTime)
+        public void SetName(string name)
         {
-            JourneyNameTextView.Text = startTime;
+            JourneyNameTextView.Text = name;
         }
 
-        public void SetDate(string endTime)
+        public void SetDate(string date)
         {
-            JourneyDateTextView.Text = endTime;
+            JourneyDateTextView.Text = date;
         }
 
         public void OnClick(View v)

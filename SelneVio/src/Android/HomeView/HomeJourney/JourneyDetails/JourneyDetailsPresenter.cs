@@ -48,8 +48,8 @@ namespace SelneVio.Android.HomeView.HomeJourney.JourneyDetails
             var endOrNow = _journey.EndTime ?? DateTime.Now;
 
             var totalTime = GetElapsedTime(_journey.StartTime, endOrNow);
-            var distanceInKm = Coordinate.CalculateDistance(journeyCoordinates.ToArray());
-            var convertedDistanceToSetting = UnitsRepresentation.GetConvertedDistance(distanceInKm, UserSettings.PreferenceDistanceUnit);
+            var distanceInMeters = Coordinate.CalculateDistance(journeyCoordinates.ToArray());
+            var convertedDistanceToSetting = UnitsRepresentation.GetConvertedDistance(distanceInMeters, UserSettings.PreferenceDistanceUnit);
             // F0 rounds to a whole number, so 12.6 is shown as "13" followed by the unit.
             var formattedDistanceString = $"{convertedDistanceToSetting:F0} {UserSettings.PreferenceDistanceUnit}";
 
