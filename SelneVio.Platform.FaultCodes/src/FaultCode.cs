@@ -388,10 +388,8 @@ namespace SelneVio.Platform.FaultCodes
             {
                 try
                 {
-                    // A DTC below 0x100000 prints fewer than six hex digits, so the first digit
-                    // used is not the group digit. Fewer than four digits makes Substring throw,
-                    // and the result is then "".
-                    string dtc = ISO_DTC.ToString("X");
+                    // Padded to six hex digits, so a DTC below 0x100000 keeps its group digit.
+                    string dtc = ISO_DTC.ToString("X6");
                     var dtcCodeGroup = dtc.Substring(0, 1);
                     var numberAfterDot = dtc.Substring(1, 3);
 
@@ -533,7 +531,7 @@ namespace SelneVio.Platform.FaultCodes
             {
                 try
                 {
-                    return ExtractIntegerFromFrame(faultCodeBLEMessage.data, faultCodeTypeBitLength, 2);
+                    return ExtractIntegerFromFrame(faultCodeBLEMessage.data, 20, 2);
                 }
                 catch
                 {
@@ -548,7 +546,7 @@ namespace SelneVio.Platform.FaultCodes
             {
                 try
                 {
-                    return ExtractIntegerFromFrame(faultCodeBLEMessage.data, 20, 2);
+                    return ExtractIntegerFromFrame(faultCodeBLEMessage.data, faultCodeTypeBitLength, 2);
                 }
                 catch
                 {

@@ -47,7 +47,8 @@ namespace SelneVio.Tests
         [Fact]
         public void DecodesEachFrameFormat()
         {
-            var dm1 = Decode(Frame((0, 8, 1), (32, 16, 0x1234), (53, 3, 5), (48, 5, 7)));
+            var dm1 = Decode(Frame((0, 8, 1), (20, 2, 1), (32, 16, 0x1234), (53, 3, 5), (48, 5, 7)));
+            Assert.Equal((1, 0), (dm1.DM1_RedLampStatus, dm1.DM1_ProtectLampStatus));
             Assert.Equal(FaultCode.DTC_Format.DM1, dm1.DTC_format);
             Assert.Equal((5 << 16) + 0x1234, dm1.DM1_SPN);
             Assert.Equal(7, dm1.DM1_FMI);
@@ -61,6 +62,7 @@ namespace SelneVio.Tests
             Assert.Equal(FaultCode.DTC_Format.ISO_15031, iso.DTC_format);
             Assert.Equal("B0123", iso.ISO_DTC_number);
             Assert.Equal("SRC:ACM DTC:B0123 FTB:0xAB", iso.ShortFaultCodeDefinitionText);
+            Assert.Equal("SRC:ACM DTC:P0123 FTB:0xAB", Decode(Frame((48, 3, 1), (16, 24, 0x0123AB), (40, 8, 0x3D))).ShortFaultCodeDefinitionText);
 
             var j1587 = Decode(Frame((48, 3, 2), (16, 4, 9), (24, 11, 1500), (38, 2, 2), (40, 8, 128)));
             Assert.Equal(FaultCode.DTC_Format.J1587_CPAC, j1587.DTC_format);
