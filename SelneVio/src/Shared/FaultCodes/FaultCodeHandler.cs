@@ -342,9 +342,9 @@ namespace SelneVio.Shared.FaultCodes
 
             try
             {
-                // A notification always decodes as single source, whatever the installation; a
-                // message too short to decode leaves the previous one in place.
-                firstFaultCodeBLEMessage = new FaultCodeBLEMessage(e.Characteristic.Value, FaultCodeBLEMessage.DrivelineSource.UseSourceFromFrame);
+                // A notification decodes with the installation's driveline source, as a read does;
+                // a message too short to decode leaves the previous one in place.
+                firstFaultCodeBLEMessage = new FaultCodeBLEMessage(e.Characteristic.Value, FaultCodeDrivelineSource);
             }
             catch (ArgumentOutOfRangeException) { }
 
