@@ -92,23 +92,30 @@ namespace SelneVio.Shared
             return writeSucceeded;
 
         }
-        public async Task StartUpdates(ICharacteristic characteristic)
+        /// <summary>
+        /// Returns false for a null characteristic or a start that threw, so the caller knows that
+        /// notifications did not start.
+        /// </summary>
+        public async Task<bool> StartUpdates(ICharacteristic characteristic)
         {
             if (characteristic == null)
             {
-                return;
+                return false;
             }
             await MutexLock.WaitAsync().ConfigureAwait(false);
             log.Debug("StartUpdates");
+            bool started = true;
             try
             {
                 await characteristic.StartUpdatesAsync();
             }
             catch (Exception ex)
             {
+                started = false;
                 log.Debug(ex.StackTrace);
             }
             MutexLock.Release();
+            return started;
         }
         /// <summary>
         /// Skips the stop when the connection is already lost, while StartUpdates makes no such

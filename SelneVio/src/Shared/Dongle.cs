@@ -800,7 +800,13 @@ namespace SelneVio.Shared
 			log.Debug("StartUpdatesAsync");
 			// The handler is attached before notifications start so no early update is missed.
 			characteristic.ValueUpdated += Characteristic_ValueUpdated;
-			await Singleton<BluetoothExtensionMethods>.Instance.StartUpdates(characteristic);
+			// A failed start undoes the subscription, so the next update of the subscriptions
+			// tries again.
+			if (!await Singleton<BluetoothExtensionMethods>.Instance.StartUpdates(characteristic))
+			{
+				characteristic.ValueUpdated -= Characteristic_ValueUpdated;
+				subscribedCharacteristics.Remove(characteristicUUID);
+			}
 		}
 
 		private async Task StopSubscribeToNotificationCharacteristic(string characteristicUUID)

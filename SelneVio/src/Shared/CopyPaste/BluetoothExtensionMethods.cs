@@ -91,28 +91,31 @@ namespace SelneVio.Shared.CopyPaste
         }
 
         /// <summary>
-        /// Failures are only logged, so callers cannot tell whether notifications started.
+        /// Returns false for a null characteristic or a failed start, so callers can tell whether
+        /// notifications started.
         /// </summary>
-        public async Task StartUpdates(ICharacteristic characteristic)
+        public async Task<bool> StartUpdates(ICharacteristic characteristic)
         {
             if (characteristic == null)
             {
-                return;
+                return false;
             }
             log.Debug("StartUpdates");
 
             await MutexLock.WaitAsync().ConfigureAwait(false);
             log.Debug("StartUpdates");
+            bool started = true;
             try
             {
                 await characteristic.StartUpdatesAsync();
             }
             catch (Exception e)
             {
+                started = false;
                 log.Debug(e.StackTrace);
             }
             MutexLock.Release();
-            return;
+            return started;
         }
 
         /// <summary>

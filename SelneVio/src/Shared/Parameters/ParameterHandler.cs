@@ -214,14 +214,14 @@ namespace SelneVio.Shared.Parameters
 					{
 						// The request and response characteristics are looked up by UUID. The
 						// response is subscribed to and then read with a 2 second timeout to
-						// confirm that the dongle answers; a null read or a missing UUID puts the
-						// handler in Error.
+						// confirm that the dongle answers; a failed subscription, a null read or a
+						// missing UUID puts the handler in Error.
 						characteristicRequest = dongle.availableSignalCharacteristicsUuidMap["fb3d6500-605e-408c-95d9-3cfdad60d82f"];
 						characteristicResponse = dongle.availableSignalCharacteristicsUuidMap["fb3d6000-605e-408c-95d9-3cfdad60d82f"];
 						characteristicResponse.ValueUpdated += CharacteristicResponse_ValueUpdated;
-						await Singleton<BluetoothExtensionMethods>.Instance.StartUpdates(characteristicResponse);
+						var started = await Singleton<BluetoothExtensionMethods>.Instance.StartUpdates(characteristicResponse);
                         var data = await Singleton<BluetoothExtensionMethods>.Instance.ReadCharacteristicWithTimeout(characteristicResponse, 2000);
-						if (data == null) { throw new Exception(); }
+						if (!started || data == null) { throw new Exception(); }
 						log.Debug("Found characteristics");
 					}
 					catch (KeyNotFoundException ex)
