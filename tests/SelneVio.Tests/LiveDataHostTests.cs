@@ -48,8 +48,9 @@ namespace SelneVio.Tests
                 TabletRestarted.Run("tap ok_disclaimer_btn", "menu navigation_actionbar_captain_my_view", "wait 5000", "tap gauge_background",
                     "menu navigation_actionbar_captain_trip");
 
-                // The other dongle answers the radio but has no data service.
-                NoDataService.Run(AddVessel(1, "wait 12000", "dialog Try again", "wait 12000", "dialog Boat Details"));
+                // The other dongle answers the radio but has no data service. Its attempts fail about every 2 s and go on
+                // behind the dialog, each third one showing it: Try again is pressed midway between those, not as one fails.
+                NoDataService.Run(AddVessel(1, "wait 15000", "dialog Try again", "wait 12000", "dialog Boat Details"));
 
                 // A second vessel on the other dongle, which then leaves reach, is chosen.
                 Switched.Run(AddVessel(0, new[] { "wait 4000", "menu itemAddVessel", "type edit_boat_name Far", "tap bleWrapper",
@@ -206,9 +207,9 @@ namespace SelneVio.Tests
             var host = sessions.NoDataService;
             Assert.Equal(0, host.ExitCode);
             const string dialog = "dialog \"Connection failed\"\n  \"The connection to the dongle could not be opened.\"\n  [Boat Details]\n  [Try again]";
-            Assert.Contains(dialog, host.ScreenAfter("wait 12000"));
+            Assert.Contains(dialog, host.ScreenAfter("wait 15000"));
             Assert.DoesNotContain("dialog \"", host.ScreenAfter("dialog Try again"));
-            Assert.Contains(dialog, host.ScreenAfter("wait 12000", 2));
+            Assert.Contains(dialog, host.ScreenAfter("wait 12000"));
             var details = host.ScreenAfter("dialog Boat Details");
             Assert.Contains("toolBarTitle TextView \"Vessel details\"", details);
             Assert.Contains("boatName EditText \"Mock\"", details);
